@@ -1,0 +1,48 @@
+using System.Runtime.InteropServices;
+using Microsoft.Practices.EnterpriseLibrary.Logging;
+
+
+namespace TalmeLin
+{
+    public class DSP_ErrorCallBack
+    {
+        [DllImport("DSPInterface.dll")]
+        private static extern void SetCallback(Callback fn);
+
+        delegate int Callback(string text);
+
+        private AudioDriver MyAudioDriver;
+        /// <summary>
+        /// Kept in a field so the delegate is not garbage collected while DSPInterface.dll still
+        /// holds its pointer.
+        /// </summary>
+        private Callback mInstance;
+
+
+        public DSP_ErrorCallBack(AudioDriver ad)
+        {
+            MyAudioDriver = ad;
+            mInstance = new Callback(Handler);
+            SetCallback(mInstance);
+        }
+
+        [DllImport("DSPInterface.dll")]
+        private static extern void TestCallback();
+
+
+        public void Test()
+        {
+            TestCallback();
+        }
+
+
+        /// <summary>
+        /// Called by the native library with the message text; it only logs the message.
+        /// </summary>
+        int Handler(string text)
+        {
+            Logger.Write(string.Format("DSP ERROR " + text), "General");
+            return 42;
+        }
+    }
+}

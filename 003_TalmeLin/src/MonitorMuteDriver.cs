@@ -1,0 +1,106 @@
+namespace TalmeLin
+{
+	/// <summary>
+	/// The smallest packet here, with one mute byte under command header 18.
+	/// </summary>
+	public class MonitorMuteDriver : DspDriver
+	{
+		private enum mOffset : ushort
+		{
+			MessageHeaderB1 = 0,
+			MessageHeaderB2	,
+			MessageHeaderB3	,
+			MessageHeaderB4	,			
+			OverallBCB1		,
+			OverallBCB2		,
+			OverallBCB3		,
+			OverallBCB4		,
+			BlockBCB1		,
+			BlockBCB2		,
+			BlockBCB3		,
+			BlockBCB4		,
+			
+			MessageType		,
+			SequenceNo1		,
+			SequenceNo2		,
+			SequenceNo3		,
+			CommandHeader,
+			CommandByteCount,
+
+			MuteCommand,
+
+			CheckSum ,
+			GlennsDummy ,
+
+			SizeofBuffer
+		}
+
+		private byte[] TxBuffer;
+
+		public MonitorMuteDriver() : base()
+		{
+			TxBuffer = new byte[(ushort)mOffset.SizeofBuffer];
+
+			// Pack with the MessageHeader contents
+			TxBuffer[(ushort)mOffset.MessageHeaderB1] = 83;
+			TxBuffer[(ushort)mOffset.MessageHeaderB2] = 80;
+			TxBuffer[(ushort)mOffset.MessageHeaderB3] = 73;
+			TxBuffer[(ushort)mOffset.MessageHeaderB4] = 68;
+
+			// Pack with the OverallByteCount contents
+			TxBuffer[(ushort)mOffset.OverallBCB1] = 13;
+			TxBuffer[(ushort)mOffset.OverallBCB2] = 0;
+			TxBuffer[(ushort)mOffset.OverallBCB3] = 0;
+			TxBuffer[(ushort)mOffset.OverallBCB4] = 0;
+
+			// Pack with the BlockByteCount contents
+			TxBuffer[(ushort)mOffset.BlockBCB1] = 9;
+			TxBuffer[(ushort)mOffset.BlockBCB2] = 0;
+			TxBuffer[(ushort)mOffset.BlockBCB3] = 0;
+			TxBuffer[(ushort)mOffset.BlockBCB4] = 0;
+
+			// Pack with the Command Block header
+			TxBuffer[(ushort)mOffset.CommandHeader] = 18;
+			TxBuffer[(ushort)mOffset.CommandByteCount] = 1;
+
+			// Pack the MegaComms Message Type
+			TxBuffer[(ushort)mOffset.MessageType] = 0;
+		}
+
+		public byte MuteCommand { get; set; }
+
+		public override void UpdateFpga()
+		{
+			// Pack the sequence no
+			TxBuffer[(ushort)mOffset.SequenceNo1] = (byte)(MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo & 0x00ff);
+			TxBuffer[(ushort)mOffset.SequenceNo2] = (byte)((MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo & 0xff00) >> 8);
+			TxBuffer[(ushort)mOffset.SequenceNo3] = (byte)((MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo & 0xff0000) >> 16);
+
+			// Packing command block contents
+
+			TxBuffer[(ushort)mOffset.MuteCommand] = (byte)(MuteCommand & 0xff) ;
+
+			// Pack with the Check Sum
+			TxBuffer[(ushort)mOffset.CheckSum] =  (byte)(TxBuffer[(ushort)mOffset.MessageType] +
+				TxBuffer[(ushort)mOffset.SequenceNo1] +
+				TxBuffer[(ushort)mOffset.SequenceNo2] +
+				TxBuffer[(ushort)mOffset.SequenceNo3] +
+				TxBuffer[(ushort)mOffset.CommandHeader] +
+				TxBuffer[(ushort)mOffset.CommandByteCount] +
+				TxBuffer[(ushort)mOffset.MuteCommand]);
+
+			TxBuffer[(ushort)mOffset.GlennsDummy] = 00;
+
+			if (MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxStream != null)
+			{
+				MainWindow.AudioClientThread.AudionetWorkFPGATxTD.WriteFPGA(TxBuffer);
+				MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo++;
+				// Wrap keeps the shared counter within 24 bits.
+				if (MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo > 0xffffff)
+				{
+					MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo = 0;
+				}
+			}
+		}
+	}    
+}
