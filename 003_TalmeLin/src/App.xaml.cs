@@ -1,8 +1,6 @@
 using Galritra;
 using Galritra.Objects;
-using TalmeLin.Devices;
 using TalmeLin.MultiLang;
-using TalmeLin.StateVariables;
 using System;
 using System.Collections;
 using System.Diagnostics;

@@ -14,20 +14,11 @@ namespace TalmeLin
     /// runs the bus copy/paste state machine, and tracks socket use on the I/O racks. A bus number
     /// of 255 means no bus is selected throughout.
     /// </summary>
-    public class AudioDevice : DeviceManager
+    public partial class AudioDevice : DeviceManager
     {
-        public IORackControl LocalIO_Rack;
-        public IORackControl Fx_IO_Rack;
-        public IORackControl Waves_IO_Rack;
-        public IORackControl Aux_IO_Rack;
         
-        public InputChannel[] InputChannelArray;
-        public StateVarsBlock CueRippleDataBlock { get; set; }
-        SelectedRippleParams selectedRippleParams;
         
-        MonitorModeCopy MonitorModeCopyObj;
 
-        StateVarsSwitch CopyAssignSw { get; set; }
 
 
         #region cue ripple data related

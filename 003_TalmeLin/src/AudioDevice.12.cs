@@ -18,26 +18,17 @@ using Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin
 {
-    public class AudioDevice : DeviceManager
+    public partial class AudioDevice : DeviceManager
     {
-        public UserOptionButtonCtl[] UserOptionControllerObj;
-        FxControllerObj FxController;
 
-        public AudioUserOptions UserOptions;
-        SelectedRippleParams selectedRippleParams;
 
         /// <summary>
         /// Last accepted bus counts, restored when a new count would overrun MaxOutputChannels.
         /// </summary>
-        byte OldFx;
-        byte OldGroup;
-        byte OldMatrix;
 
         /// <summary>
         /// Static, so the TFTP server and the DontSend flag are shared by every AudioDevice.
         /// </summary>
-        static Tftp.Net.TftpServer TFTP_Server;
-        static bool DontSend;
 
        //----------------------------------------------------------------------------------
         //                             TestOutputChannelStereo

@@ -744,7 +744,6 @@ namespace TalmeLin
         /// Matches the Process..._function and RackControlCustomNames_Functions handlers above,
         /// which take only the SvID.
         /// </summary>
-        public delegate void CommandHandler(StateVariableIDs.AudioDeviceIDs SvID);
 
         /// <summary>
         /// Static, so this flag is shared by every AudioDevice in the process.

@@ -3,7 +3,7 @@ namespace TalmeLin
     /// <summary>
     /// Class holding the <see cref="TA_Sport_Mapping_lookup56"/> and <see cref="TA_Sport_Mapping_lookup62"/> enums
     /// </summary>
-    public class DspDriver
+    public partial class DspDriver
     {
         /// <summary>
         /// lookup56 enum
