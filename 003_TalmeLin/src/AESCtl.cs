@@ -1,6 +1,6 @@
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra.Messages;
 using GalritraDataLib;
 using GalritraClassLib;

@@ -8,12 +8,11 @@ using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Net.WebSockets;
 
-using GalritraClassLib.Utils;
 using GalritraDataLib;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 
 
 namespace TalmeLin

@@ -1,6 +1,6 @@
 using System;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Microsoft.Win32;
 using CDC_Globals;
 using System.Collections.Generic;

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Galritra.DataBase;
 using Galritra.Objects;
-using Galritra.Properties;
-using Galritra.Security;
-using Galritra.Services;
-using Galritra.Services.RackMessage;
 using Tftp.Net;
 using CDC_Globals;
 

@@ -1,13 +1,10 @@
 #region Using Directives
 using Galritra.Objects;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Microsoft.Practices.EnterpriseLibrary.Logging.Formatters;
-using Galritra.DeviceMessage;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.DebugConsole;
+using static Galritra.Objects.StateVariablesIds;
 #endregion
 
 namespace TalmeLin

@@ -1,9 +1,7 @@
 using System;
 using Galritra.Objects;
-using Galritra.Data;
 using System.Windows;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Galritra.Data.Configurator.Panels;
 using DALRIVIK_Globals;
 
 namespace TalmeLin

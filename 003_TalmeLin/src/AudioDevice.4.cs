@@ -1,6 +1,6 @@
 using System;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.IO;
 using System.Text;

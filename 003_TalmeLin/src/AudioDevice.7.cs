@@ -3,22 +3,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Galritra.Objects;
-using Galritra.Objects.Processors;
-using Galritra.Objects.SwitchDrv;
-using Galritra.Objects.ValueDrivers;
-using Galritra.Util;
+using static Galritra.Objects.SwitchDrv;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.Data.SqlTypes;
 using GalritraDataLib;
-using GalritraDataLib.DBCommands;
-using GalritraDataLib.DSDriveManager;
-using GalritraDataLib.DeviceValueDrv;
-using GalritraDataLib.Vault;
-using GalritraDataLib.DeviceValueData;
-using GalritraDataLib.DSControlTypeList;
-using GalritraDataLib.DSGroup;
-using Galritra.Objects.StateVariablesIds;
-using GalritraDataLib.DSIPChannelModeList;
+using static Galritra.Objects.StateVariablesIds;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace TalmeLin

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using Galritra;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using CDC_Globals;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Galritra.Globals;
-using Galritra.MainMenu.Property_Forms;
+using static Galritra.Globals;
 namespace TalmeLin
 {
   public partial class AudioDevice : Galritra.Objects.DeviceManager

@@ -3,7 +3,7 @@ using System.Net;
 using System.IO;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using GalritraDataLib;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Tftp.Net;

@@ -1,5 +1,5 @@
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using System;
 using System.Collections.Generic;
 

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Galritra.Audio;
-using Galritra.Properties;
-using Galritra.Config.ConfigNodes;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.Utilities;
-using Galritra.GlobalSystemDefinitions;
+using static Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin
 {

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Galritra.Objects.Control;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds.StateVariableIDs;
+using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace TalmeLin
 {

@@ -1,5 +1,5 @@
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using GalritraDataLib;
 using CDC_Globals;
 using System;

@@ -1,6 +1,5 @@
 using Galritra.Objects;
 using Galritra.Messages;
-using Galritra.Data;
 using System.Net.Sockets;
 using System.Collections.Concurrent;
 

@@ -1,8 +1,7 @@
 using GalritraClassLib.Properties;
 using GalritraDataLib;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.Objects.StateVariablesIds.Ess;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra.Messages;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System;

@@ -6,7 +6,6 @@ using Galritra.Objects;
 using System.Threading;
 using System.Threading.Tasks;
 using Galritra.Messages;
-using Galritra.Data;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using GalritraClassLib.Properties;
 

@@ -1,5 +1,4 @@
 using Galritra.Messages;
-using Galritra.Data;
 
 
 namespace TalmeLin

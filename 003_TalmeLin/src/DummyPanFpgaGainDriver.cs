@@ -1,6 +1,5 @@
 using Galritra;
 using Galritra.Objects;
-using Galritra.Interfaces;
 using System;
 
 namespace TalmeLin

@@ -2,7 +2,7 @@ namespace TalmeLin
 {
     using System.Collections.Generic;
     using Galritra.Objects;
-    using Galritra.Objects.StateVariablesIds;
+    using static Galritra.Objects.StateVariablesIds;
     class Dynamics
     {
         #region Declarations  

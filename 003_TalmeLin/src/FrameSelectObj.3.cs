@@ -4,8 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.Properties;
+using static Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin
 {

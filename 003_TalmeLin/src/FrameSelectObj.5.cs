@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using CDCglobal.StoredFiles;
 
 using GalritraClassLib.Properties;
 
 using Galritra.Objects;
-using Galritra.Objects.Types;
-using Galritra.Objects.Labels;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 

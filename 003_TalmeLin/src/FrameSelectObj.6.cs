@@ -1,12 +1,10 @@
 using System;
 using Galritra;
-using Galritra.Data;
 using Galritra.Objects;
 using System.Windows;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Galritra.Events;
 using System.Runtime.CompilerServices;
 using InputChannelSvIds = Galritra.Objects.StateVariablesIds.StateVariableIDs.InputChannelSvIds;
 using OutputChannelSvIds = Galritra.Objects.StateVariablesIds.StateVariableIDs.OutputChannelSvIds;

@@ -8,11 +8,8 @@ namespace TalmeLin
     using Microsoft.Practices.EnterpriseLibrary.Logging;
 
     using Galritra;
-    using Galritra.Alarms;
-    using Galritra.Fasteners;
     using Galritra.Messages;
     using Galritra.Objects;
-    using Galritra.Properties;
 
     /// <summary>
     /// Audio object for one effect, owned by an FxUnitObj through FxParent.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Galritra;
 using Galritra.Objects;
 using Galritra.Messages;
-using Galritra.Data;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using GalritraClassLib.Properties;
 

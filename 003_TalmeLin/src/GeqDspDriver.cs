@@ -1,6 +1,5 @@
 using System;
 using SharedResources;
-using Galritra.Data;
 using TalmeLin;
 
 namespace TalmeLin

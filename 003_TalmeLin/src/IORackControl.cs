@@ -7,7 +7,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 using Galritra;
 using Galritra.Messages;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra.Objects;
 
 using GalritraClassLib.Properties;

@@ -1,14 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using StoredFiles;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra;
 using SharedResources;
 using Microsoft.CSharp;
 using static TalmeLin.DspDriver;
 using static TalmeLin.ZenonDriver;
-using DeviceManager;
 using static Galritra.Objects.SwitchPatcher;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 

@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using CommonShares;
-using Galritra.Properties;
 using Galritra.Objects;
-using Galritra.WindowForms;
-using CsiRemoteClient;
-using Galritra.HelperClasses.Objects;
 using System.Xml.Linq;
 using System.IO;
 using Tftp.Net;
-using CsiRemoteClient.Properties;
-using Galritra.ViewModels.FaderPanel;
 using CDC_Globals;
 using GalritraDataLib;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Galritra.Data;
-using Galritra.Properties;
 using Galritra.Objects;
 using System.Windows;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin
 {

@@ -1,11 +1,9 @@
 using System;
 using Galritra.Messages;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using DALRIVIK_Globals;
 using Galritra.Objects;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using GalritraClassLib.Xmlfile;
-using DspDriver;
 using System.Linq;
 using GalritraClassLib.Properties;
 using StateVariablesIds = Galritra.Objects.StateVariablesIds.StateVariableIDs;

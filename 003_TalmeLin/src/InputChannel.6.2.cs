@@ -1,6 +1,5 @@
 using Galritra.Messages;
 using Galritra.Objects;
-using GalritraDataLib.Nvram;
 using SharedResources;
 using System;
 using static GalritraDataLib.FirmwareIdentifiers;

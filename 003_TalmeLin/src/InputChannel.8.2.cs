@@ -2,17 +2,8 @@ namespace TalmeLin
 {
     using System;
     using Galritra.Objects;
-    using Galritra.EquipmentTypes.Interfaces;
-    using Galritra.Equipment.Tftp.ProtocolBuffers;
-    using Galritra.Properties;
     using Galritra.Equipment;
-    using Galritra.Database;
-    using Galritra.Appin;
-    using Galritra.Objects.StateVariablesIds.StateVariableIDs;
-    using DALRIVIKTypes;
-    using Galritra.Van;
-    using Galritra.Van.VanObjectInterfaces;
-    using Galritra.EquipmentTypes.Interfaces.AudioRack.emu;
+    using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
     public partial class InputChannel : AudioObject
     {

@@ -2,22 +2,17 @@
 
 using Galritra;
 using Galritra.Objects;
-using GalritraData.Objects;
 using System;
 using System.Timers;
-using SharedResources.Commands;
 using System.Runtime.CompilerServices;
-using Galritra.Util;
 using System.Windows.Automation;
 using System.Windows;
 using System.Diagnostics.SymbolStore;
 using Microsoft.Win32;
 using System.Windows.Controls;
-using Galritra.Properties;
-using GalritraData.Properties;
 using System.Linq;
 using System.Security.Policy;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 using System.Collections.Generic;

@@ -1,13 +1,7 @@
 using System;
 using Galritra;
-using Galritra.Network;
-using Galritra.Types;
-using GalritraData;
-using Galritra.Data;
 using Galritra.Messages;
-using Galritra.Properties;
 using Galritra.Objects;
-using Galritra.Database;
 
 namespace TalmeLin
 {

@@ -1,5 +1,4 @@
 using System;
-using Galritra.Interfaces;
 using Galritra.Objects;
 using TalmeLin.Dspdrivers;
 

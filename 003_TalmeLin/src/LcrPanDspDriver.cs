@@ -1,5 +1,4 @@
 using SharedResources;
-using Galritra.Data;
 using TalmeLin;
 using Galritra.Objects;
 using System.Windows;

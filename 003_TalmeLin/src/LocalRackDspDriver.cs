@@ -1,5 +1,4 @@
 using System;
-using GalritraClassLib.Logger;
 using SharedResources;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using GalritraClassLib.Properties;

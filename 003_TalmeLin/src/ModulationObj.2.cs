@@ -1,8 +1,6 @@
-using Galritra.Events;
-using Galritra.Events.EventHandlers;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using System;
 using System.Collections.Generic;
 using System.Linq;

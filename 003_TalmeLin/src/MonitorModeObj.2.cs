@@ -8,7 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Galritra;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using GalritraClassLib.Properties;
 using TalmeLin;
 

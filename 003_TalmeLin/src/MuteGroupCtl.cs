@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Galritra;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace TalmeLin

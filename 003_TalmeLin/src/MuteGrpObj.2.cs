@@ -1,6 +1,6 @@
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra.Messages;
 using GalritraClassLib.Properties;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Mci;
 namespace TalmeLin
 {
     class MuteGrpObj : Galritra.Objects.AudioObject

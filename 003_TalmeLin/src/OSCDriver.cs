@@ -1,6 +1,5 @@
 using System;
 using Galritra;
-using Galritra.Interfaces;
 using Galritra.Objects;
 
 namespace TalmeLin

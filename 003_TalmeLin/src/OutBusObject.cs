@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Galritra.Objects;
 
 using SharedResources;
-using Galritra.Data.ScreenModels;
 
 
 namespace TalmeLin

@@ -6,7 +6,6 @@ using Galritra.Messages;
 using Galritra.Objects;
 using GalritraDataLib;
 using SharedResources;
-using StoredFiles;
 using static Galritra.Objects.BaseObject;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 

@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.Runtime.InteropServices;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Interfaces;
 
 namespace TalmeLin
 {

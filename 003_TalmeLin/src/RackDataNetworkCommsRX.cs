@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using Galritra.Objects;
 using System.Threading;
 using System.Runtime.InteropServices;
-using Galritra.DataLib;
 
 using Microsoft.Win32;
 using Microsoft.Practices.EnterpriseLibrary.Logging;

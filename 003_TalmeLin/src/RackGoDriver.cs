@@ -1,6 +1,5 @@
 using Galritra.Objects;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using dalrivik.shared;
 
 namespace TalmeLin
 {

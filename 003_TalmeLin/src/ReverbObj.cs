@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Galritra.Data;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using GalritraClassLib.Properties;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 

@@ -4,7 +4,7 @@ namespace TalmeLin
     using System.Collections.Generic;
     using Galritra;
     using Galritra.Objects;
-    using Galritra.Objects.StateVariablesIds;
+    using static Galritra.Objects.StateVariablesIds;
     using GalritraClassLib.Properties;
     using Galritra.Messages;
     using Microsoft.Practices.EnterpriseLibrary.Logging;

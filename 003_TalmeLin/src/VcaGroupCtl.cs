@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using Galritra.Messages;
 using GalritraClassLib.Properties;
 using Microsoft.Practices.EnterpriseLibrary.Logging;

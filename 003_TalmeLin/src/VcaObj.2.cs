@@ -1,7 +1,5 @@
-using Galritra.Expressions;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.Types;
+using static Galritra.Objects.StateVariablesIds;
 using System;
 using System.Collections.Generic;
 using System.Linq;

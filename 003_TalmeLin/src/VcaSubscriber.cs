@@ -1,4 +1,3 @@
-using TalmeLin.Structures;
 using Galritra.Objects;
 
 namespace TalmeLin

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Galritra;
-using Microsoft.Surface;
-using Microsoft.Surface.Presentation.Generic;
 using Microsoft.Surface.Presentation.Controls;
-using Microsoft.Practices.EnterpriseLibrary;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using CDC_Globals;
 using System.Windows.Controls;
@@ -14,16 +11,10 @@ using System.Threading;
 using GalritraDataLib;
 using System.ComponentModel;
 using Galritra.Objects;
-using GalritraDataLib.Configuartion;
-using GalritraDataLib.LayerLibItem;
-using GalritraDataLib.Layers;
+using static GalritraDataLib.LayerLibItem;
 using System.Windows.Threading;
-using GalritraClassLib.GUIControls;
-using GalritraClassLib.Filters;
 using System.Windows.Media;
-using GalritraDataLib.WebWords;
 using System.Runtime;
-using GalritraDataLib.Warnings;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace Etype_MainSurface

@@ -1,13 +1,8 @@
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.Preferences;
-using Galritra.Objects.StateVariablesIds;
-using Galritra.Objects.Utility;
-using Galritra.Properties;
+using static Galritra.Objects.Preferences;
+using static Galritra.Objects.StateVariablesIds;
 using CDC_Globals;
-using ObjectsNameSpace;
-using StaticHelperClassesNamespace;
-using SurfaceMonitoring;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
-using GalritraClassLib.GUIControls;
+using static Galritra.Objects.StateVariablesIds;
 using System.ComponentModel;
 
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.Windows.Controls.Primitives;
-using EcoIndependentWindows;
 using System.Windows;
-using Microsoft.Expression.Drawing.Core;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using Microsoft.Win32;

@@ -2,10 +2,8 @@ namespace Etype_MainSurface
 {
 	using Galritra;
 	using Galritra.Objects;
-	using Galritra.Objects.StateVariablesIds;
+	using static Galritra.Objects.StateVariablesIds;
 	using GalritraDataLib;
-	using EcoIndependentWindows;
-	using MemRetention;
 	using Microsoft.Win32;
 	using System;
 	using System.Collections.Generic;

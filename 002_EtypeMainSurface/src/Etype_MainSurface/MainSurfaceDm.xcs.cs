@@ -6,15 +6,10 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Galritra;
-using Galritra.Global;
-using Galritra.JSON;
 using Galritra.Messages;
 using Galritra.Objects;
-using GalritraClassLib.GUIControls;
 using GalritraDataLib;
-using GalritraDataLib.Configuration;
-using GalritraDataLib.Layer;
-using GalritraDataLib.LayerLibItem;
+using static GalritraDataLib.LayerLibItem;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using Galritra.Properties;
-using TalmeLin.StateVariables;
 using TalmeLin.DspDriver;
-using TalmeLin.EtypeTypes;
 using Galritra;
 using Galritra.Objects;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 
 namespace TalmeLin.Devices
 {

@@ -2,9 +2,6 @@ using System;
 using System.Timers;
 using System.Windows;
 using CDC_Globals;
-using CdcControls;
-using CliClient;
-using Galritra.Properties;
 using Etype_MainSurface;
 using Microsoft.Surface.Presentation.Controls;
 

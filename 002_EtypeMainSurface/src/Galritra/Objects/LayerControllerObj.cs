@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml;
-using Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds;
 using GalritraDataLib;
 using CDC_Globals;
 using Etype_MainSurface;
