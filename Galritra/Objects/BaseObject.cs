@@ -7,7 +7,7 @@ namespace Galritra.Objects
     /// <summary>
     /// Root of every object of the console framework.
     /// </summary>
-    public class BaseObject
+    public partial class BaseObject
     {
         /// <summary>
         /// Logs the calling thread's stack; the callers use it in catch blocks after logging.
