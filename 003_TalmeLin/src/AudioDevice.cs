@@ -4,6 +4,7 @@ using System.IO;
 using Galritra;
 using Galritra.Objects;
 using static Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 using GalritraDataLib;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Tftp.Net;

@@ -9,7 +9,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace TalmeLin
 {
-    public partial class DspDriver
+    public partial class DspDriver : Galritra.Objects.BaseObject
     {
        /// <summary>
        /// Native entry point in DSPInterface.dll using the C calling convention. The declared
@@ -839,6 +839,11 @@ namespace TalmeLin
         /// </summary>
         public static float Embedded_Mute, Min_dBs, Zero_dBs, Max_dBs, Min_DSP_dBs, Min_Mic_dBs, FaderCutoff_dBs, BusFollowCutoff_dBs, MonoMix_dBs, TripleMix_dBs;
         public static byte Channel_Mute, Channel_OFF, Channel_ON, Channel_UnMute;
+        /// <summary>
+        /// Trim put on both monitor mix channels when the monitors go mono: each side then carries
+        /// left plus right, so each is taken down 6 dB.
+        /// </summary>
+        public static float Monitors_On_Mono_Trim = -6.0f;
         /// <summary>
         /// Lookups in these maps compare float keys for exact equality. A value reached by
         /// arithmetic can miss a key that prints the same. Reading a missing key through the

@@ -36,5 +36,13 @@ namespace TalmeLin
         public const string SamMasterThreadName         = "SAM Master Surface Pipe Thread";
         public const string SamSlavePipeName            = "samslavesurface";
         public const string SamSlaveThreadName          = "SAM Slave Surface Pipe Thread";
+
+        /// <summary>
+        /// Reports an error caught by an audio object; the framework's report does the work.
+        /// </summary>
+        public static void ReportMsgError(System.Exception e)
+        {
+            Galritra.Globals.ReportMsgError(e);
+        }
     }
 }

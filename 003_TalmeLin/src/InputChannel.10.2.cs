@@ -6,8 +6,6 @@ using Galritra;
 using SharedResources;
 using Microsoft.CSharp;
 using static TalmeLin.DspDriver;
-using static TalmeLin.ZenonDriver;
-using static Galritra.Objects.SwitchPatcher;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 

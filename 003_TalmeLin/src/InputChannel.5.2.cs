@@ -3,6 +3,7 @@ using Galritra.Messages;
 using static Galritra.Objects.StateVariablesIds;
 using DALRIVIK_Globals;
 using Galritra.Objects;
+using static TalmeLin.DspDriver;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.Linq;
 using GalritraClassLib.Properties;

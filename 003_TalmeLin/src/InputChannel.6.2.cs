@@ -2,12 +2,7 @@ using Galritra.Messages;
 using Galritra.Objects;
 using SharedResources;
 using System;
-using static GalritraDataLib.FirmwareIdentifiers;
-using static TalmeLin.AudioObjectFactory;
 using static TalmeLin.InputChannel;
-using static TalmeLin.MainCommandControllers;
-using static TalmeLin.Modules;
-using static TalmeLin.ProcessingModule;
 using StateIds = Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace TalmeLin

@@ -4,6 +4,7 @@ namespace TalmeLin
     using Galritra.Objects;
     using Galritra.Equipment;
     using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
+    using static Galritra.Objects.StateVariablesIds;
 
     public partial class InputChannel : AudioObject
     {

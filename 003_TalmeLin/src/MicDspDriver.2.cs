@@ -4,7 +4,6 @@ namespace TalmeLin
     using System;
     using System.Linq;
     using static Galritra.Objects.BaseObject;
-    using static TalmeLin.InputDriver;
     using static TalmeLin.DspDriver;
     using static TalmeLin.AudioDevice;
     using static TalmeLin.MainWindow;

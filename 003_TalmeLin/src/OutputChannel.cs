@@ -6,6 +6,7 @@ using Galritra.Messages;
 using Galritra.Objects;
 using GalritraDataLib;
 using SharedResources;
+using TalmeLin.Devices;
 using static Galritra.Objects.BaseObject;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Galritra.Messages;
+
 namespace Galritra.Objects
 {
     /// <summary>
@@ -6,5 +9,48 @@ namespace Galritra.Objects
     /// </summary>
     public partial class DeviceManager : BaseObject
     {
+        /// <summary>Every object of the device by handle.</summary>
+        public Dictionary<ushort, BaseObject> ObjectMap { get; } = new Dictionary<ushort, BaseObject>();
+
+        /// <summary>Every object of the device by name.</summary>
+        public Dictionary<string, BaseObject> ObjectNameMap { get; } = new Dictionary<string, BaseObject>();
+
+        /// <summary>The next free handle: objects take Handle = currentHandle++.</summary>
+        public ushort currentHandle { get; set; }
+
+        /// <summary>The server this device is; messages for it are delivered locally.</summary>
+        public Message.eServerIDs DeviceServerID { get; set; }
+
+        /// <summary>The pipes to the other servers.</summary>
+        public AudioPipes TxTreads { get; set; }
+
+        internal override DeviceManager Manager
+        {
+            get { return this; }
+        }
+
+        /// <summary>
+        /// Sends a message: to the object DestHandle of this device when DestServerID is this
+        /// device, otherwise over the pipes. Returns 0, or the pipes' status.
+        /// </summary>
+        public virtual int DmSendMessage(Message mess)
+        {
+            if (mess.DestServerID == DeviceServerID)
+            {
+                ObjectMap[mess.DestHandle].EntryPointMessage(mess);
+                return 0;
+            }
+            return TxTreads.SendServerMessage(mess);
+        }
+
+        /// <summary>Writes a block to a USB device; a device with a USB link overrides it.</summary>
+        public virtual void CallUsbWriteFunction(int device, byte[] data)
+        {
+        }
+
+        /// <summary>Receives a block read from USB; a device with a USB link overrides it.</summary>
+        public virtual void ReceiveUSBMessage(byte[] DataBlock)
+        {
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TalmeLin.DspDriver;
 using Galritra;
 using Galritra.Objects;
 using static Galritra.Objects.StateVariablesIds;
@@ -209,7 +208,7 @@ namespace TalmeLin.Devices
                 GEQColourSwitch_Sv[BandIndex].NotifySubscriber();
                 GEQONSwitch_Sv[BandIndex].Data = 0;
                 GEQONSwitch_Sv[BandIndex].NotifySubscriber();
-                GraphicsEqArray[BandIndex].Data = DspDriver.DspDriver.Zero_dBs;
+                GraphicsEqArray[BandIndex].Data = DspDriver.Zero_dBs;
                 GraphicsEqArray[BandIndex++].NotifySubscriber();
             }
             GeqDriver.GeqFlat(0f);
@@ -234,7 +233,7 @@ namespace TalmeLin.Devices
 
             // A band more than the tolerance away from 0 dB gets colour 0x44; otherwise it gets 0.
             // For example, -3 dB gets 0x44.
-            if ((GraphicsEqArray[GEQBandArrayIndex].Data > (DspDriver.DspDriver.Zero_dBs + FLOAT_Constant_Tolerance)) || (GraphicsEqArray[GEQBandArrayIndex].Data < (DspDriver.DspDriver.Zero_dBs - FLOAT_Constant_Tolerance)) )
+            if ((GraphicsEqArray[GEQBandArrayIndex].Data > (DspDriver.Zero_dBs + FLOAT_Constant_Tolerance)) || (GraphicsEqArray[GEQBandArrayIndex].Data < (DspDriver.Zero_dBs - FLOAT_Constant_Tolerance)) )
             {
                 GEQColourSwitch_Sv[GEQBandArrayIndex].Data = (byte)0x44;
                 GEQColourSwitch_Sv[GEQBandArrayIndex].NotifySubscriber();
@@ -262,14 +261,14 @@ namespace TalmeLin.Devices
 
             // The flatness test must be made before the gain is overwritten, because the overwrite
             // makes the band read as flat.
-            if ((GraphicsEqArray[GEQBandArrayIndex].Data > (DspDriver.DspDriver.Zero_dBs + FLOAT_Constant_Tolerance)) || (GraphicsEqArray[GEQBandArrayIndex].Data < (DspDriver.DspDriver.Zero_dBs - FLOAT_Constant_Tolerance)))
+            if ((GraphicsEqArray[GEQBandArrayIndex].Data > (DspDriver.Zero_dBs + FLOAT_Constant_Tolerance)) || (GraphicsEqArray[GEQBandArrayIndex].Data < (DspDriver.Zero_dBs - FLOAT_Constant_Tolerance)))
             {
                 // The saved gain has to be captured before the band is set to 0 dB, or it would be
                 // lost.
                 GEQBandGain_Sv[GEQBandArrayIndex].Data = GraphicsEqArray[GEQBandArrayIndex].Data;
                 GEQONSwitch_Sv[GEQBandArrayIndex].NotifySubscriber();
 
-                GraphicsEqArray[GEQBandArrayIndex].Data = DspDriver.DspDriver.Zero_dBs;
+                GraphicsEqArray[GEQBandArrayIndex].Data = DspDriver.Zero_dBs;
                 GraphicsEqArray[GEQBandArrayIndex].NotifySubscriber();
 
                 GEQColourSwitch_Sv[GEQBandArrayIndex].Data = 0;

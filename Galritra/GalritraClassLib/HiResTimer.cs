@@ -1,0 +1,9 @@
+namespace GalritraClassLib.Objects
+{
+    /// <summary>
+    /// A high-resolution timer.
+    /// </summary>
+    public class HiResTimer
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Galritra.Objects
+{
+    /// <summary>
+    /// One hardware switch (key with LED) of the surface.
+    /// </summary>
+    public class SwitchObj : SurfaceObject
+    {
+        public SwitchObj(DeviceManager dm) : base(dm)
+        {
+        }
+    }
+}
