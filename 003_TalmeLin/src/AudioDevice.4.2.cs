@@ -349,7 +349,7 @@ namespace TalmeLin
         {
             BaseObject bob;
             ObjectNameMap.TryGetValue(BaseObject.VcaControllerNames[ChannelNo + 1], out bob);
-            StateVarsSwitch vcaSoloSwitchSv = (StateVarsSwitch)((VcaObj)bob).getSV((ushort)DALRIVIK_Globals.VcaObj.StateVarNames.VCA_SoloSw);
+            StateVarsSwitch vcaSoloSwitchSv = (StateVarsSwitch)((VcaObj)bob).getSV((ushort)VcaObj.StateVarNames.VCA_SoloSw);
             vcaSoloSwitchSv.Data = VcaOffSoloColour;
             vcaSoloSwitchSv.NotifySubscriber();
             VcaSoloCount--;

@@ -102,6 +102,7 @@ namespace TalmeLin
             // Every attached id gets the same handler. The id passed back to it is used to look
             // the variable up again at notify time.
             SvFunctionMap[svID] = FindAndNotify;
+            sv.Parent = this;
         }
         private void AttachStringSv(StateVariableIDs.AudioDeviceIDs svID)
         {

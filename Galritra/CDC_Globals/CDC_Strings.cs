@@ -12,15 +12,4 @@ namespace CDC_Globals
         public const string STR_CDC_ColdStartFlag = "ColdStart";
         public const string STR_CDC_WarmStartFlag = "WarmStart";
     }
-
-    /// <summary>
-    /// Process names of the surface programs.
-    /// </summary>
-    public static class Globals
-    {
-        public const string STR_LeftMasterSurfaceName = "LeftMasterSurface";
-        public const string STR_LeftSlaveSurfaceName = "LeftSlaveSurface";
-        public const string STR_RightMasterSurfaceName = "RightMasterSurface";
-        public const string STR_RightSlaveSurfaceName = "RightSlaveSurface";
-    }
 }

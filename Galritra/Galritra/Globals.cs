@@ -9,6 +9,11 @@ namespace Galritra
     /// </summary>
     public static class Globals
     {
+        public const string STR_LeftMasterSurfaceName = "LeftMasterSurface";
+        public const string STR_LeftSlaveSurfaceName = "LeftSlaveSurface";
+        public const string STR_RightMasterSurfaceName = "RightMasterSurface";
+        public const string STR_RightSlaveSurfaceName = "RightSlaveSurface";
+
         /// <summary>Object name of the audio rack device.</summary>
         public const string STR_AudioRackName = "AudioRack";
         /// <summary>Host name of the mixer engine PC.</summary>

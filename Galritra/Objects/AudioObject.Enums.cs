@@ -1,3 +1,5 @@
+using static Galritra.Objects.StateVariablesIds;
+
 namespace Galritra.Objects
 {
     public partial class AudioObject
@@ -145,6 +147,73 @@ namespace Galritra.Objects
         {
             /// <summary>Talkback mode of a mix-mode channel.</summary>
             public const byte MixMode_TB_Mode_Colour = (byte)SwitchDrv.SwitchColours.YellowRGB;
+        }
+
+        /// <summary>
+        /// The state variables that the audio device reads on other objects by name, each equal to
+        /// the id under which that object keeps it (CH_ on an input channel, OP_ on an output
+        /// channel, VCA_ on a VCA group, the rest on the monitor controller).
+        /// </summary>
+        public enum StateVarNames : ushort
+        {
+            CH_SoloSw = (ushort)StateVariableIDs.InputChannelSvIds.ChannelSoloStatus,
+            CH_MuteData = (ushort)StateVariableIDs.InputChannelSvIds.ChannelOn,
+            OP_SoloSw = (ushort)StateVariableIDs.OutputChannelSvIds.OutputSoloStatus,
+            VCA_SoloSw = (ushort)StateVariableIDs.VcaGroupIDs.VcaSoloStatus,
+            VCA_MuteData = (ushort)StateVariableIDs.VcaGroupIDs.VcaOn,
+            SOLO_Active = (ushort)StateVariableIDs.MonitorControlIDs.Solo_Clear_Switch,
+            SOLO_SOLO_PeakScribbleMode = (ushort)StateVariableIDs.MonitorControlIDs.Solo_Clear_Colour,
+            Mon_Dim_SW = (ushort)StateVariableIDs.MonitorControlIDs.Monitor_Dim_SW,
+        }
+
+        /// <summary>Levels the FPGA mixers are set to when the bus modes are rebuilt.</summary>
+        public enum BackupLevelScriptNumbers : uint
+        {
+            SetMixBusMixer = 0,
+            SetMatrixMixer = 1,
+            UpdateMonitorMixer = 2,
+        }
+
+        /// <summary>The talkback actions, as the monitor controller's talkback switch ids.</summary>
+        public static class AudioDataStreamGenerator
+        {
+            public enum ActionCodes : ushort
+            {
+                ActionCode_TalkToBus1 = (ushort)StateVariableIDs.MonitorControlIDs.Talkback_On,
+                ActionCode_TalkToMonitor = (ushort)StateVariableIDs.MonitorControlIDs.Ext_TB_To_Monitor_SW,
+                ActionCode_Talk_From_External = (ushort)StateVariableIDs.MonitorControlIDs.Ext_TB_To_Phones_SW,
+                ActionCode_Talk_From_Internal = (ushort)StateVariableIDs.MonitorControlIDs.Int_TB_To_Phones_SW,
+            }
+        }
+
+        /// <summary>Console colour values.</summary>
+        public static class ConsoleLib
+        {
+            /// <summary>Colours of an on/off status switch (the channel LED bytes).</summary>
+            public enum eOnOffStatusColour : byte
+            {
+                OFF_USED = 17,
+                LIT_SEND = 32,
+            }
+        }
+
+        /// <summary>Ids of the engine's network state variables.</summary>
+        public static class EngCtl
+        {
+            public static class NetworkSvEnumerations
+            {
+                /// <summary>Audio device requests sent by the controls.</summary>
+                public enum eAudioDevice : ushort
+                {
+                    SOLO_CLEAR = 0,
+                }
+            }
+        }
+
+        /// <summary>DSP module numbers of the output channels: output n is Audiooutputchannel1 + n.</summary>
+        public static class moduleaudiooutputchannel
+        {
+            public const uint Audiooutputchannel1 = 640;
         }
     }
 }

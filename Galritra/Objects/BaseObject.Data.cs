@@ -22,7 +22,7 @@ namespace Galritra.Objects
         /// <summary>An unset byte in channel and bus lists.</summary>
         public const int INVALID_BYTE = 0xFF;
         /// <summary>No bus selected.</summary>
-        public const ushort BusNone = 0xFF;
+        public const byte BusNone = 0xFF;
         /// <summary>State variables built with this flag are put back to their default on a reset.</summary>
         public const bool ReSettableSV = true;
         /// <summary>Object name sent after the last object of an object sync.</summary>
@@ -321,6 +321,7 @@ namespace Galritra.Objects
             PreEQ = 6,
             PreFader = 7,
             Pre_EQ = 8,
+            Mute = 9,
         }
 
         /// <summary>Listen state of a channel.</summary>

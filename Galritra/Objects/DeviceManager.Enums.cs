@@ -27,5 +27,16 @@ namespace Galritra.Objects
             BLACK = 0,
             MUSTARD = 1,
         }
+
+        /// <summary>Data of the cue ripple.</summary>
+        public static class StaticCueData
+        {
+            /// <summary>The type byte of a cue ripple block: 0 an output (mix) channel, otherwise an input.</summary>
+            public enum ChannelType
+            {
+                MixChannel = 0,
+                InputChannel = 1,
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Galritra.Messages;
 
 namespace Galritra.Objects
@@ -51,6 +52,17 @@ namespace Galritra.Objects
         /// <summary>Receives a block read from USB; a device with a USB link overrides it.</summary>
         public virtual void ReceiveUSBMessage(byte[] DataBlock)
         {
+        }
+
+        /// <summary>Where each input DSP module sits in the device: entry m is module m.</summary>
+        public AudioChannelIndex[] AudioChannelIndexArray { get; } =
+            Enumerable.Range(0, SystemInputChannelNames.Length).Select(i => new AudioChannelIndex { InputsInDevice = (ushort)i }).ToArray();
+
+        /// <summary>The place of one input DSP module in the device.</summary>
+        public class AudioChannelIndex
+        {
+            /// <summary>The input channel number (index of SystemInputChannelNames) the module serves.</summary>
+            public ushort InputsInDevice { get; set; }
         }
     }
 }

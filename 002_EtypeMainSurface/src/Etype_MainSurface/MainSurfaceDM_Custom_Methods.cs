@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Galritra;
-using Microsoft.Surface.Presentation.Controls;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using CDC_Globals;
 using System.Windows.Controls;

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static Galritra.Objects.Equalizer;
 
 namespace Etype_MainSurface
 {

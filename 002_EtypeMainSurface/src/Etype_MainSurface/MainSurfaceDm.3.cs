@@ -208,9 +208,9 @@ namespace Etype_MainSurface
 
             // The window mapped to SvID must be a BusControlSmall. A missing entry leaves null,
             // and the Dispatcher call then throws.
-            BusControlSmall BusControlSmall =       (BusControlSmall)MyWindow;
+            BusControlSmall busControlSmall =       (BusControlSmall)MyWindow;
 
-            BusControlSmall.Dispatcher.BeginInvoke(new UpdateSingleBusStatus(UpdateSingleBusControlName), SvID);
+            busControlSmall.Dispatcher.BeginInvoke(new UpdateSingleBusStatus(UpdateSingleBusControlName), SvID);
         }
 
         public void MetersBrightness_Function(StateVariablesIds.StateVariableIDs.SurfaceDeviceIDs SvID)

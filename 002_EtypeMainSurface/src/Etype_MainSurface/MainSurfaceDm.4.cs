@@ -3,6 +3,7 @@ namespace Etype_MainSurface
 	using Galritra;
 	using Galritra.Objects;
 	using static Galritra.Objects.StateVariablesIds;
+	using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 	using GalritraDataLib;
 	using Microsoft.Win32;
 	using System;
@@ -10,7 +11,6 @@ namespace Etype_MainSurface
 	using System.Linq;
 	using System.Windows;
 	using System.Windows.Media.Animation;
-	using Galritra.Objects.CC08Table;
 
 	public partial class MainSurfaceDm : SurfaceDevice, System.ComponentModel.INotifyPropertyChanged
 	{

@@ -22,8 +22,6 @@ using Galritra;
 using System.Diagnostics;
 using Etype_MainSurface;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using EventLogEntry = Microsoft.Practices.EnterpriseLibrary.Logging.EventLogEntry;
-using Microsoft.Surface.Presentation.Controls;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using System.Collections.ObjectModel;

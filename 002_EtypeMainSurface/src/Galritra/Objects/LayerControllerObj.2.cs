@@ -3,7 +3,6 @@ using System.Timers;
 using System.Windows;
 using CDC_Globals;
 using Etype_MainSurface;
-using Microsoft.Surface.Presentation.Controls;
 
 namespace Galritra.Objects
 {

@@ -12,7 +12,6 @@ using GalritraDataLib;
 using CDC_Globals;
 using Etype_MainSurface;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Microsoft.Surface.Presentation.Controls;
 
 namespace Galritra.Objects
 {
