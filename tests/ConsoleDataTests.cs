@@ -101,5 +101,28 @@ namespace Tests
         {
             Assert.Equal((ushort)socket, BaseObject.ConvertAuxInputPatch((ushort)patch));
         }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(9)]
+        [InlineData(12)]
+        public void Analogue_socket_patches_are_read_back_as_the_same_socket(int socket)
+        {
+            BaseObject.InputAudioPatch patch = 0;
+            new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, (ushort)socket, ref patch);
+            Assert.Equal((ushort)socket, BaseObject.ConvertAuxInputPatch((ushort)patch));
+        }
+
+        [Fact]
+        public void A_page_without_sockets_gives_no_patch()
+        {
+            BaseObject.InputAudioPatch input = BaseObject.InputAudioPatch.DANTE_INPUT_1;
+            BaseObject.OutputAudioPatch output = BaseObject.OutputAudioPatch.DANTE_OUTPUT_1;
+            AudioObject channel = new AudioObject(null);
+            channel.RemoteInputSocketAssignment(BaseObject.TabMode.RACK1, 3, ref input);
+            channel.RemoteOutputSocketAssignment(BaseObject.TabMode.RACK1, 3, ref output);
+            Assert.Equal(BaseObject.InputAudioPatch.No_Source, input);
+            Assert.Equal(BaseObject.OutputAudioPatch.NO_source_Channel_Silenced, output);
+        }
     }
 }

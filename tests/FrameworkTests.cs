@@ -212,5 +212,38 @@ namespace Tests
             Assert.True(surfaceObject.Arrived.WaitOne(5000));
             Assert.Equal(1, surfaceObject.On.Data);
         }
+
+        [Fact]
+        public void CueRippleSelectionKeepsEachChannelsItemsUntilCleared()
+        {
+            SelectedRippleParams ripple = new SelectedRippleParams { NumberOfMixChannels = 3 };
+            ripple.SetChannelParams(new byte[] { 1, 5, 1, 0, 1 });
+            ripple.SetChannelParams(new byte[] { 0, 2, 0, 1, 0 });
+            ripple.SetChannelParams(new byte[] { 1, 7, 1, 1, 1 });
+            ripple.SetChannelParams(new byte[] { 1, 7, 0, 0, 0 });
+
+            byte[] selected = ripple.GetSelectedChannels();
+            Assert.Equal(1, selected[5]);
+            Assert.Equal(0, selected[7]);
+            Assert.Equal(1, selected[BaseObject.MaxInputChannels + 2]);
+            Assert.Equal(new byte[] { 1, 5, 1, 0, 1 }, ripple.GetSelectedItems4Channel(BaseObject.SystemInputChannelNames[5]));
+            Assert.Empty(ripple.GetSelectedItems4Channel(BaseObject.SystemInputChannelNames[7]));
+            Assert.Contains("Items=\"010001\"", ripple.ConvertToXML());
+
+            ripple.ClearAll();
+            Assert.DoesNotContain((byte)1, ripple.GetSelectedChannels());
+        }
+
+        [Fact]
+        public void XmlSplitterPartsRejoinToTheWholeText()
+        {
+            string text = new string('x', XmlMsgSplitter.MaxPartLength * 2 + 10);
+            XmlMsgSplitter splitter = new XmlMsgSplitter();
+            splitter.TxMessage(text);
+
+            Assert.Equal(3, splitter.MsgPartsToSend.Count);
+            Assert.StartsWith("3/3:", splitter.MsgPartsToSend[2]);
+            Assert.Equal(text, string.Concat(splitter.MsgPartsToSend.ConvertAll(p => p.Substring(p.IndexOf(':') + 1))));
+        }
     }
 }

@@ -16,7 +16,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 using static Galritra.Globals;
 using Color = System.Windows.Media.Color;
-using static CDC_Globals.Globals;
 using static Galritra.Messages.Message;
 
 namespace TalmeLin

@@ -1,5 +1,6 @@
 using Galritra;
 using Galritra.Objects;
+using TalmeLin.Devices;
 using TalmeLin.MultiLang;
 using System;
 using System.Collections;

@@ -115,7 +115,7 @@ namespace TalmeLin
                             break;
                     }
 
-                    LocalMixerLevelDriver.MixerLevel = (uint)InputChannel.BackupLevelScriptNumbers.SetMatrixMixer;
+                    LocalMixerLevelDriver.MixerLevel = (ushort)InputChannel.BackupLevelScriptNumbers.SetMatrixMixer;
                     LocalMixerLevelDriver.UpdateFpga();
                 }
                 else
@@ -165,7 +165,7 @@ namespace TalmeLin
                             curBusArray[auxBuses++] = (busMixCount | 128);
                             break;
                     }
-                    LocalMixerLevelDriver.MixerLevel = (uint)InputChannel.BackupLevelScriptNumbers.SetMixBusMixer;
+                    LocalMixerLevelDriver.MixerLevel = (ushort)InputChannel.BackupLevelScriptNumbers.SetMixBusMixer;
                     LocalMixerLevelDriver.UpdateFpga();
                 }
                 busMixCount++;
@@ -182,7 +182,7 @@ namespace TalmeLin
                     LocalMixerLevelDriver.FpgaMixerNumber =
                       (byte)DspDriver.getBusToMixerAndBlock(DspDriver.MonitorIndexlookup(Count)).m_MixerNumber;
 
-                    LocalMixerLevelDriver.MixerLevel = (uint)InputChannel.BackupLevelScriptNumbers.UpdateMonitorMixer;
+                    LocalMixerLevelDriver.MixerLevel = (ushort)InputChannel.BackupLevelScriptNumbers.UpdateMonitorMixer;
                     LocalMixerLevelDriver.UpdateFpga();
                 }
             }

@@ -408,7 +408,7 @@ namespace TalmeLin
                             PrevMonitorDimSv.Data = monitorDim.Data;
                             monitorDim.Data = (byte)1;
                             monitorDim.NotifySubscriber();
-                            monCntrl.MonitorDimFunction(Mon_Dim_SW);
+                            monCntrl.MonitorDimFunction((ushort)MonitorCtl.StateVarNames.Mon_Dim_SW);
                             SavedMonDim = true;
                         }
                     }
@@ -516,7 +516,7 @@ namespace TalmeLin
 
             monitorDim.Data = PrevMonitorDimSv.Data;
             monitorDim.NotifySubscriber();
-            SourceCntrl.MonitorDimFunction(Mon_Dim_SW);
+            SourceCntrl.MonitorDimFunction((ushort)MonitorCtl.StateVarNames.Mon_Dim_SW);
             SavedMonDim = false;
 
             for (int index = 0; index < BaseObject.MaxInputChannels; index++)

@@ -2,6 +2,7 @@ using GalritraClassLib.Properties;
 using GalritraDataLib;
 using Galritra.Objects;
 using static Galritra.Objects.StateVariablesIds;
+using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 using Galritra.Messages;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System;

@@ -770,10 +770,10 @@ namespace TalmeLin
                 var widthIdx = (ushort)(basesv >> 1);
 
                 //get path type and width
-                var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)AudioDevice.OutputChannelSvIds.OutputChannelBusModeSw + basesv));
+                var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                 var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                var widthsv = base.Parent.getSV((ushort)((ushort)AudioDevice.OutputBusSvIds.ChannelBusWidthSw + widthIdx));
+                var widthsv = base.Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
                 var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                 var panGroupEnable =(StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -829,10 +829,10 @@ namespace TalmeLin
                         var widthIdx = (ushort)(basesv >> 1);
 
                         //get path type and width
-                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)AudioDevice.OutputChannelSvIds.OutputChannelBusModeSw + basesv));
+                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)AudioDevice.OutputBusSvIds.ChannelBusWidthSw + widthIdx));
+                        var widthsv = Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -871,10 +871,10 @@ namespace TalmeLin
                         var widthIdx = (ushort)(basesv >> 1);
 
                         //get path type and width
-                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)AudioDevice.OutputChannelSvIds.OutputChannelBusModeSw + basesv));
+                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)AudioDevice.OutputBusSvIds.ChannelBusWidthSw + widthIdx));
+                        var widthsv = Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));

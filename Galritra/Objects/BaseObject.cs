@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Diagnostics;
 using Galritra.Messages;
@@ -10,6 +11,12 @@ namespace Galritra.Objects
     /// </summary>
     public partial class BaseObject
     {
+        /// <summary>The objects of the process (one device runs in each) by handle.</summary>
+        public static Dictionary<ushort, BaseObject> ObjectMap = new Dictionary<ushort, BaseObject>();
+
+        /// <summary>The objects of the process by name.</summary>
+        public static Dictionary<string, BaseObject> ObjectNameMap = new Dictionary<string, BaseObject>();
+
         /// <summary>
         /// Logs the calling thread's stack; the callers use it in catch blocks after logging.
         /// </summary>

@@ -10,11 +10,17 @@ namespace Galritra.Objects
     /// </summary>
     public partial class DeviceManager : BaseObject
     {
-        /// <summary>Every object of the device by handle.</summary>
-        public Dictionary<ushort, BaseObject> ObjectMap { get; } = new Dictionary<ushort, BaseObject>();
+        /// <summary>Every object of the device by handle: the process's registry.</summary>
+        public new Dictionary<ushort, BaseObject> ObjectMap
+        {
+            get { return BaseObject.ObjectMap; }
+        }
 
-        /// <summary>Every object of the device by name.</summary>
-        public Dictionary<string, BaseObject> ObjectNameMap { get; } = new Dictionary<string, BaseObject>();
+        /// <summary>Every object of the device by name: the process's registry.</summary>
+        public new Dictionary<string, BaseObject> ObjectNameMap
+        {
+            get { return BaseObject.ObjectNameMap; }
+        }
 
         /// <summary>The next free handle: objects take Handle = currentHandle++.</summary>
         public ushort currentHandle { get; set; }

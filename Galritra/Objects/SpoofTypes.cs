@@ -158,11 +158,18 @@ namespace Galritra.Objects
         }
     }
 
-    /// <summary>Spoofs a byte[] value, encoded as StateVarsBlock does.</summary>
+    /// <summary>
+    /// Spoofs a byte[] value, encoded as StateVarsBlock does. Data starts as a zeroed buffer of
+    /// BufferSize bytes, which callers fill in place (a two-byte header and a safe block).
+    /// </summary>
     public class SpoofBlock : SpoofMessage<byte[], StateVarsBlock>
     {
+        /// <summary>Bytes of the buffer that Data starts as.</summary>
+        public const int BufferSize = 256;
+
         public SpoofBlock(BaseObject target) : base(target)
         {
+            Data = new byte[BufferSize];
         }
 
         protected override StateVarsBlock NewSv(byte[] data)

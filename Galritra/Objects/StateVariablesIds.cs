@@ -133,7 +133,7 @@ namespace Galritra.Objects
 
             public enum AudioRackIDs
             {
-                RackInputSafe = 0,
+                RackInputSafe = 509,
             }
 
             public enum CommonStateVariables
@@ -171,6 +171,10 @@ namespace Galritra.Objects
                 RESETDELAYGROUPSFROMALLCHANNELS = 13,
                 SETALLDGCHANNELS = 14,
                 FLASHONOFF = 15,
+                /// <summary>The delay time (DelayGroupCtl's name for DELAYTIME).</summary>
+                Time = DELAYTIME,
+                /// <summary>The group's on switch, which mutes it (DelayGroupCtl's name for ONOFF).</summary>
+                Mute = ONOFF,
             }
 
             public enum EnumBusMode
