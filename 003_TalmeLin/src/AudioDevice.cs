@@ -117,11 +117,6 @@ namespace TalmeLin
 
         SelectedRippleParams selectedRippleParams;
 
-        /// <summary>
-        /// Handles are handed out by post-increment, so the first object gets 0. As a ushort the
-        /// counter wraps to 0 after 65535 in an unchecked context.
-        /// </summary>
-        public ushort currentHandle = 0;
 
         //Snapshot unsafe to save lock
         public FrameSelectObj InputCopy;

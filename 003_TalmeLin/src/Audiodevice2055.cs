@@ -63,7 +63,7 @@ namespace TalmeLin
 
                 }
 
-                new System.IO.DirectoryInfo(System.Environment.SystemDirectory);
+                di = new System.IO.DirectoryInfo(System.Environment.SystemDirectory);
 
                 string fn = System.IO.Path.Combine(di.Root.ToString(), GalritraDataLib.EcoProp.GalritraProjectsLocation, GalritraDataLib.EcoProp.GalritraSlaveRackRouting);
 

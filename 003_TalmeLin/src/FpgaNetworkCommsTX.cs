@@ -21,6 +21,9 @@ namespace TalmeLin
         public TcpClient TxClientSocket = new TcpClient();
         public NetworkStream TxStream;
         public int TxSequenceNo = 1;        
+        /// <summary>The FPGA server; the program's settings may point it elsewhere.</summary>
+        public string ServerAddress = "10.13.42.10";
+        public int ServerPort = 51236;
         AudioDevice m_AudioDM;
 
         bool NetworkActive = false;
@@ -64,7 +67,7 @@ namespace TalmeLin
                         {
                             // Connect blocks. A SocketException retries after 10 ms, and any other
                             // exception leaves the loop and ends the thread after logging.
-                            TxClientSocket.Connect("10.13.42.10", 51236);
+                            TxClientSocket.Connect(ServerAddress, ServerPort);
                             if (TxClientSocket.Connected)
                             {
                                 NetworkActive = true;
