@@ -87,7 +87,7 @@ namespace Galritra
         public static void SplitMeterData(byte[] packet, int inputs, int outputs)
         {
             const int header = 16;
-            MeterPort[] ports = { IP0.Port, IP1.Port, IP2.Port };
+            MeterPort[] ports = { IP0, IP1, IP2 };
             for (int p = 0; p < ports.Length; p++)
             {
                 int inStart = header + p * MeterPort.BlockSize;
@@ -104,7 +104,7 @@ namespace Galritra
             int lcrStart = header + inputs + outputs;
             if (lcrStart < packet.Length)
             {
-                OP0.Port.Load(OP0.Port.MeterBlockOutputLCR, packet, lcrStart, 6);
+                OP0.Load(OP0.MeterBlockOutputLCR, packet, lcrStart, 6);
             }
         }
 
@@ -129,6 +129,12 @@ namespace Galritra
 
             public bool PortMapped;
 
+            /// <summary>Whether the port has reported.</summary>
+            public bool getPORTMAPstatus()
+            {
+                return PortMapped;
+            }
+
             /// <summary>
             /// Copies up to count bytes from source into one of this port's blocks and marks the
             /// port as reporting.
@@ -141,92 +147,14 @@ namespace Galritra
             }
         }
 
-        /// <summary>Input processor 0 (inputs 0-63).</summary>
-        public static class IP0
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static byte[] MeterBlockInputA { get { return Port.MeterBlockInputA; } }
-            public static byte[] MeterBlockInputB { get { return Port.MeterBlockInputB; } }
-            public static byte[] MeterBlockInputC { get { return Port.MeterBlockInputC; } }
-            public static byte[] MeterBlockInputD { get { return Port.MeterBlockInputD; } }
-            public static byte[] MeterBlockInputComp { get { return Port.MeterBlockInputComp; } }
-            public static byte[] MeterBlockInputGateState { get { return Port.MeterBlockInputGateState; } }
-            public static byte[] MeterBlockOutputA { get { return Port.MeterBlockOutputA; } }
-            public static byte[] MeterBlockOutputB { get { return Port.MeterBlockOutputB; } }
-            public static byte[] MeterBlockOutputComp { get { return Port.MeterBlockOutputComp; } }
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
+        /// <summary>Input processors 0, 1 and 2 (inputs 0-63, 64-127, 128-191).</summary>
+        public static readonly MeterPort IP0 = new MeterPort(), IP1 = new MeterPort(), IP2 = new MeterPort();
 
-        /// <summary>Input processor 1 (inputs 64-127).</summary>
-        public static class IP1
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static byte[] MeterBlockInputA { get { return Port.MeterBlockInputA; } }
-            public static byte[] MeterBlockInputB { get { return Port.MeterBlockInputB; } }
-            public static byte[] MeterBlockInputC { get { return Port.MeterBlockInputC; } }
-            public static byte[] MeterBlockInputD { get { return Port.MeterBlockInputD; } }
-            public static byte[] MeterBlockInputComp { get { return Port.MeterBlockInputComp; } }
-            public static byte[] MeterBlockInputGateState { get { return Port.MeterBlockInputGateState; } }
-            public static byte[] MeterBlockOutputA { get { return Port.MeterBlockOutputA; } }
-            public static byte[] MeterBlockOutputB { get { return Port.MeterBlockOutputB; } }
-            public static byte[] MeterBlockOutputComp { get { return Port.MeterBlockOutputComp; } }
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
+        /// <summary>Redundant partners of IP0..IP2: their status only is read.</summary>
+        public static readonly MeterPort IP0r = new MeterPort(), IP1r = new MeterPort(), IP2r = new MeterPort();
 
-        /// <summary>Input processor 2 (inputs 128-191).</summary>
-        public static class IP2
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static byte[] MeterBlockInputA { get { return Port.MeterBlockInputA; } }
-            public static byte[] MeterBlockInputB { get { return Port.MeterBlockInputB; } }
-            public static byte[] MeterBlockInputC { get { return Port.MeterBlockInputC; } }
-            public static byte[] MeterBlockInputD { get { return Port.MeterBlockInputD; } }
-            public static byte[] MeterBlockInputComp { get { return Port.MeterBlockInputComp; } }
-            public static byte[] MeterBlockInputGateState { get { return Port.MeterBlockInputGateState; } }
-            public static byte[] MeterBlockOutputA { get { return Port.MeterBlockOutputA; } }
-            public static byte[] MeterBlockOutputB { get { return Port.MeterBlockOutputB; } }
-            public static byte[] MeterBlockOutputComp { get { return Port.MeterBlockOutputComp; } }
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
-
-        /// <summary>Redundant partner of IP0: reports status only.</summary>
-        public static class IP0r
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
-
-        /// <summary>Redundant partner of IP1: reports status only.</summary>
-        public static class IP1r
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
-
-        /// <summary>Redundant partner of IP2: reports status only.</summary>
-        public static class IP2r
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
-
-        /// <summary>Output processor 0 (LCR meters).</summary>
-        public static class OP0
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static byte[] MeterBlockOutputLCR { get { return Port.MeterBlockOutputLCR; } }
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
-
-        /// <summary>Output processor 1 (outputs appended after the input processors' outputs).</summary>
-        public static class OP1
-        {
-            public static readonly MeterPort Port = new MeterPort();
-            public static byte[] MeterBlockOutputA { get { return Port.MeterBlockOutputA; } }
-            public static byte[] MeterBlockOutputB { get { return Port.MeterBlockOutputB; } }
-            public static byte[] MeterBlockOutputComp { get { return Port.MeterBlockOutputComp; } }
-            public static bool getPORTMAPstatus() { return Port.PortMapped; }
-        }
+        /// <summary>Output processor 0 (LCR meters) and 1 (outputs after the input processors' outputs).</summary>
+        public static readonly MeterPort OP0 = new MeterPort(), OP1 = new MeterPort();
 
         /// <summary>
         /// Window positions on the main screen.
