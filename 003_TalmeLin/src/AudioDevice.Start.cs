@@ -54,8 +54,7 @@ namespace TalmeLin
             PrevMonitorDimSv = new StateVarsSwitch();
             IpCopySelectMode = AttachSwitch(Id.IpCopySelectMode, null);
             OpCopySelectMode = AttachSwitch(Id.OpCopySelectMode, null);
-            AttachSv(Id.SoloSafeData, SoloSafeDataSv = new StateVarsBlock(new byte[BaseObject.MaxInputChannels]));
-            SvFunctionMap[Id.SoloSafeData] = ProcessSoloSafeData_Function;
+            Attach(Id.SoloSafeData, SoloSafeDataSv = new StateVarsBlock(new byte[BaseObject.MaxInputChannels]), ProcessSoloSafeData_Function);
 
             // Buses: sources, names, modes and widths, one id per output channel or pair
             for (int i = 0; i < BaseObject.MaxOutputChannels; i++)
@@ -92,18 +91,14 @@ namespace TalmeLin
                 pairModes[i] = AttachSwitch(Id.Input_1_2_ModeSelect + i, SetChannelMode);
             }
             AssignPairModeFields(pairModes);
-            AttachSv(Id.ProcessChannelBlockdata, ChannelModeBlockData = new StateVarsBlock(new byte[BaseObject.MaxProcessingChannels]));
-            SvFunctionMap[Id.ProcessChannelBlockdata] = ProcessChannelBlockdata;
+            Attach(Id.ProcessChannelBlockdata, ChannelModeBlockData = new StateVarsBlock(new byte[BaseObject.MaxProcessingChannels]), ProcessChannelBlockdata);
 
             // Renames
             AttachStringSv(Id.RenameChannelSelectSvId);
             AttachStringSv(Id.RenameChannelInputSvId);
-            AttachSv(Id.NewNameFunction, NewName = new StateVarsString());
-            SvFunctionMap[Id.NewNameFunction] = NewNameFunction;
-            AttachSv(Id.SelectedItemFunction, new StateVarsString());
-            SvFunctionMap[Id.SelectedItemFunction] = SelectedItemFunction;
-            AttachSv(Id.AssignMentSet_StatusFunction, AssignMentSet_Status = new StateVarsByte());
-            SvFunctionMap[Id.AssignMentSet_StatusFunction] = AssignMentSet_StatusFunction;
+            Attach(Id.NewNameFunction, NewName = new StateVarsString(), NewNameFunction);
+            Attach(Id.SelectedItemFunction, new StateVarsString(), SelectedItemFunction);
+            Attach(Id.AssignMentSet_StatusFunction, AssignMentSet_Status = new StateVarsByte(), AssignMentSet_StatusFunction);
             RenameChannelWndCall = AttachSwitch(Id.RenameChannelWndCallFunction, RenameChannelWndCallFunction);
             RenameBusWndCall = AttachSwitch(Id.RenameBusWndCallFunction, RenameBusWndCallFunction);
             VCAWndCall = AttachSwitch(Id.VCAWndCallFunction, VCAWndCallFunction);
@@ -132,20 +127,15 @@ namespace TalmeLin
             Rack1PresentSv = AttachSwitch(Id.Rack1Present, null);
             Rack2PresentSv = AttachSwitch(Id.Rack2Present, null);
             ClearRackInputAssignSv = new StateVarsSwitch16();
-            AttachSv(Id.ProcessClearInputRack_Function, ClearRackInputAssignSv);
-            SvFunctionMap[Id.ProcessClearInputRack_Function] = ProcessClearInputRack_Function;
+            Attach(Id.ProcessClearInputRack_Function, ClearRackInputAssignSv, ProcessClearInputRack_Function);
             ClearRackOutputAssignSv = new StateVarsSwitch16();
-            AttachSv(Id.ProcessClearOutputRack_Function, ClearRackOutputAssignSv);
-            SvFunctionMap[Id.ProcessClearOutputRack_Function] = ProcessClearOutputRack_Function;
-            AttachSv(Id.ProcessAssignSocketRange_Function, AssignSocketRangeSv = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.ProcessAssignSocketRange_Function] = ProcessAssignSocketRange_Function;
+            Attach(Id.ProcessClearOutputRack_Function, ClearRackOutputAssignSv, ProcessClearOutputRack_Function);
+            Attach(Id.ProcessAssignSocketRange_Function, AssignSocketRangeSv = new StateVarsBlock(new byte[0]), ProcessAssignSocketRange_Function);
             MicAutoNullSv = new StateVarsSwitch16();
-            AttachSv(Id.MicAutoNull_Function, MicAutoNullSv);
-            SvFunctionMap[Id.MicAutoNull_Function] = MicAutoNull_Function;
+            Attach(Id.MicAutoNull_Function, MicAutoNullSv, MicAutoNull_Function);
             MicTrackingSv = AttachSwitch(Id.MicTracking_Function, MicTracking_Function);
             ProcessWavesSv = AttachSwitch(Id.ProcessWaves_Function, ProcessWaves_Function);
-            AttachSv(Id.RackControlCustomNames_Functions, RackControlCustomNames = new StateVarsString());
-            SvFunctionMap[Id.RackControlCustomNames_Functions] = RackControlCustomNames_Functions;
+            Attach(Id.RackControlCustomNames_Functions, RackControlCustomNames = new StateVarsString(), RackControlCustomNames_Functions);
 
             // Console state, surfaces, meters
             AttachSwitch(Id.AudioRackDeviceStatusSwitch, null);
@@ -157,12 +147,9 @@ namespace TalmeLin
             ConsoleRestartSv = AttachSwitch(Id.ProcessConsoleRestart, ProcessConsoleRestart);
             AttachSwitch(Id.ProcessWarmStart_function, ProcessWarmStart_function);
             AttachSwitch(Id.CmdShutdownConfirm_Function, CmdShutdownConfirm_Function);
-            AttachSv(Id.ProcessActiveProjectLocation, new StateVarsString());
-            SvFunctionMap[Id.ProcessActiveProjectLocation] = ProcessActiveProjectLocation;
-            AttachSv(Id.LoadSnapShotConfirml_StatusFunction, new StateVarsString());
-            SvFunctionMap[Id.LoadSnapShotConfirml_StatusFunction] = LoadSnapShotConfirml_StatusFunction;
-            AttachSv(Id.LoadSnapShotReply_StatusFunction, new StateVarsString());
-            SvFunctionMap[Id.LoadSnapShotReply_StatusFunction] = LoadSnapShotReply_StatusFunction;
+            Attach(Id.ProcessActiveProjectLocation, new StateVarsString(), ProcessActiveProjectLocation);
+            Attach(Id.LoadSnapShotConfirml_StatusFunction, new StateVarsString(), LoadSnapShotConfirml_StatusFunction);
+            Attach(Id.LoadSnapShotReply_StatusFunction, new StateVarsString(), LoadSnapShotReply_StatusFunction);
             LockConsoleSv = AttachSwitch(Id.LockConsole_Function, LockConsole_Function);
             ScrollLockforLeftSV = AttachSwitch(Id.ScrollLockforLeft, ScrollLockConsole_Function);
             ScrollLockforRightSV = AttachSwitch(Id.ScrollLockforRight, ScrollLockConsole_Function);
@@ -196,18 +183,14 @@ namespace TalmeLin
             AttachSv(Id.UserOption_AudioDeviceControlledByMonitor, new StateVarsBlock(new byte[0]));
 
             // Custom layers and screens: relayed to the surfaces
-            AttachSv(Id.CustomInputChannelLayout, CustomInputChannelLayoutSv = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.CustomInputChannelLayout] = NotifySV_Function;
-            AttachSv(Id.DefaultInputChannelLayout, DefaultInputChannelLayoutSv = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.DefaultInputChannelLayout] = NotifySV_Function;
+            Attach(Id.CustomInputChannelLayout, CustomInputChannelLayoutSv = new StateVarsBlock(new byte[0]), NotifySV_Function);
+            Attach(Id.DefaultInputChannelLayout, DefaultInputChannelLayoutSv = new StateVarsBlock(new byte[0]), NotifySV_Function);
             CustomLayerSwitchSv = AttachSwitch(Id.CustomLayerSwitch, NotifySV_Function);
             CustomLayerSwitchStatusSv = AttachSwitch(Id.CustomLayerSwitchStatus, NotifySV_Function);
-            AttachSv(Id.CurrentInputStripIndex, CurrentInputStripIndexSV = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.CurrentInputStripIndex] = NotifySV_Function;
+            Attach(Id.CurrentInputStripIndex, CurrentInputStripIndexSV = new StateVarsBlock(new byte[0]), NotifySV_Function);
             LeftScreenCustomOffsettSV = AttachSwitch(Id.LeftScreenCustomOffsett, NotifySV_Function);
             RightScreenCustomOffsettSV = AttachSwitch(Id.RightScreenCustomOffsett, NotifySV_Function);
-            AttachSv(Id.ScreenChannelsNamesMap, ScreenChannelsNamesMapSV = new StateVarsString());
-            SvFunctionMap[Id.ScreenChannelsNamesMap] = NotifySV_Function;
+            Attach(Id.ScreenChannelsNamesMap, ScreenChannelsNamesMapSV = new StateVarsString(), NotifySV_Function);
             Menuswitchsv = AttachSwitch(Id.MenuButtonFunction, MenuButtonFunction);
             Backswitchsv = AttachSwitch(Id.Backswitch, MenuButtonFunction);
             Cueswitchsv = AttachSwitch(Id.Cueswitch, MenuButtonFunction);
@@ -242,8 +225,7 @@ namespace TalmeLin
 
             // Multi-bus copy and the listen / mix bus parameters
             Selected_Bus = AttachSwitch(Id.Selected_Bus_Function, Selected_Bus_Function);
-            AttachSv(Id.Selected_Bus_Routed_Function, Selected_Bus_Routed = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.Selected_Bus_Routed_Function] = Selected_Bus_Routed_Function;
+            Attach(Id.Selected_Bus_Routed_Function, Selected_Bus_Routed = new StateVarsBlock(new byte[0]), Selected_Bus_Routed_Function);
             MultiBusCopyFromMain = AttachSwitch(Id.MultiBusCopyFromMain_Function, MultiBusCopyFromMain_Function);
             MultiBusCopyFromBus = AttachSwitch(Id.MultiBusCopyFromBus_Function, MultiBusCopyFromBus_Function);
             MultiBusPaste = AttachSwitch(Id.MultiBusPaste_Function, MultiBusPaste_Function);
@@ -275,33 +257,23 @@ namespace TalmeLin
 
             // Copy, recall-safe and cue ripple
             CopyAssignSw_SV = AttachSwitch(Id.CopyAssignSw_Function, CopyAssignSw_Function);
-            AttachSv(Id.CopyActivateFunction, CopyActivateSv = new StateVarsBlock(new byte[2]));
-            SvFunctionMap[Id.CopyActivateFunction] = CopyActivateFunction;
-            AttachSv(Id.UpdateCopyData, CopyDataSV = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.UpdateCopyData] = UpdateCopyData;
+            Attach(Id.CopyActivateFunction, CopyActivateSv = new StateVarsBlock(new byte[2]), CopyActivateFunction);
+            Attach(Id.UpdateCopyData, CopyDataSV = new StateVarsBlock(new byte[0]), UpdateCopyData);
             AttachSv(Id.CopyData, CopyData = new StateVarsBlock(new byte[0]));
             SafeAssignSw_SV = AttachSwitch(Id.SafeAssignSw_Function, SafeAssignSw_Function);
-            AttachSv(Id.SafeActivateFunction, SafeActivateSv = new StateVarsBlock(new byte[2]));
-            SvFunctionMap[Id.SafeActivateFunction] = SafeActivateFunction;
-            AttachSv(Id.UpdateSafeData, SafeDataSV = new StateVarsBlock(new byte[BaseObject.Max_Safe_data]));
-            SvFunctionMap[Id.UpdateSafeData] = UpdateSafeData;
-            AttachSv(Id.SafeIndicationFunction, SafeIndicationSv = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.SafeIndicationFunction] = SafeIndicationFunction;
+            Attach(Id.SafeActivateFunction, SafeActivateSv = new StateVarsBlock(new byte[2]), SafeActivateFunction);
+            Attach(Id.UpdateSafeData, SafeDataSV = new StateVarsBlock(new byte[BaseObject.Max_Safe_data]), UpdateSafeData);
+            Attach(Id.SafeIndicationFunction, SafeIndicationSv = new StateVarsBlock(new byte[0]), SafeIndicationFunction);
             AttachSv(Id.DialogCallData, new StateVarsBlock(new byte[2]));
             SafeResetSW = AttachSwitch(Id.SafeResetFunction, SafeResetFunction);
             FactoryResetSW = AttachSwitch(Id.FactoryResetFunction, FactoryResetFunction);
             UserOptionResetSW = AttachSwitch(Id.UserOptionResetFunction, UserOptionResetFunction);
             CueRippleAssignSw_SV = AttachSwitch(Id.CueRippleAssignSw_Function, CueRippleAssignSw_Function);
-            AttachSv(Id.CueRippleActivateFunction, CueRippleActivateSv = new StateVarsBlock(new byte[2]));
-            SvFunctionMap[Id.CueRippleActivateFunction] = CueRippleActivateFunction;
-            AttachSv(Id.UpdateCueRippleData, CueRippleDataSelectionSV = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.UpdateCueRippleData] = UpdateCueRippleData;
-            AttachSv(Id.CueRippleChannelDataReqFunction, CueRippleChannelDataReqSV = new StateVarsString());
-            SvFunctionMap[Id.CueRippleChannelDataReqFunction] = CueRippleChannelDataReqFunction;
-            AttachSv(Id.CueRippleData4Channel, CueRippleData4ChannelSV = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.CueRippleData4Channel] = CueRippleData4ChannelFunction;
-            AttachSv(Id.CueRippleSelectedChannelsFunction, CueRippleSelectedChannelsSV = new StateVarsBlock(new byte[0]));
-            SvFunctionMap[Id.CueRippleSelectedChannelsFunction] = CueRippleSelectedChannelsFunction;
+            Attach(Id.CueRippleActivateFunction, CueRippleActivateSv = new StateVarsBlock(new byte[2]), CueRippleActivateFunction);
+            Attach(Id.UpdateCueRippleData, CueRippleDataSelectionSV = new StateVarsBlock(new byte[0]), UpdateCueRippleData);
+            Attach(Id.CueRippleChannelDataReqFunction, CueRippleChannelDataReqSV = new StateVarsString(), CueRippleChannelDataReqFunction);
+            Attach(Id.CueRippleData4Channel, CueRippleData4ChannelSV = new StateVarsBlock(new byte[0]), CueRippleData4ChannelFunction);
+            Attach(Id.CueRippleSelectedChannelsFunction, CueRippleSelectedChannelsSV = new StateVarsBlock(new byte[0]), CueRippleSelectedChannelsFunction);
             AttachSwitch(Id.SelectCueRippleParams_Function, SelectCueRippleParams_Function);
             AttachStringSv(Id.LogReplayData);
 
@@ -313,11 +285,9 @@ namespace TalmeLin
             UpCueGetRemoteCall = AttachSwitch(Id.UpCueGetRemoteCallFunction, UpCueGetRemoteCallFunction);
             DownCueGetRemoteCall = AttachSwitch(Id.DownCueGetRemoteCallFunction, DownCueGetRemoteCallFunction);
             CurrentCueIndexGetCall = AttachSwitch(Id.CurrentCueIndexGetCallFunction, CurrentCueIndexGetCallFunction);
-            AttachSv(Id.CueListStringRemoteCallFunction, CueListStringRemoteCall = new StateVarsString());
-            SvFunctionMap[Id.CueListStringRemoteCallFunction] = CueListStringRemoteCallFunction;
+            Attach(Id.CueListStringRemoteCallFunction, CueListStringRemoteCall = new StateVarsString(), CueListStringRemoteCallFunction);
             LoadCueRemoteCall = AttachSwitch(Id.LoadCueRemoteCallFunction, LoadCueRemoteCallFunction);
-            AttachSv(Id.CueRenameRemoteCallFunction, CueRenameRemoteCall = new StateVarsString());
-            SvFunctionMap[Id.CueRenameRemoteCallFunction] = CueRenameRemoteCallFunction;
+            Attach(Id.CueRenameRemoteCallFunction, CueRenameRemoteCall = new StateVarsString(), CueRenameRemoteCallFunction);
             CueDeleteRemoteCall = AttachSwitch(Id.CueDeleteRemoteCallFunction, CueDeleteRemoteCallFunction);
             CueAddRemoteCall = AttachSwitch(Id.CueAddRemoteCallFunction, CueAddRemoteCallFunction);
             CueUpdateRemoteCall = AttachSwitch(Id.CueUpdateRemoteCallFunction, CueUpdateRemoteCallFunction);
@@ -327,8 +297,7 @@ namespace TalmeLin
             IsCurrentRemoteCall = AttachSwitch(Id.IsCurrentRemoteCallFunction, IsCurrentRemoteCallFunction);
             IsNextRemoteCall = AttachSwitch(Id.IsNextRemoteCallFunction, IsNextRemoteCallFunction);
             IsLastRemoteCall = AttachSwitch(Id.IsLastRemoteCallFunction, IsLastRemoteCallFunction);
-            AttachSv(Id.BridgeClientDataFunction, BridgeClientData = new StateVarsString());
-            SvFunctionMap[Id.BridgeClientDataFunction] = BridgeClientDataFunction;
+            Attach(Id.BridgeClientDataFunction, BridgeClientData = new StateVarsString(), BridgeClientDataFunction);
 
             PlatformSpecificSVs();
 
@@ -365,11 +334,11 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// Attaches a switch under its id; a handler, when given, replaces the default notify.
+        /// Attaches a state variable under its id; a handler, when given, replaces the default
+        /// notify.
         /// </summary>
-        private StateVarsSwitch AttachSwitch(Id svID, CommandHandler handler)
+        private T Attach<T>(Id svID, T sv, CommandHandler handler) where T : StateVars
         {
-            StateVarsSwitch sv = new StateVarsSwitch();
             AttachSv(svID, sv);
             if (handler != null)
             {
@@ -379,12 +348,19 @@ namespace TalmeLin
         }
 
         /// <summary>
+        /// Attaches a switch under its id; a handler, when given, replaces the default notify.
+        /// </summary>
+        private StateVarsSwitch AttachSwitch(Id svID, CommandHandler handler)
+        {
+            return Attach(svID, new StateVarsSwitch(), handler);
+        }
+
+        /// <summary>
         /// Attaches a brightness (percentage) under its id, starting at the default brightness.
         /// </summary>
         private void AttachBrightness(Id svID, CommandHandler handler)
         {
-            AttachSv(svID, new StateVarsPercentage(INT_DefaultBrightness));
-            SvFunctionMap[svID] = handler;
+            Attach(svID, new StateVarsPercentage(INT_DefaultBrightness), handler);
         }
 
         /// <summary>
