@@ -155,4 +155,54 @@ namespace Galritra.Objects
             return value;
         }
     }
+
+    /// <summary>
+    /// A state variable holding a float, carried in DataFloat.
+    /// </summary>
+    public abstract class FloatStateVars : StateVars<float>
+    {
+        protected FloatStateVars(float data, bool ResettableSV, bool SaveableSV) : base(data, ResettableSV, SaveableSV)
+        {
+        }
+
+        internal override void Encode(DataMsg msg)
+        {
+            msg.DataFloat = Data;
+        }
+
+        internal override bool Decode(DataMsg msg)
+        {
+            if (msg.DataBlock.Length < 4)
+            {
+                return false;
+            }
+            Data = msg.DataFloat;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A state variable holding one byte, carried as a one-byte block.
+    /// </summary>
+    public abstract class ByteStateVars : StateVars<byte>
+    {
+        protected ByteStateVars(byte data, bool ResettableSV, bool SaveableSV) : base(data, ResettableSV, SaveableSV)
+        {
+        }
+
+        internal override void Encode(DataMsg msg)
+        {
+            msg.DataBlock = new byte[] { Data };
+        }
+
+        internal override bool Decode(DataMsg msg)
+        {
+            if (msg.DataBlock.Length < 1)
+            {
+                return false;
+            }
+            Data = msg.DataBlock[0];
+            return true;
+        }
+    }
 }
