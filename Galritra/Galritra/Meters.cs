@@ -1,6 +1,8 @@
 namespace Galritra
 {
     /// <summary>
+    /// Stand-in for the console's meter scale: no file gives the offset between the meters and the
+    /// compressor's threshold, so it is none.
     /// The meter scale of the console.
     /// </summary>
     public static class Meters

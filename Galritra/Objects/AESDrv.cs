@@ -3,6 +3,8 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 namespace Galritra.Objects
 {
     /// <summary>
+    /// Stand-in for the driver of the AES card (a device): no file gives the card's path or
+    /// command format, so it keeps and logs what it is sent.
     /// The driver of one AES port of the AES card: it holds the port's sample rate and clock
     /// source, which are always set as a pair (the control copies the other half in before each
     /// UpdateStatus).

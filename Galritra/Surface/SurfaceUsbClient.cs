@@ -3,6 +3,8 @@ using System.IO;
 namespace Galritra.Objects
 {
     /// <summary>
+    /// Stand-in for the surface's USB (HID) transport (a device): it writes each report to a device
+    /// file; on the surface's Windows host a HID panel needs the HID API instead of a FileStream.
     /// A USB (HID) panel of the surface, reached through its device file (a setting of the
     /// program that opens the panel).
     /// </summary>

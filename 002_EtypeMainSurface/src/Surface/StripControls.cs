@@ -5,6 +5,8 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Etype_MainSurface;
 
+// Stand-ins for the surface's strip controls (WPF views the first commit uses but does not hold):
+// each holds the parts and values its callers use, laid out as plain WPF controls.
 namespace Galritra.Objects
 {
     /// <summary>Input gain control of a strip.</summary>

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Galritra;
 using static Galritra.Objects.StateVariablesIds;
 
+// Stand-ins for the surface's panel and screen objects, which the first commit declares and
+// creates but does not hold: each keeps what its callers hand it (strip assignments, encoder
+// modes, meter blocks) and drives no hardware; the objects of the screen sections are empty.
 namespace Galritra.Objects
 {
     /// <summary>
