@@ -851,8 +851,8 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// The switch value indexes VcaControllerNames to find the VCA object, and the same value
-        /// is passed to SubscribeChannelToVca.
+        /// The switch value indexes VcaControllerNames to find the VCA object, and this channel's
+        /// number is passed to SubscribeChannelToVca.
         /// </summary>
         private void VcaObjAssign(ushort SvID, bool FromAutoMationFlag = false)
         {
@@ -862,7 +862,7 @@ namespace TalmeLin
             BaseObject VCAobjDEVICE = ((AudioDevice)MyDeviceManager).findObject(BaseObject.VcaControllerNames[temp]);
             VcaObj localvca = (VcaObj)VCAobjDEVICE;
 
-            localvca.SubscribeChannelToVca(temp);
+            localvca.SubscribeChannelToVca((ushort)ModuleID);
         }
         /// <summary>
         /// Rebuilds the input status bitfield from its current value. Each switch owns a group of
