@@ -900,7 +900,7 @@ namespace TalmeLin
                     {
                         btnCtl.FastVcaLeft_UserOptionSv.Data = (byte)0;
                     }
-                    ((AudioDevice)this.Parent).FastVcaLeftUserOptionSV.Data = (byte)0;
+                    this.FastVcaLeftUserOptionSV.Data = (byte)0;
                 }
                 else
                 {

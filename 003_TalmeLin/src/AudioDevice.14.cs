@@ -17,15 +17,14 @@ namespace TalmeLin
         {
             Console.WriteLine("ProcessRightVcaPopoutGroupSv_function {0}",RightVcaPopoutGroupSv.Data);
             // Any value other than 0xff enables locking. Only the unlock path also clears the
-            // parent device's option, and that cast throws InvalidCastException if Parent is not
-            // an AudioDevice.
+            // device's own option.
             if (RightVcaPopoutGroupSv.Data == 0xff)             //unlock
             {
                 foreach (var obj in UserOptionControllerObj)
                 {
                     obj.FastVcaRight_UserOptionSv.Data = (byte)0;
                 }
-                ((AudioDevice)this.Parent).FastVcaRightUserOptionSV.Data = (byte)0;
+                this.FastVcaRightUserOptionSV.Data = (byte)0;
             }
             else        //enable locking
             {
