@@ -788,8 +788,8 @@ namespace TalmeLin
                 {
                     foreach (byte b in AssignedChannels)
                     {
-                        // Entries above MaxInputChannels are skipped.
-                        if (b <= MaxInputChannels)
+                        // Entries from MaxInputChannels up are skipped.
+                        if (b < MaxInputChannels)
                         {
                             this.SubscribeChannelToDG(b);
 
@@ -875,7 +875,7 @@ namespace TalmeLin
 
                         if (!iBoolFound)
                         {
-                            if (AssignedChannels[iIndex] <= MaxInputChannels)
+                            if (AssignedChannels[iIndex] < MaxInputChannels)
                                 SubscribeChannelToDG(AssignedChannels[iIndex]);
                         }
 
@@ -899,7 +899,7 @@ namespace TalmeLin
 
                         if (!iBoolFound)
                         {
-                            if (AssignedChannels[iIndex] <= MaxInputChannels)
+                            if (AssignedChannels[iIndex] < MaxInputChannels)
                                 SubscribeChannelToDG(AssignedChannels[iIndex]);
                         }
 
@@ -913,7 +913,7 @@ namespace TalmeLin
                 {
                     if (iFoundChannel[i] == false)
                     {
-                        if (iCurrentSslChs[i] <= MaxInputChannels)
+                        if (iCurrentSslChs[i] < MaxInputChannels)
                         {
                             SubscribeChannelToDG(iCurrentSslChs[i]);
                         }
