@@ -256,7 +256,7 @@ namespace TalmeLin
             BusCSMix_WidthControl = AttachSwitch(Id.BusCSMix_WidthControl, null);
 
             // Copy, recall-safe and cue ripple
-            CopyAssignSw_SV = AttachSwitch(Id.CopyAssignSw_Function, CopyAssignSw_Function);
+            CopyAssignSw = CopyAssignSw_SV = AttachSwitch(Id.CopyAssignSw_Function, CopyAssignSw_Function);
             Attach(Id.CopyActivateFunction, CopyActivateSv = new StateVarsBlock(new byte[2]), CopyActivateFunction);
             Attach(Id.UpdateCopyData, CopyDataSV = new StateVarsBlock(new byte[0]), UpdateCopyData);
             AttachSv(Id.CopyData, CopyData = new StateVarsBlock(new byte[0]));
