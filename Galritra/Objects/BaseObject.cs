@@ -42,11 +42,38 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Receives a message addressed to this object. Objects handle the types they know and
-        /// pass the rest here, where they are logged and dropped.
+        /// pass the rest here: (bulk) subscriptions link the object's state variable (getSV) to
+        /// the subscriber, whom its current value is sent at once; other messages are logged and
+        /// dropped.
         /// </summary>
         public virtual ushort EntryPointMessage(Message message)
         {
-            Logger.Write(string.Format("{0}: message {1} for sv {2} not handled", Name, message.MessageType, message.SvParamID), "General");
+            switch (message.MessageType)
+            {
+                case Message.eMsgType.AudioSubscription:
+                    AudioSubscriptionMsg sub = (AudioSubscriptionMsg)message;
+                    getSV(sub.AudioSubscriberSvID)?.SubscribeTo(sub.SurfaceSubscriberSvID, sub.SurfaceSubscriberHandle, sub.SourceServerID, true);
+                    break;
+                case Message.eMsgType.AudioUnsubscription:
+                    AudioUnSubscribeMsg unsub = (AudioUnSubscribeMsg)message;
+                    getSV(unsub.AudioSubscriberSvID)?.UnSubscribe(unsub.SurfaceSubscriberSvID, unsub.SurfaceSubscriberHandle, unsub.SourceServerID);
+                    break;
+                case Message.eMsgType.BulkAudioSubscription:
+                    foreach (SingleAudioLink link in ((BulkAudioSubscriptionMsg)message).BulkMessage)
+                    {
+                        getSV(link.AudioSubscriberSvID)?.SubscribeTo(link.SurfaceSubscriberSvID, link.SurfaceSubscriberHandle, message.SourceServerID, true);
+                    }
+                    break;
+                case Message.eMsgType.BulkAudioUnsubscription:
+                    foreach (SingleAudioLink link in ((BulkAudioUnSubscriptionMsg)message).BulkMessage)
+                    {
+                        getSV(link.AudioSubscriberSvID)?.UnSubscribe(link.SurfaceSubscriberSvID, link.SurfaceSubscriberHandle, message.SourceServerID);
+                    }
+                    break;
+                default:
+                    Logger.Write(string.Format("{0}: message {1} for sv {2} not handled", Name, message.MessageType, message.SvParamID), "General");
+                    break;
+            }
             return 0;
         }
 
