@@ -19,7 +19,9 @@ namespace Galritra.Objects
 
         readonly List<Subscriber> subscribers = new List<Subscriber>();
 
-        /// <param name="ResettableSV">Whether a restore to defaults resets this value.</param>
+        /// <param name="ResettableSV">Whether a restore to defaults resets this value; the typed
+        /// state variables leave it off unless asked (BaseObject.ReSettableSV), so command switches
+        /// are not replayed by a restore.</param>
         /// <param name="SaveableSV">Whether the value is kept when the console state is saved.</param>
         protected StateVars(bool ResettableSV, bool SaveableSV)
         {

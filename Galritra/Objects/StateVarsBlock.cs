@@ -7,7 +7,7 @@ namespace Galritra.Objects
     /// </summary>
     public class StateVarsBlock : StateVars<byte[]>
     {
-        public StateVarsBlock(byte[] data, bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsBlock(byte[] data, bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }

@@ -5,7 +5,7 @@ namespace Galritra.Objects
     /// </summary>
     public class StateVarsByte : ByteStateVars
     {
-        public StateVarsByte(byte data = 0, bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsByte(byte data = 0, bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }

@@ -8,7 +8,7 @@ namespace Galritra.Objects
     /// </summary>
     public class StateVarsString : StateVars<string>
     {
-        public StateVarsString(string data = "", bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsString(string data = "", bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }

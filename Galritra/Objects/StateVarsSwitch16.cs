@@ -11,7 +11,7 @@ namespace Galritra.Objects
         /// <summary>The value meaning "no selection".</summary>
         public const ushort NONE = 0xFFFF;
 
-        public StateVarsSwitch16(ushort data = 0, bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsSwitch16(ushort data = 0, bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }

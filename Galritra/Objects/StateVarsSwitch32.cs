@@ -8,7 +8,7 @@ namespace Galritra.Objects
     /// </summary>
     public class StateVarsSwitch32 : StateVars<uint>
     {
-        public StateVarsSwitch32(uint data = 0, bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsSwitch32(uint data = 0, bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }

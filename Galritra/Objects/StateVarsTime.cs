@@ -5,7 +5,7 @@ namespace Galritra.Objects
     /// </summary>
     public class StateVarsTime : FloatStateVars
     {
-        public StateVarsTime(float data = 0, bool ResettableSV = true, bool SaveableSV = true)
+        public StateVarsTime(float data = 0, bool ResettableSV = false, bool SaveableSV = true)
             : base(data, ResettableSV, SaveableSV)
         {
         }
