@@ -47,6 +47,7 @@ namespace TalmeLin
             AudioDM.CreateAudioObjects();
             AudioDM.InitAudioObjects();
             AudioDM.InitFtpServer();
+            StartThread(AudioDM.ScanforNetworkDevices, "Network Scan Thread");
 
             StartThread(AudioClientThread.MeterNetworkRxTD.GoMeterRecieveThread, "Meter Rx Thread");
             StartThread(AudioClientThread.RackOverLoadNetworkRxTD.GoOverLoadRecieveThread, "Overload Rx Thread");
@@ -56,6 +57,7 @@ namespace TalmeLin
             // handed to the device.
             AudioPipes pipes = new AudioPipes(AudioDM);
             AudioDM.TxTreads = pipes;
+            pipes.Connected = AudioDM.UpdatePipeSvs;
             pipes.Listen(Message.eServerIDs.CENTRE_MASTER_SURFACE, Globals.CentreMasterPipeName, Globals.CentreMasterThreadName);
             pipes.Listen(Message.eServerIDs.CENTRE_SLAVE_SURFACE, Globals.CentreSlavePipeName, Globals.CentreSlaveThreadName);
             pipes.Listen(Message.eServerIDs.LEFT_MASTER_SURFACE, Globals.LeftMasterPipeName, Globals.LeftMasterThreadName);

@@ -25,18 +25,26 @@ namespace Galritra.Objects
             device = dm;
         }
 
+        /// <summary>Told the pipe's name each time a surface connects to a pipe this end serves.</summary>
+        public Action<string> Connected { get; set; }
+
         /// <summary>
         /// Serves the pipe pipeName for the server surface (the audio rack's end): a thread of that
-        /// name waits for the surface to connect, then reads its messages.
+        /// name waits for the surface to connect, then reads its messages; when the surface goes,
+        /// the pipe is served again for its next start.
         /// </summary>
         public void Listen(Message.eServerIDs surface, string pipeName, string threadName)
         {
-            NamedPipeServerStream pipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
             Thread t = new Thread(() =>
             {
-                pipe.WaitForConnection();
-                Add(surface, pipe);
-                Read(surface, pipe);
+                while (true)
+                {
+                    NamedPipeServerStream pipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+                    pipe.WaitForConnection();
+                    Add(surface, pipe);
+                    Connected?.Invoke(pipeName);
+                    Read(surface, pipe);
+                }
             });
             t.Name = threadName;
             t.IsBackground = true;
