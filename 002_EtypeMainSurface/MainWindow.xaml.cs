@@ -81,7 +81,6 @@ namespace Etype_MainSurface
             LargeScreenSurface.WindowCreateTimer.Start();
 
             MainSurfaceDm surface = LargeScreenSurface;
-            surface.TxTreads = new AudioPipes(surface);
             Task.Run(() =>
             {
                 try

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Galritra;
@@ -30,6 +31,8 @@ namespace Etype_MainSurface
             MyDeviceManager = this;
             Name = mainWindow.ProcessParameters.IpProcessName;
             DeviceServerID = serverID;
+            // The pipe link exists before any value can notify; it sends once connected.
+            TxTreads = new AudioPipes(this);
             Handle = currentHandle++;
             ObjectHandleMap.Add(Handle, this);
             ObjectNameMap.Add(Name, this);
@@ -281,6 +284,7 @@ namespace Etype_MainSurface
                         AudioRunningFlag = true;
                         Dispatcher.BeginInvoke((Action)(() =>
                         {
+                            LinkRackValues();
                             AssignRackNames();
                             MyMainWindows.AudioRackSynced();
                         }));
@@ -303,6 +307,75 @@ namespace Etype_MainSurface
                 dumpStack();
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Rack values the surface shows (ToRack false: the rack's value is sent to the surface's)
+        /// and surface values the rack's handlers take (ToRack true: the surface's value is sent to
+        /// the rack's). Bus modes and widths follow as ranges: mode n (left of its pair when n is
+        /// even) and width b of pair b.
+        /// </summary>
+        private static readonly (AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)[] RackLinkTable =
+        {
+            (AudioDeviceIDs.Meterdata, SurfaceDeviceIDs.METERDATA, false),
+            (AudioDeviceIDs.MeterOption_Mode, SurfaceDeviceIDs.METERMODES, false),
+            (AudioDeviceIDs.MeterOption_ModeRight, SurfaceDeviceIDs.METERMODES_R, false),
+            (AudioDeviceIDs.MeterOption_Bottom, SurfaceDeviceIDs.METERMODES_B, false),
+            (AudioDeviceIDs.MeterOption_BottomRight, SurfaceDeviceIDs.METERMODES_BR, false),
+            (AudioDeviceIDs.MeterOption_BusFollowLeft, SurfaceDeviceIDs.METERMODES_BUSFOLLOWLEFT, false),
+            (AudioDeviceIDs.MeterOption_BusFollowRight, SurfaceDeviceIDs.METERMODES_BUSFOLLOWRIGHT, false),
+            (AudioDeviceIDs.MetersBrightness_Function, SurfaceDeviceIDs.METERSBRIGHTNESS, false),
+            (AudioDeviceIDs.SurfaceBrightness_Function, SurfaceDeviceIDs.SURFACEBRIGHTNESS, false),
+            (AudioDeviceIDs.Overloads, SurfaceDeviceIDs.OVERLOADS, false),
+            (AudioDeviceIDs.Rack1Present, SurfaceDeviceIDs.RACK1PRESENT, false),
+            (AudioDeviceIDs.Rack2Present, SurfaceDeviceIDs.RACK2PRESENT, false),
+            (AudioDeviceIDs.HeadAmpConsoleMode, SurfaceDeviceIDs.HEADAMPCONSOLEMODE, false),
+            (AudioDeviceIDs.ConsoleMode, SurfaceDeviceIDs.CONSOLEMODE, false),
+            (AudioDeviceIDs.MicTracking_Function, SurfaceDeviceIDs.MICTRACKING, false),
+            (AudioDeviceIDs.WndTopDisplayFunction, SurfaceDeviceIDs.WNDTOPDISPLAY, false),
+            (AudioDeviceIDs.MultiBusCopySourceName, SurfaceDeviceIDs.MULTIBUSCOPYSOURCENAME, false),
+            (AudioDeviceIDs.MultiBusCopyDestName, SurfaceDeviceIDs.MULTIBUSCOPYDESTNAME, false),
+            (AudioDeviceIDs.Selected_Bus_Function, SurfaceDeviceIDs.SELECTED_BUS, false),
+            (AudioDeviceIDs.Selected_Bus_Routed_Function, SurfaceDeviceIDs.SELECTED_BUS_ROUTED, false),
+            (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKSTATUS, false),
+            (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, true),
+            (AudioDeviceIDs.ProcessClearInputRack_Function, SurfaceDeviceIDs.CLEARRACKINPUTASSIGN, true),
+            (AudioDeviceIDs.ProcessClearOutputRack_Function, SurfaceDeviceIDs.CLEARRACKOUTPUTASSIGN, true),
+            (AudioDeviceIDs.ProcessAssignSocketRange_Function, SurfaceDeviceIDs.ASSIGNSOCKETRANGE, true),
+            (AudioDeviceIDs.CurrentInputStripIndex, SurfaceDeviceIDs.CURRENTSTRIPINDEX, true),
+            (AudioDeviceIDs.ProcessLeftVcaPopoutGroupSv_function, SurfaceDeviceIDs.LEFTVCAPOPOUTGROUP, true),
+            (AudioDeviceIDs.ProcessRightVcaPopoutGroupSv_function, SurfaceDeviceIDs.RIGHTVCAPOPOUTGROUP, true),
+            (AudioDeviceIDs.MicTracking_Function, SurfaceDeviceIDs.MICTRACKING, true),
+            (AudioDeviceIDs.MicAutoNull_Function, SurfaceDeviceIDs.MICAUTONULL, true),
+            (AudioDeviceIDs.ProcessWaves_Function, SurfaceDeviceIDs.PROCESSWAVES, true),
+            (AudioDeviceIDs.LeftScreenCustomOffsett, SurfaceDeviceIDs.LEFTSCREENOFFSET, true),
+            (AudioDeviceIDs.RightScreenCustomOffsett, SurfaceDeviceIDs.RIGHTSCREENOFFSET, true),
+        };
+
+        /// <summary>
+        /// Links the rack's values to this surface's once the rack has synced: one bulk
+        /// subscription to the audio device for the values shown, and a subscription of the
+        /// rack's handler to each value sent.
+        /// </summary>
+        private void LinkRackValues()
+        {
+            ushort rackHandle = GetAudioHandle(Galritra.Globals.STR_AudioRackName);
+            BulkAudioSubscriptionMsg shown = new BulkAudioSubscriptionMsg { SrcHandle = Handle, DestHandle = rackHandle, SourceServerID = DeviceServerID };
+            IEnumerable<(AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)> links = RackLinkTable
+                .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels).Select(n => ((n % 2 == 0 ? AudioDeviceIDs.SetBus_LeftMode : AudioDeviceIDs.Bus_2_Mode) + n, SvId(SurfaceDeviceIDs.BUSMODE1, n), true)))
+                .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels / 2).Select(b => (AudioDeviceIDs.ForceBusToSource_Panel1 + b, SvId(SurfaceDeviceIDs.BUSWIDTH1, b), true)));
+            foreach (var link in links)
+            {
+                if (link.ToRack)
+                {
+                    GetSV(link.Surface).SubscribeTo((ushort)link.Rack, rackHandle, SurfacePipes.AudioServer);
+                }
+                else
+                {
+                    shown.addedAudioChannelIn(new SingleAudioLink((ushort)link.Rack, Handle, (ushort)link.Surface));
+                }
+            }
+            DmSendMessage(shown);
         }
 
         /// <summary>
