@@ -9,7 +9,7 @@ namespace GalritraDataLib
         /// <summary>The console's data folder, under the root of the system drive.</summary>
         public static string ParentDirLocation = "Galritra";
         /// <summary>Folder of the show projects.</summary>
-        public static string GalritraProjectsLocation = @"Galritra\Projects";
+        public static string GalritraProjectsLocation = @"Galritra\GalritraProjects";
         /// <summary>Folder of the user settings.</summary>
         public static string GalritraUserSettings = "GalritraUserSettings";
         /// <summary>File of the user options, in the user settings folder and in each project.</summary>
