@@ -754,12 +754,12 @@ namespace TalmeLin
 
             boUpdateDelay = true;
             boUpdateRestart = true;
-            // With the global delay switch on, the tempo is passed to the parent device. Parent
-            // must be an AudioDevice or the cast throws.
+            // With the global delay switch on, the tempo is passed to the device.
+            // MyDeviceManager must be an AudioDevice or the cast throws.
             if (GlobalDelay == true)
             {
                 AudioDevice vAD;
-                vAD = (AudioDevice)Parent;
+                vAD = (AudioDevice)MyDeviceManager;
                 vAD.CheckGlobalDelays(TempoBpmSv.Data);
 
             }
