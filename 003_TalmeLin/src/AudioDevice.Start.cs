@@ -37,6 +37,16 @@ namespace TalmeLin
             NumberOfOutputBusesSv = AttachSwitch(Id.NumberOfOutputBusesFunction, NumberOfOutputBusesFunction);
             NumberOfAuxSv = AttachSwitch(Id.NumberOfAux_Function, NumberOfAux_Function);
             InitAudioArrays();
+            // The external racks: one array for the device's readers and BaseObject's, which
+            // CreateAudioObjects fills.
+            BaseObject.IO_RackArray = IO_RackArray = new IORackControl[BaseObject.MaxNumberOfIoRacks];
+            TalkBackChannelArray = new InputChannel[2];
+            LocalVcaGroupGainDataArray = new float[BaseObject.MaxVcas];
+            VcaGroupOnDataArray = new byte[BaseObject.MaxVcas];
+            DelayGroup_TimeDataArray = new float[BaseObject.MaxDelayGroups];
+            LocalBusVcaGroupGainDataArray = new float[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
+            LocalBusVcaGroupOnDataArray = new byte[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
+            MonitorModeCopyObj = new MonitorModeCopy(this);
 
             // Solo, mute and SIP
             IpSoloMode = AttachSwitch(Id.IpSoloModeFunction, IpSoloModeFunction);
