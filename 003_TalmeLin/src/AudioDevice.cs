@@ -273,10 +273,11 @@ namespace TalmeLin
 
             channelOffset = 0;
             // Output names follow the mix channels in the name table. If MaxMixChannels were 64,
-            // index 0 would look up name 64.
+            // index 0 would look up name 64. The extra slots after the outputs are the first
+            // listen buses (MonitorBusArray[0..]).
             for (int OchannelIndex = 0; OchannelIndex < (MaxOutputChannels + NumberOfExtraSlots); OchannelIndex++)
             {
-                ObjectNameMap.TryGetValue(getSystemOutputChannelNames((ushort)(MaxMixChannels + OchannelIndex)), out obj1);
+                ObjectNameMap.TryGetValue(OchannelIndex < MaxOutputChannels ? getSystemOutputChannelNames((ushort)(MaxMixChannels + OchannelIndex)) : SystemListenChannelNames[OchannelIndex - MaxOutputChannels + GlobalBusOffset], out obj1);
                 OutputChannel outputToDefault = (OutputChannel)obj1;
                 outputToDefault.OutputDefaultValuestoDSP();
                 outputToDefault.CopyDefaultValues();
