@@ -95,7 +95,7 @@ namespace Galritra.Objects
                 BankOutputOne = 924,  // 924..955
                 BankOutputOneBNDLTXT = 956,  // 956..1019
                 ChannelConfLink1 = 1020,  // 1020..1083, one per input pair
-                BussModeAaux01 = 1084,  // 1084..1147, one per output channel
+                BussModeAaux01 = SetBus_LeftMode,  // 205 + n, the bus mode of output n (processBusModes also reads it as 205 + n)
                 FirstBusStereoMixerFlag = 1148,  // 1148..1211
                 FirstMixBusName = 1212,  // 1212..1275
                 ADA_InputMode_00 = 1276,  // 1276..1403, one per input channel
