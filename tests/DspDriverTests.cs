@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
@@ -8,8 +10,11 @@ namespace Tests
 {
     /// <summary>
     /// The rules by which the input and output jobs reach the signal processor: the fader cut-off
-    /// and mute, the mic offset folded into the trim, the warm-start hold, and the output counts
-    /// the gain tables accept. Each SetPar reaches libDSPInterface.so, which logs it to DSP_STUB_LOG.
+    /// and mute, the mic offset folded into the trim, the warm-start hold, the output counts the
+    /// gain tables accept, and the bus, matrix and pan gain words. Each SetPar reaches
+    /// libDSPInterface.so (SetPar of the FX drivers libEFX_DSPInterface.so), which logs it to
+    /// DSP_STUB_LOG. The FPGA drivers' UpdateFpga needs MainWindow's link, which does not load
+    /// here: their gain words are read from the drivers once set.
     /// </summary>
     [Collection("ConsoleData")]
     public class DspDriverTests : IDisposable
@@ -19,21 +24,16 @@ namespace Tests
         const int TrimPar = (3 << 16) | (int)BaseObject.DspParameterIDs.MicTrim;
 
         readonly string log = Path.GetTempFileName();
-        readonly float cutoff = DspDriver.FaderCutoff_dBs, minimum = DspDriver.Min_DSP_dBs;
         readonly int outputs = BaseObject.MaxOutputChannels;
 
         public DspDriverTests()
         {
             Environment.SetEnvironmentVariable("DSP_STUB_LOG", log);
-            DspDriver.FaderCutoff_dBs = -80f;
-            DspDriver.Min_DSP_dBs = -100f;
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("DSP_STUB_LOG", null);
-            DspDriver.FaderCutoff_dBs = cutoff;
-            DspDriver.Min_DSP_dBs = minimum;
             BaseObject.MaxOutputChannels = outputs;
             AudioDriver.ConsoleWarmStart = BaseObject.Switch_OFF;
             File.Delete(log);
@@ -70,7 +70,10 @@ namespace Tests
             fader.FaderValueChanged(-10f, false);
             Assert.Single(Sent());
 
-            fader.FaderValueChanged(-80f);
+            // The floor (-90 dB) cuts the channel: the DSP gets its own minimum, -100 dB.
+            fader.FaderValueChanged(-89.9f);
+            Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -89.9000015" }, Sent());
+            fader.FaderValueChanged(-90f);
             Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -100" }, Sent());
             Assert.Equal(1, fader.GetChannelStatus());
 
@@ -122,6 +125,69 @@ namespace Tests
 
             Assert.Throws<ArgumentException>(() => DspDriver.getDspLcrMatrixGaindata(0));
             Assert.Throws<ArgumentException>(() => DspDriver.getDspAuxToMatrixGaindata(0));
+        }
+
+        [Fact]
+        public void Every_output_count_has_the_tables_the_start_reads()
+        {
+            foreach (int count in new[] { 24, 30, 48, 54, 56, 62 })
+            {
+                BaseObject.MaxOutputChannels = count;
+                int mixes = count == 24 || count == 48 || count == 56 ? 8 : 0;
+                ushort[] rom = Enumerable.Range(0, DspDriver.getfull_sport_rom_lenght()).Select(i => DspDriver.getfull_sport_rom((ushort)i)).ToArray();
+
+                // processBusModes: one mixer per output from the first bus slot, the monitor
+                // mixers, and a patch ROM holding every bus slot from 128.
+                for (int i = 0; i < count; i++)
+                {
+                    Assert.Equal(mixes + i, DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerBlock * 4 + DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerNumber);
+                    Assert.Contains((ushort)(128 + i), rom);
+                }
+                DspDriver.getBusToMixerAndBlock(DspDriver.MonitorIndexlookup(BaseObject.MaxListenChannels - 1));
+                // Input and output channels, their bus sends, pans and monitors.
+                DspDriver.getDspBusGaindata((ushort)(count - 1));
+                DspDriver.getDspLcrMatrixGaindata(15);
+                DspDriver.getDspAuxToMatrixGaindata((ushort)(count - 1));
+                DspDriver.getDspOutputChannelMappings((ushort)(count - 1));
+                DspDriver.getDspOpPanGaindataArray(out DspDriver.FgpaGainData[] pans);
+                DspDriver.getFgpaLcrMonitorGainDataArray(out DspDriver.FgpaGainData[] monitors);
+                DspDriver.getFpgaOutputChannelMappings(out ushort[] fpgaOutputs);
+                Assert.Equal(3, pans.Length);
+                Assert.Equal(5, monitors.Length);
+                Assert.True(fpgaOutputs.Length >= count);
+                Assert.NotEqual(DspDriver.getDspOutputChannelMappings(0), DspDriver.getDspOutputChannelMappings(1));
+            }
+            Assert.Equal(3, DspDriver.DspPanGaindata.Length);
+            Assert.Equal(128, DspDriver.DspInputChannelMappings.Distinct().Count());
+        }
+
+        /// <summary>Runs a driver call whose FPGA send stops at MainWindow's link (see above).</summary>
+        static void Fpga(Action send)
+        {
+            Exception e = Record.Exception(send);
+            Assert.True(e is BadImageFormatException || e is FileNotFoundException, e?.ToString());
+        }
+
+        static T Part<T>(object driver, string name)
+        {
+            return (T)driver.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver);
+        }
+
+        [Fact]
+        public void Bus_send_sends_the_gain_word_of_its_level_to_its_bus_mixer()
+        {
+            BaseObject.MaxOutputChannels = 48;
+            BusDspDriver bus = new BusDspDriver(null);
+            BaseObject.DspParameterIDs id = BaseObject.DspParameterIDs.BUS_MATRIXRAM_A;
+            bus.SetParameterIDs(3, 5, id, id, id, id);
+
+            Fpga(() => bus.leftValueChanged(-6f, -0.5f, true));
+
+            BussFpgaGainDriver left = Part<BussFpgaGainDriver>(bus, "BusLeftValueParameter");
+            Assert.Equal(DspDriver.BusGainMap[-6.5f], left.DataIndex);
+            Assert.NotEqual(DspDriver.BusGainMap[DspDriver.Min_dBs], left.DataIndex);
+            Assert.Equal(DspDriver.getDspBusGaindata(6).m_MixerNumber, left.FpgaMixerNumber);
+            Assert.Equal(DspDriver.getDspBusGaindata(6).GainAddress + 5, left.FpgaGainAddr);
         }
     }
 }
