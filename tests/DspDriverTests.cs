@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Galritra.Messages;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
@@ -188,6 +189,69 @@ namespace Tests
             Assert.NotEqual(DspDriver.BusGainMap[DspDriver.Min_dBs], left.DataIndex);
             Assert.Equal(DspDriver.getDspBusGaindata(6).m_MixerNumber, left.FpgaMixerNumber);
             Assert.Equal(DspDriver.getDspBusGaindata(6).GainAddress + 5, left.FpgaGainAddr);
+        }
+
+        [Fact]
+        public void Matrix_send_sends_its_level_and_a_matrix_change_moves_only_aux_sends()
+        {
+            BaseObject.MaxOutputChannels = 48;
+            MtxDspDriver aux = new MtxDspDriver(), lcr = new MtxDspDriver();
+            BaseObject.DspParameterIDs id = BaseObject.DspParameterIDs.BUS_MATRIXRAM_A;
+            aux.SetParameterIDs(2, 645, id, id);
+            lcr.SetParameterIDs(2, 641, id, id);
+            BussFpgaGainDriver auxGain = Part<BussFpgaGainDriver>(aux, "BusLeftValueParameter");
+            BussFpgaGainDriver lcrGain = Part<BussFpgaGainDriver>(lcr, "BusLeftValueParameter");
+            ushort lcrAddress = lcrGain.FpgaGainAddr;
+
+            aux.leftValueChanged(-6f);
+            Fpga(() => aux.leftOnChanged(1));
+            Assert.Equal(DspDriver.BusGainMap[-6f], auxGain.DataIndex);
+
+            aux.UpdateMatrixSend(7);
+            lcr.UpdateMatrixSend(7);
+            Assert.Equal(7, auxGain.FpgaGainAddr & 0xFF);
+            Assert.Equal(lcrAddress, lcrGain.FpgaGainAddr);
+        }
+
+        [Theory]
+        [InlineData(BaseObject.Pan_States.BothWithPan, true)]
+        [InlineData(BaseObject.Pan_States.MB, true)]
+        [InlineData(BaseObject.Pan_States.SMB, true)]
+        [InlineData(BaseObject.Pan_States.MMRRout, true)]
+        [InlineData(BaseObject.Pan_States.LLRRout, false)]
+        public void Pan_move_sends_the_pan_law_words_in_the_states_AudioPan_passes(BaseObject.Pan_States state, bool centreOn)
+        {
+            LcrPanDspDriver pan = new LcrPanDspDriver();
+            pan.SetParameterIDs(7, DspDriver.DspPanGaindata, BaseObject.DspParameterIDs.PanLeftGain, BaseObject.DspParameterIDs.PanRightGain, BaseObject.DspParameterIDs.PanCentreGain);
+
+            Fpga(() => pan.PanValueChanged(-22.5f, state));
+
+            uint[] words = new[] { "LeftParameter", "RightParameter", "CentreParameter" }.Select(n => Part<PanFpgaGainDriver>(pan, n).DataIndex).ToArray();
+            Assert.Equal(DspDriver.BusGainMap[DspDriver.LcrTable[100, 45].LR_Value], words[0]);
+            Assert.Equal(DspDriver.BusGainMap[DspDriver.LcrTable[100, 135].LR_Value], words[1]);
+            Assert.True(words[0] > words[1]);
+            Assert.Equal(DspDriver.BusGainMap[centreOn ? DspDriver.Zero_dBs : DspDriver.Min_DSP_dBs], words[2]);
+        }
+
+        [Fact]
+        public void FX_filter_switched_out_sends_no_gain_and_switched_in_sends_the_stored_gain()
+        {
+            ModulationObj fx = new ModulationObj(new DeviceManager());
+            fx.SetupModuleID(3);
+            void Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
+            {
+                message.MessageType = Message.eMsgType.SVSET;
+                message.SvParamID = (ushort)id;
+                fx.EntryPointMessage(message);
+            }
+
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 0 } });
+            string flat = Sent().Single();
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain, new DataMsg { DataFloat = 6f });
+            Assert.Equal(new[] { flat }, Sent());
+
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 1 } });
+            Assert.NotEqual(flat, Sent().Single());
         }
     }
 }

@@ -136,9 +136,6 @@ namespace TalmeLin
             }
             else
             {
-                // RealValue is overwritten with the stored gain whatever the in/out state, so the
-                // checked value and the sent value can differ.
-                HS_Gain_Parameter.RealValue = HS_Gain;
                 HS_Gain_Parameter.UpdateSmFx();
             }
         }
@@ -180,9 +177,6 @@ namespace TalmeLin
             }
             else
             {
-                // As in HS_Gain_Changed, the stored gain replaces the value that was checked
-                // before sending.
-                LS_Gain_Parameter.RealValue = LS_Gain;
                 LS_Gain_Parameter.UpdateSmFx();
             }
         }

@@ -258,6 +258,7 @@ namespace TalmeLin
 
             FxOutputMuteSv = new StateVarsSwitch(0, false, false);
             SvMap.Add(StateVariableIDs.FxUnitSvIDs.FxOutputMuteSv, FxOutputMuteSv);
+            SvFunctionMap.Add(StateVariableIDs.FxUnitSvIDs.FxOutputMuteSv, FxOutputMuteFunction);
 
             FxOutputSoloSv = new StateVarsSwitch(0, false, false);
             SvMap.Add(StateVariableIDs.FxUnitSvIDs.FxOutputSoloSv, FxOutputSoloSv);
@@ -628,6 +629,12 @@ namespace TalmeLin
             FxOutputLevelSv.NotifySubscriber();
             UnitFxDriver.AdjustMainOutputlevel(FxOutputLevelSv.Data);
 
+        }
+
+        void FxOutputMuteFunction(StateVariableIDs.FxUnitSvIDs SvId)
+        {
+            FxOutputMuteSv.NotifySubscriber();
+            UnitFxDriver.MainOutputMute(FxOutputMuteSv.Data);
         }
 
         /// <summary>

@@ -210,8 +210,10 @@ namespace TalmeLin
             uint CentreIndex = 0;
             switch (PanState)
             {
-                // The two fixed-width modes with the centre at Min_DSP_dBs.
+                // The two fixed-width modes with the centre at Min_DSP_dBs, and the split state
+                // AudioPan routes with the centre off.
                 case BaseObject.Pan_States.TransLRC:
+                case BaseObject.Pan_States.LLRRout:
                     BusGainMap.TryGetValue(LcrTable[100, PanValueCurrent].LR_Value, out LeftIndex);
                     BusGainMap.TryGetValue(LcrTable[100, 180 - PanValueCurrent].LR_Value, out RightIndex);
                     BusGainMap.TryGetValue(DspDriver.Min_DSP_dBs, out CentreIndex);
@@ -223,8 +225,13 @@ namespace TalmeLin
                     BusGainMap.TryGetValue(DspDriver.Min_DSP_dBs, out CentreIndex);
                     break;
 
-                // The two fixed-width modes with the centre at Zero_dBs.
+                // The two fixed-width modes with the centre at Zero_dBs, and the pan states AudioPan
+                // routes with the centre on.
                 case BaseObject.Pan_States.TransLRTc:
+                case BaseObject.Pan_States.BothWithPan:
+                case BaseObject.Pan_States.MB:
+                case BaseObject.Pan_States.SMB:
+                case BaseObject.Pan_States.MMRRout:
                     BusGainMap.TryGetValue(LcrTable[100, PanValueCurrent].LR_Value, out LeftIndex);
                     BusGainMap.TryGetValue(LcrTable[100, 180 - PanValueCurrent].LR_Value, out RightIndex);
                     BusGainMap.TryGetValue(DspDriver.Zero_dBs, out CentreIndex);

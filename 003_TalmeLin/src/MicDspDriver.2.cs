@@ -520,9 +520,9 @@ namespace TalmeLin
                     {
                         RouteToPatchChangedWaveMgs((ushort)(MainOutputAssignPatchDataRef - 233), Switch_ON);
                     }
-                    else if ((DirectOutputAssignPatchDataRef >= 129) && (DirectOutputAssignPatchDataRef <= 192))
+                    else if ((MainOutputAssignPatchDataRef >= 129) && (MainOutputAssignPatchDataRef <= 192))
                     {
-                        RouteToPatchChangedWaveMgs((ushort)(DirectOutputAssignPatchDataRef - 129), Switch_OFF);
+                        RouteToPatchChangedWaveMgs((ushort)(MainOutputAssignPatchDataRef - 129), Switch_OFF);
                     }
                 }
             }
@@ -571,9 +571,9 @@ namespace TalmeLin
                     {
                         RouteToPatchChangedWaveMgs((ushort)(InsertSendPatchDataRef - 233), Switch_ON);
                     }
-                    else if ((DirectOutputAssignPatchDataRef >= 129) && (DirectOutputAssignPatchDataRef <= 192))
+                    else if ((InsertSendPatchDataRef >= 129) && (InsertSendPatchDataRef <= 192))
                     {
-                        RouteToPatchChangedWaveMgs((ushort)(DirectOutputAssignPatchDataRef - 129), Switch_OFF);
+                        RouteToPatchChangedWaveMgs((ushort)(InsertSendPatchDataRef - 129), Switch_OFF);
                     }
                 }
 

@@ -155,7 +155,7 @@ namespace TalmeLin
             // LCR ids 640–642 keep their address. For the others the high byte is kept and the low
             // byte becomes newMtx, e.g. 0x1234 with newMtx 5 gives 0x1205; newMtx is ORed in
             // unmasked, so it needs to fit in 8 bits.
-            if ((ModuleID != 640) && (ModuleID != 641) && (ModuleID != 642))
+            if ((BusLeftValueParameter.ModuleID != 640) && (BusLeftValueParameter.ModuleID != 641) && (BusLeftValueParameter.ModuleID != 642))
             {
                 ushort addr = BusLeftValueParameter.FpgaGainAddr;
                 addr &= 0xFF00;

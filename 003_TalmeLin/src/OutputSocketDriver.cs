@@ -111,6 +111,12 @@ namespace TalmeLin
 				TxBuffer[(UInt16)mOffset.Data2] + TxBuffer[(UInt16)mOffset.Data3] + TxBuffer[(UInt16)mOffset.Data4]);
 
 		    TxBuffer[(UInt16)mOffset.GlennsDummy] = 0x00; // Placedholder just keep at zero
+
+		    if (MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxStream != null)
+		    {
+		        MainWindow.AudioClientThread.AudionetWorkFPGATxTD.WriteFPGA(TxBuffer);
+		        MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo++;
+		    }
 		}
 
 
