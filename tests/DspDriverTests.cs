@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Galritra.Messages;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
@@ -8,8 +11,11 @@ namespace Tests
 {
     /// <summary>
     /// The rules by which the input and output jobs reach the signal processor: the fader cut-off
-    /// and mute, the mic offset folded into the trim, the warm-start hold, and the output counts
-    /// the gain tables accept. Each SetPar reaches libDSPInterface.so, which logs it to DSP_STUB_LOG.
+    /// and mute, the mic offset folded into the trim, the warm-start hold, the output counts the
+    /// gain tables accept, and the bus, matrix and pan gain words. Each SetPar reaches
+    /// libDSPInterface.so (SetPar of the FX drivers libEFX_DSPInterface.so), which logs it to
+    /// DSP_STUB_LOG. The FPGA drivers' UpdateFpga needs MainWindow's link, which does not load
+    /// here: their gain words are read from the drivers once set.
     /// </summary>
     [Collection("ConsoleData")]
     public class DspDriverTests : IDisposable
@@ -19,21 +25,16 @@ namespace Tests
         const int TrimPar = (3 << 16) | (int)BaseObject.DspParameterIDs.MicTrim;
 
         readonly string log = Path.GetTempFileName();
-        readonly float cutoff = DspDriver.FaderCutoff_dBs, minimum = DspDriver.Min_DSP_dBs;
         readonly int outputs = BaseObject.MaxOutputChannels;
 
         public DspDriverTests()
         {
             Environment.SetEnvironmentVariable("DSP_STUB_LOG", log);
-            DspDriver.FaderCutoff_dBs = -80f;
-            DspDriver.Min_DSP_dBs = -100f;
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("DSP_STUB_LOG", null);
-            DspDriver.FaderCutoff_dBs = cutoff;
-            DspDriver.Min_DSP_dBs = minimum;
             BaseObject.MaxOutputChannels = outputs;
             AudioDriver.ConsoleWarmStart = BaseObject.Switch_OFF;
             File.Delete(log);
@@ -70,7 +71,10 @@ namespace Tests
             fader.FaderValueChanged(-10f, false);
             Assert.Single(Sent());
 
-            fader.FaderValueChanged(-80f);
+            // The floor (-90 dB) cuts the channel: the DSP gets its own minimum, -100 dB.
+            fader.FaderValueChanged(-89.9f);
+            Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -89.9000015" }, Sent());
+            fader.FaderValueChanged(-90f);
             Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -100" }, Sent());
             Assert.Equal(1, fader.GetChannelStatus());
 
@@ -122,6 +126,132 @@ namespace Tests
 
             Assert.Throws<ArgumentException>(() => DspDriver.getDspLcrMatrixGaindata(0));
             Assert.Throws<ArgumentException>(() => DspDriver.getDspAuxToMatrixGaindata(0));
+        }
+
+        [Fact]
+        public void Every_output_count_has_the_tables_the_start_reads()
+        {
+            foreach (int count in new[] { 24, 30, 48, 54, 56, 62 })
+            {
+                BaseObject.MaxOutputChannels = count;
+                int mixes = count == 24 || count == 48 || count == 56 ? 8 : 0;
+                ushort[] rom = Enumerable.Range(0, DspDriver.getfull_sport_rom_lenght()).Select(i => DspDriver.getfull_sport_rom((ushort)i)).ToArray();
+
+                // processBusModes: one mixer per output from the first bus slot, the monitor
+                // mixers, and a patch ROM holding every bus slot from 128.
+                for (int i = 0; i < count; i++)
+                {
+                    Assert.Equal(mixes + i, DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerBlock * 4 + DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerNumber);
+                    Assert.Contains((ushort)(128 + i), rom);
+                }
+                DspDriver.getBusToMixerAndBlock(DspDriver.MonitorIndexlookup(BaseObject.MaxListenChannels - 1));
+                // Input and output channels, their bus sends, pans and monitors.
+                DspDriver.getDspBusGaindata((ushort)(count - 1));
+                DspDriver.getDspLcrMatrixGaindata(15);
+                DspDriver.getDspAuxToMatrixGaindata((ushort)(count - 1));
+                DspDriver.getDspOutputChannelMappings((ushort)(count - 1));
+                DspDriver.getDspOpPanGaindataArray(out DspDriver.FgpaGainData[] pans);
+                DspDriver.getFgpaLcrMonitorGainDataArray(out DspDriver.FgpaGainData[] monitors);
+                DspDriver.getFpgaOutputChannelMappings(out ushort[] fpgaOutputs);
+                Assert.Equal(3, pans.Length);
+                Assert.Equal(5, monitors.Length);
+                Assert.True(fpgaOutputs.Length >= count);
+                Assert.NotEqual(DspDriver.getDspOutputChannelMappings(0), DspDriver.getDspOutputChannelMappings(1));
+            }
+            Assert.Equal(3, DspDriver.DspPanGaindata.Length);
+            Assert.Equal(128, DspDriver.DspInputChannelMappings.Distinct().Count());
+        }
+
+        /// <summary>Runs a driver call whose FPGA send stops at MainWindow's link (see above).</summary>
+        static void Fpga(Action send)
+        {
+            Exception e = Record.Exception(send);
+            Assert.True(e is BadImageFormatException || e is FileNotFoundException, e?.ToString());
+        }
+
+        static T Part<T>(object driver, string name)
+        {
+            return (T)driver.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver);
+        }
+
+        [Fact]
+        public void Bus_send_sends_the_gain_word_of_its_level_to_its_bus_mixer()
+        {
+            BaseObject.MaxOutputChannels = 48;
+            BusDspDriver bus = new BusDspDriver(null);
+            BaseObject.DspParameterIDs id = BaseObject.DspParameterIDs.BUS_MATRIXRAM_A;
+            bus.SetParameterIDs(3, 5, id, id, id, id);
+
+            Fpga(() => bus.leftValueChanged(-6f, -0.5f, true));
+
+            BussFpgaGainDriver left = Part<BussFpgaGainDriver>(bus, "BusLeftValueParameter");
+            Assert.Equal(DspDriver.BusGainMap[-6.5f], left.DataIndex);
+            Assert.NotEqual(DspDriver.BusGainMap[DspDriver.Min_dBs], left.DataIndex);
+            Assert.Equal(DspDriver.getDspBusGaindata(6).m_MixerNumber, left.FpgaMixerNumber);
+            Assert.Equal(DspDriver.getDspBusGaindata(6).GainAddress + 5, left.FpgaGainAddr);
+        }
+
+        [Fact]
+        public void Matrix_send_sends_its_level_and_a_matrix_change_moves_only_aux_sends()
+        {
+            BaseObject.MaxOutputChannels = 48;
+            MtxDspDriver aux = new MtxDspDriver(), lcr = new MtxDspDriver();
+            BaseObject.DspParameterIDs id = BaseObject.DspParameterIDs.BUS_MATRIXRAM_A;
+            aux.SetParameterIDs(2, 645, id, id);
+            lcr.SetParameterIDs(2, 641, id, id);
+            BussFpgaGainDriver auxGain = Part<BussFpgaGainDriver>(aux, "BusLeftValueParameter");
+            BussFpgaGainDriver lcrGain = Part<BussFpgaGainDriver>(lcr, "BusLeftValueParameter");
+            ushort lcrAddress = lcrGain.FpgaGainAddr;
+
+            aux.leftValueChanged(-6f);
+            Fpga(() => aux.leftOnChanged(1));
+            Assert.Equal(DspDriver.BusGainMap[-6f], auxGain.DataIndex);
+
+            aux.UpdateMatrixSend(7);
+            lcr.UpdateMatrixSend(7);
+            Assert.Equal(7, auxGain.FpgaGainAddr & 0xFF);
+            Assert.Equal(lcrAddress, lcrGain.FpgaGainAddr);
+        }
+
+        [Theory]
+        [InlineData(BaseObject.Pan_States.BothWithPan, true)]
+        [InlineData(BaseObject.Pan_States.MB, true)]
+        [InlineData(BaseObject.Pan_States.SMB, true)]
+        [InlineData(BaseObject.Pan_States.MMRRout, true)]
+        [InlineData(BaseObject.Pan_States.LLRRout, false)]
+        public void Pan_move_sends_the_pan_law_words_in_the_states_AudioPan_passes(BaseObject.Pan_States state, bool centreOn)
+        {
+            LcrPanDspDriver pan = new LcrPanDspDriver();
+            pan.SetParameterIDs(7, DspDriver.DspPanGaindata, BaseObject.DspParameterIDs.PanLeftGain, BaseObject.DspParameterIDs.PanRightGain, BaseObject.DspParameterIDs.PanCentreGain);
+
+            Fpga(() => pan.PanValueChanged(-22.5f, state));
+
+            uint[] words = new[] { "LeftParameter", "RightParameter", "CentreParameter" }.Select(n => Part<PanFpgaGainDriver>(pan, n).DataIndex).ToArray();
+            Assert.Equal(DspDriver.BusGainMap[DspDriver.LcrTable[100, 45].LR_Value], words[0]);
+            Assert.Equal(DspDriver.BusGainMap[DspDriver.LcrTable[100, 135].LR_Value], words[1]);
+            Assert.True(words[0] > words[1]);
+            Assert.Equal(DspDriver.BusGainMap[centreOn ? DspDriver.Zero_dBs : DspDriver.Min_DSP_dBs], words[2]);
+        }
+
+        [Fact]
+        public void FX_filter_switched_out_sends_no_gain_and_switched_in_sends_the_stored_gain()
+        {
+            ModulationObj fx = new ModulationObj(new DeviceManager());
+            fx.SetupModuleID(3);
+            void Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
+            {
+                message.MessageType = Message.eMsgType.SVSET;
+                message.SvParamID = (ushort)id;
+                fx.EntryPointMessage(message);
+            }
+
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 0 } });
+            string flat = Sent().Single();
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain, new DataMsg { DataFloat = 6f });
+            Assert.Equal(new[] { flat }, Sent());
+
+            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 1 } });
+            Assert.NotEqual(flat, Sent().Single());
         }
     }
 }
