@@ -180,7 +180,6 @@ namespace TalmeLin
             {
                 AttachSwitch(timing, null);
             }
-            AttachSv(Id.UserOption_AudioDeviceControlledByMonitor, new StateVarsBlock(new byte[0]));
 
             // Custom layers and screens: relayed to the surfaces
             Attach(Id.CustomInputChannelLayout, CustomInputChannelLayoutSv = new StateVarsBlock(new byte[0]), NotifySV_Function);

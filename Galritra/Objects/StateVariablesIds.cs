@@ -79,10 +79,10 @@ namespace Galritra.Objects
                 IO13Config = 132,
                 IO14Config = 133,
                 IO15Config = 134,
-                Input_1_2_ModeSelect = 140,  // 140..203, one per input pair
+                Input_1_2_ModeSelect = 413,  // 413..460, one per input pair (TestChannelStereo reads 413 + channel / 2)
                 SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.9.cs)
-                Bus_1_2_Mode = 270,  // 270..301, one per output pair
-                Bus_2_Mode = 302,  // 302..365, one per output channel
+                Bus_1_2_Mode = 1724,  // 1724..1755, one per output pair
+                Bus_2_Mode = 1660,  // 1660..1723, one per output channel
                 IpSoloModeFunction = 380,
                 Solo_PrioModeFunction = 384,
                 AutoCancelModeFunction = 387,
@@ -90,7 +90,7 @@ namespace Galritra.Objects
                 SoloSafeData = 647,
                 SetBus_LeftSource = 700,  // 700..763, one per output channel
                 OutputChannel_1_2_Name_Panel1 = 764,  // 764..827, one per output channel
-                ForceBusToSource_Panel1 = 828,  // 828..859, one per output pair
+                ForceBusToSource_Panel1 = 274,  // 274..304, one per output pair (the bus width the input channels read at 274 + pair)
                 BankInputOneAndTwo = 860,  // 860..923
                 BankOutputOne = 924,  // 924..955
                 BankOutputOneBNDLTXT = 956,  // 956..1019
@@ -98,16 +98,16 @@ namespace Galritra.Objects
                 BussModeAaux01 = 1084,  // 1084..1147, one per output channel
                 FirstBusStereoMixerFlag = 1148,  // 1148..1211
                 FirstMixBusName = 1212,  // 1212..1275
-                ADA_InputMode_00 = 1276,  // 1276..1403, one per input channel
-                AudioOutputConfigurationSource1 = 1404,  // 1404..1467
-                AudioOutputConfigurationMode1 = 1468,  // 1468..1531
-                AudioOutputConfigurationWidth1 = 1532,  // 1532..1595
-                AudioOutputConfigurationLabel1 = 1596,  // 1596..1659
+                ADA_InputMode_00 = Input_1_2_ModeSelect,  // the pair mode an input channel writes
+                AudioOutputConfigurationSource1 = SetBus_LeftSource,
+                AudioOutputConfigurationMode1 = SetBus_LeftMode,
+                AudioOutputConfigurationWidth1 = ForceBusToSource_Panel1,
+                AudioOutputConfigurationLabel1 = OutputChannel_1_2_Name_Panel1,
                 Fader_Safe_allow_Group1 = 2000,  // 2000..2256: safe ids only (SafeResetFunction clears the whole range)
                 Total_Channels_Inhibit_Safe = 2256,
                 GPIOtransferCommandSV = 2300,
-                ADA_InputModeSafe = 2301,
-                AllMonMute = 2302,
+                ADA_InputModeSafe = ProcessChannelBlockdata,
+                AllMonMute = IORackControlSvIds.AllOutputMute,  // sent to the rack controllers
                 AudioRackDeviceStatusSwitch = 2303,
                 CueRippleData4Channel = 2304,
                 DialogCallData = 2305,
@@ -124,7 +124,7 @@ namespace Galritra.Objects
                 TimingPflArb = 2316,
                 TimingSipArb = 2317,
                 UpdateProjectSettings = 2318,
-                UserOption_AudioDeviceControlledByMonitor = 2319,
+                UserOption_AudioDeviceControlledByMonitor = SoloSafeData,  // the solo-safe block, kept in the options file as Base64
                 UserOption_LED_Intensity_BusAssign = 2320,
                 UserOption_LED_Intensity_BusMaster = 2321,
                 UserOption_LED_Intensity_Encoder = 2322,
@@ -321,7 +321,7 @@ namespace Galritra.Objects
 
             public enum CommonStateVariables
             {
-                ON_OFF = 0,
+                ON_OFF = InputChannelSvIds.ChannelOn,
             }
 
             public enum DelayGroup
@@ -513,11 +513,11 @@ namespace Galritra.Objects
                 ActiveInputArray = 0,
                 ActiveOutputArray = 1,
                 AllOutputMute = 2,
-                AssignedOutputsBlockStart = 3,
+                AssignedOutputsBlockStart = 218,  // 218..281
                 CustomNameInputSocketStart = 67,
                 OutputMapping1 = 154,
-                CustomNameOutputSocketStart = 218,
-                InputMicGain1 = 282,
+                CustomNameOutputSocketStart = 282,  // 282..345
+                InputMicGain1 = 3,  // 3..66
                 InputMicLineSwitch1 = 346,
                 InputPhantomPower1 = 410,
                 InputSlotACard = 474,
@@ -595,7 +595,7 @@ namespace Galritra.Objects
 
             public enum InputChannelIDs
             {
-                SoloChannelStatus = 0,
+                SoloChannelStatus = InputChannelSvIds.ChannelSoloStatus,
             }
 
             public enum InputChannelModes
@@ -659,18 +659,18 @@ namespace Galritra.Objects
 
             public enum InputChannelStateVariables
             {
-                SOLO = 0,
+                SOLO = InputChannelSvIds.ChannelSoloStatus,
             }
 
             public enum InputChannelSvIds
             {
                 ModeSelect = 0,
                 ChannleIdent = 1,
-                Select_A_B = 2,
+                Select_A_B = 6,
                 Input_DelayUnits = 3,
                 Input_MainA_AudioPatch = 4,
                 Input_MainB_AudioPatch = 5,
-                Input_A_AudioPatchName = 6,
+                Input_A_AudioPatchName = 2,
                 Input_B_AudioPatchName = 7,
                 InputAB_Mode = 8,
                 InputMixGainA = 9,
@@ -773,29 +773,29 @@ namespace Galritra.Objects
                 CompressorReleaseTime = 106,
                 CompressorMakeUpGain = 107,
                 CompressorGainReduction = 108,
-                InputChannel_PhonesRoutedRightGainSv = 109,
-                InputChannel_MonitorStateSv = 110,
-                isString = 111,
-                MainBtnA_PatchSelectHMIAction = 112,
-                MainBtnB_PatchSelectHMIAction = 113,
-                InsertReturnPatch = 114,
-                InsertSendPatch = 115,
-                DirectOutputPatch = 116,
-                MainPatch = 117,
-                InsertSelectorHMIAction = 118,
-                ChannelModeSvId = 119,
+                InputChannel_PhonesRoutedRightGainSv = 1019,
+                InputChannel_MonitorStateSv = 1020,
+                isString = ChannelName,
+                MainBtnA_PatchSelectHMIAction = 1021,
+                MainBtnB_PatchSelectHMIAction = 1022,
+                InsertReturnPatch = 1023,
+                InsertSendPatch = 1024,
+                DirectOutputPatch = 1025,
+                MainPatch = 1026,
+                InsertSelectorHMIAction = 1027,
+                ChannelModeSvId = ModeSelect,
                 EnableChannelSolo = 120,
-                TrimChannel = 121,
-                MicGainLevel = 122,
-                DeClipSwitch = 123,
-                HpfSwitch = 124,
-                Band1Switch = 125,
-                BusSpacing = 126,
-                BusBtoggleA = 127,
-                BusBValueA = 128,
-                BusAtoggleA = 129,
-                BusAValueA = 130,
-                BusLinkA = 131,
+                TrimChannel = InputActive_Trim,
+                MicGainLevel = InputActive_MicGain,
+                DeClipSwitch = 1028,
+                HpfSwitch = 1029,
+                Band1Switch = 1030,
+                BusSpacing = 1031,
+                BusBtoggleA = 1032,
+                BusBValueA = 1033,
+                BusAtoggleA = 1034,
+                BusAValueA = 1035,
+                BusLinkA = 1036,
                 EqBypass = 134,
                 GraphicsEqFlat = 135,
                 HighPassFilterBypass = 136,
@@ -846,15 +846,15 @@ namespace Galritra.Objects
                 Aux1PrefadeSV = 248,
                 Aux2PrefadeSV = 249,
                 BUS_PAN = 250,
-                BUS_PTG = 251,
-                BUS_LEFT_LEVEL = 252,
-                BUS_RIGHT_LEVEL = 253,
-                BUS_LEFT_ON = 254,
-                BUS_RIGHT_ON = 255,
-                BUS_LEFT_SOURCE = 256,
+                BUS_PTG = 255,
+                BUS_LEFT_LEVEL = 254,
+                BUS_RIGHT_LEVEL = 259,
+                BUS_LEFT_ON = 251,
+                BUS_RIGHT_ON = 256,
+                BUS_LEFT_SOURCE = 252,
                 BUS_RIGHT_SOURCE = 257,
-                BUS_LEFT_VCA = 258,
-                BUS_RIGHT_VCA = 259,
+                BUS_LEFT_VCA = 253,
+                BUS_RIGHT_VCA = 258,
                 MuteGroupFader = 592,
                 MuteGroup = 593,
                 Pan = 607,
@@ -966,7 +966,7 @@ namespace Galritra.Objects
                 ChannelFaderGainSvIds = 775,
                 ChannelFaderTrim = 776,
                 ChannelLabelSv = 777,
-                ChannelMode = 778,
+                ChannelMode = ModeSelect,
                 ChannelModeSv = 779,
                 ChannelMuteStatusSv = 780,
                 ChannelName = 781,
@@ -978,7 +978,7 @@ namespace Galritra.Objects
                 ChannelSelectPressAndHold = 787,
                 ChannelSelectPressed = 788,
                 ChannelSelectReleased = 789,
-                ChannelSelectStatus = 790,
+                ChannelSelectStatus = 587,
                 ChannelSoloPressAndHold = 791,
                 ChannelSoloPressed = 792,
                 ChannelSoloReleased = 793,
@@ -1007,26 +1007,26 @@ namespace Galritra.Objects
                 EQPeqOnSvIds = 816,
                 EQPostFaderSvIds = 817,
                 EQPreFadeOnSv = 818,
-                EQ_Bypass = 819,
-                EQ_Flat = 820,
-                EQ_FrequencyRange = 821,
+                EQ_Bypass = EqBypass,
+                EQ_Flat = GraphicsEqFlat,
+                EQ_FrequencyRange = GraphicsEqFrqRange,
                 HFBoostCutLimitSv = 822,
                 HFBoostCutSv = 823,
                 HFCornerFrequencyHzLimitSv = 824,
                 HFCornerFrequencyHzSv = 825,
-                HF_Bypass = 826,
-                HF_Flat = 827,
-                HF_Freq = 828,
-                HF_Gain = 829,
-                HF_Q = 830,
-                HF_Shelf = 831,
-                HMF_Bypass = 832,
-                HMF_Flat = 833,
-                HMF_Freq = 834,
-                HMF_Gain = 835,
-                HMF_Q = 836,
-                HPF_Bypass = 837,
-                HPF_Freq = 838,
+                HF_Bypass = HighFilterBypass,
+                HF_Flat = 159,
+                HF_Freq = HighFilterFrequency,
+                HF_Gain = HighFilterGain,
+                HF_Q = HighFilterQ,
+                HF_Shelf = HighFilterShelfOn,
+                HMF_Bypass = HighMidFilterBypass,
+                HMF_Flat = 153,
+                HMF_Freq = HighMidFilterFrequency,
+                HMF_Gain = HighMidFilterGain,
+                HMF_Q = HighMidFilterQ,
+                HPF_Bypass = HighPassFilterBypass,
+                HPF_Freq = HighPassFilterFrequency,
                 HaRouting = 839,
                 HardMute = 840,
                 HardMuteBtn = 841,
@@ -1064,19 +1064,19 @@ namespace Galritra.Objects
                 LFHPFEnableLampColourSv = 876,
                 LFHPFEnableLampSv = 877,
                 LFHPFEnableSv = 878,
-                LF_Bypass = 879,
-                LF_Flat = 880,
-                LF_Freq = 881,
-                LF_Gain = 882,
-                LF_Q = 883,
-                LF_Shelf = 884,
-                LMF_Bypass = 885,
-                LMF_Flat = 886,
-                LMF_Freq = 887,
-                LMF_Gain = 888,
-                LMF_Q = 889,
-                LPF_Bypass = 890,
-                LPF_Freq = 891,
+                LF_Bypass = LowFilterBypass,
+                LF_Flat = 143,
+                LF_Freq = LowFilterFrequency,
+                LF_Gain = LowFilterGain,
+                LF_Q = LowFilterQ,
+                LF_Shelf = LowFilterShelfOn,
+                LMF_Bypass = LowMidFilterBypass,
+                LMF_Flat = 148,
+                LMF_Freq = LowMidFilterFrequency,
+                LMF_Gain = LowMidFilterGain,
+                LMF_Q = LowMidFilterQ,
+                LPF_Bypass = LowPassFilterBypass,
+                LPF_Freq = LowPassFilterFrequency,
                 LR_LR_OffsetSv = 892,
                 LeftVCAData = 893,
                 MainOutputPatchName = 894,
@@ -1184,7 +1184,7 @@ namespace Galritra.Objects
                 TalkBackMDOnIds = 996,
                 TalkBackMaOnIds = 997,
                 TalkBackTOnIds = 998,
-                ToGroup_Opsz = 999,
+                ToGroup_Opsz = 5,
                 ToPanGroup1Btn = 1000,
                 TrimGain1_Ctrl = 1001,
                 TrimGain2_Ctrl = 1002,
