@@ -51,7 +51,7 @@ namespace Galritra.Objects
         public static int MinOutputChannels = 0;
         /// <summary>The LCR mix channels, which come before the output buses in the output name table.</summary>
         public static int MaxMixChannels = 3;
-        public static int MaxListenChannels = 4;
+        public static int MaxListenChannels = 5;
         public static int MaxVcas = 8;
         public static ushort MaxMuteGrps = 8;
         public static int MaxDelayGroups = 8;
@@ -73,8 +73,8 @@ namespace Galritra.Objects
         public static int MaxNumberOfOutputsPerRack = 64;
         public static int NumberOfInputsPerRack = 64;
         public static int NumberOfOutputPerRack = 64;
-        public static int AuxRackMaxInput = 13;
-        public static int AuxRackMaxOutput = 10;
+        public static int AuxRackMaxInput = 8;
+        public static int AuxRackMaxOutput = 8;
 
         /// <summary>The console models named by the registry value, with the display strings the installer writes.</summary>
         private static readonly System.Collections.Generic.Dictionary<string, eCDC_ConsoleType> ConsoleTypeNames =
@@ -220,8 +220,9 @@ namespace Galritra.Objects
         public static readonly string[] SystemInputChannelNames = Numbered("InputChannel", NameTableSize);
         /// <summary>Object names of the LCR mix channels.</summary>
         public static readonly string[] SystemMixChannelNames = Numbered("MixChannel", 16);
-        /// <summary>Object names of the listen (monitor) buses, indexed with GlobalBusOffset added.</summary>
-        public static readonly string[] SystemListenChannelNames = Numbered("ListenChannel", NameTableSize);
+        /// <summary>Object names of the listen (monitor) buses, indexed with GlobalBusOffset added; 3 and 4 are the phones pair.</summary>
+        public static readonly string[] SystemListenChannelNames = Numbered("ListenChannel", 3)
+            .Concat(new[] { "Output_PhonesLeft", "Output_PhonesRight" }).Concat(Numbered("ListenChannel", NameTableSize - 5, 6)).ToArray();
         /// <summary>Rack objects: 0 local, 1 FX, 2-3 external, 4 Waves, 5 aux, 6 AES, 7 extension.</summary>
         public static readonly string[] RackControllerNames =
         {
@@ -532,7 +533,7 @@ namespace Galritra.Objects
         /// <summary>Solo state flags.</summary>
         public enum SoloState
         {
-            SoloEnable = 0,
+            SoloEnable = 1,
         }
 
         /// <summary>Status colours of a control.</summary>
@@ -669,22 +670,23 @@ namespace Galritra.Objects
             AR_DALRIVIK7_SpecialtyRack_Spain = 7,
             DALRIVIK_BiuRack_DALRIVIK6 = 8,
             DALRIVIK_Auxrack = 9,
-            csCDCIR3 = 10,
-            csCDCIR4 = 11,
-            mio = 12,
-            mioIS = 13,
-            mioST = 14,
-            mioWL = 15,
+            // The types the device builds its racks with, as the rack switch knows them
+            csCDCIR3 = DALRIVIK_MetaRack,  // FX rack
+            csCDCIR4 = DALRIVIK_Auxrack,  // aux rack
+            mio = DALRIVIK_DanteRack,  // external racks
+            mioIS = AR_DALRIVIK7_SpecialtyRack,  // local rack
+            mioST = AR_DALRIVIK7_SpecialtyRack_Spain,  // local rack of a csCDCST console
+            mioWL = DALRIVIK_AesRack,  // Waves/AES rack
         }
 
         /// <summary>The I/O racks of the console.</summary>
         public enum e_I_O_Racks : byte
         {
-            ExternalRack1 = 0,
-            ExternalRack2 = 1,
-            LocalRack = 2,
-            AesRack = 3,
-            FxRack = 4,
+            LocalRack = 0,
+            FxRack = 1,
+            ExternalRack1 = 2,
+            ExternalRack2 = 3,
+            AesRack = 4,
             AuxRack = 5,
         }
         #endregion

@@ -1323,9 +1323,9 @@ namespace Galritra.Objects
 
             public enum MuteGroupIDs
             {
-                ASSIGNMENTS = 0,
+                ASSIGNMENTS = 2,
                 ASSIGN_CH_IND = 1,
-                NAME = 2,
+                NAME = 0,
                 ON = 3,
                 ON_STATUS = 4,
                 RESET_IND = 5,
@@ -1455,7 +1455,7 @@ namespace Galritra.Objects
                 OutputChannel_PhonesRoutedLeftGainSv = 344,
                 OutputChannel_PhonesRoutedRightGainSv = 345,
                 OutputChannel_MonitorStateSv = 17,
-                os1String = 18,
+                os1String = Name,
                 Name = 19,
                 Mode = 20,
                 Width = 21,
@@ -1715,9 +1715,9 @@ namespace Galritra.Objects
 
             public enum VcaChannelIDs
             {
-                MUTE_SAFE = 0,
-                NAME = 1,
-                VCA_SAFE = 2,
+                MUTE_SAFE = VcaGroupIDs.VcaOn,
+                NAME = VcaGroupIDs.Name1,
+                VCA_SAFE = VcaGroupIDs.VcaGain,
             }
 
             public enum VcaGroupCtrlIDs
