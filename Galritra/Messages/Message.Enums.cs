@@ -68,10 +68,10 @@ namespace Galritra.Messages
             UPDATE_MSG = 56,
             UnLinkAudioPatch = BulkAudioUnsubscription,
             WrRq = SV_DATA_MSG,
-            eGETMsg = 59,
+            eGETMsg = DataReq,
             eMsgTypeData = SV_DATA_MSG,
             eMsgTypeFollower = 61,
-            eSETMsg = 62,
+            eSETMsg = SV_DATA_MSG,
             eSubscriptionUpdateMsg = 63,
         }
 

@@ -138,7 +138,6 @@ namespace Galritra.Objects
                     break;
                 case eCDC_ConsoleType.CDC_8_32:
                 case eCDC_ConsoleType.CDC_8_32_DEMO:
-                case eCDC_ConsoleType.BaseLayout32:
                     inputs = 64; outputs = 48;
                     break;
                 case eCDC_ConsoleType.Odin2_32:
@@ -573,10 +572,11 @@ namespace Galritra.Objects
         public enum eCDC_ConsoleType
         {
             Odin2_32 = 0,
-            BaseLayout32 = 1,
             CDC_8_16 = 2,
             CDC_8_24 = 10,
             CDC_8_32 = 18,
+            /// <summary>The 32-fader base surface: the surface of a CDC_8_32 (single PC) console.</summary>
+            BaseLayout32 = CDC_8_32,
             CDC_8_24_2_2 = 19,
             CDC_8_24_2_2_DEMO = 20,
             CDC_8_24_DEMO = 21,

@@ -1,15 +1,5 @@
 namespace Galritra.Objects
 {
-    /// <summary>Channel mode status flags shown on the surface.</summary>
-    public enum ChannelModeStatusFlags : byte
-    {
-        MONO = 0,
-        MasterMonoLinkedSlave = 1,
-        CurrentStereoDisplay = 2,
-        StereoLRTalkBack = 3,
-        UserOptionChannelModes = 4,
-    }
-
     /// <summary>Routings of the three effects (delay, modulation, reverb) of an FX unit.</summary>
     public enum FxConfigurations
     {

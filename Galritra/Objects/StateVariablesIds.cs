@@ -311,7 +311,7 @@ namespace Galritra.Objects
 
             public enum AudioRack
             {
-                AB_GlobaltoggleStateVariable = 0,
+                AB_GlobaltoggleStateVariable = AudioDeviceIDs.ProcessGlobalABSwitching,
             }
 
             public enum AudioRackIDs
@@ -1226,50 +1226,51 @@ namespace Galritra.Objects
 
             public enum MonitorControlIDs
             {
-                TrimSlider = 0,
-                Monitor_Source_LR = 1,
-                Monitor_Source_C = 2,
-                Phones_on = 3,
-                Monitors_on = 4,
-                Wedge_On = 5,
-                Phones_Fader = 6,
-                Monitor_LR_Fader = 7,
-                Monitor_Wedge_Fader = 8,
-                Monitor_Dim_SW = 9,
-                Monitor_Dim_Trim = 10,
-                PFL_Trim = 11,
-                Monitor_Mono_Chk = 12,
-                LCR_On = 13,
-                LCR_Sel = 14,
-                LCR_Sel_Status = 15,
-                LCR_Fader = 16,
-                Talk_To_Bus = 17,
-                Talk_To_Buses = 18,
-                Talkback_On = 19,
-                Talkback_level = 20,
-                Ext_TB_To_Monitor_SW = 21,
-                Ext_TB_To_Phones_SW = 22,
-                Int_TB_To_Phones_SW = 23,
-                Ext_TB_Trim = 24,
-                TB_to_Phones_Trim = 25,
-                Solo_Clear_Switch = 26,
-                Solo_Clear_Colour = 27,
-                External_Switch_Colour = 28,
-                SIP = 29,
-                Mute_All = 30,
-                TalkToBusesGroup = 31,
-                OnOffStatusColour = 32,
-                SoloStatusColour = 33,
-                monLCRName = 34,
-                monLRName = 35,
-                monPhoneName = 36,
-                monWedgeName = 37,
-                ModeSv = 38,
-                ModeSvLCR = 39,
-                OpenStatus = 40,
-                Talkback_Key1RelayGainSwitched = 41,
-                MonitorController_GAIN_HEADPHONE_LEVEL = 42,
-                MonitorController_GAIN_MONITOR_LEVEL = 43,
+                // From 82, so the dim and PFL trims are 92 and 93, the ids the user-option table names them by
+                TrimSlider = 82,
+                Monitor_Source_LR = 83,
+                Monitor_Source_C = 84,
+                Phones_on = 85,
+                Monitors_on = 86,
+                Wedge_On = 87,
+                Phones_Fader = 88,
+                Monitor_LR_Fader = 89,
+                Monitor_Wedge_Fader = 90,
+                Monitor_Dim_SW = 91,
+                Monitor_Dim_Trim = 92,
+                PFL_Trim = 93,
+                Monitor_Mono_Chk = 94,
+                LCR_On = 95,
+                LCR_Sel = 96,
+                LCR_Sel_Status = 97,
+                LCR_Fader = 98,
+                Talk_To_Bus = 99,
+                Talk_To_Buses = 100,
+                Talkback_On = 101,
+                Talkback_level = 102,
+                Ext_TB_To_Monitor_SW = 103,
+                Ext_TB_To_Phones_SW = 104,
+                Int_TB_To_Phones_SW = 105,
+                Ext_TB_Trim = 106,
+                TB_to_Phones_Trim = 107,
+                Solo_Clear_Switch = 108,
+                Solo_Clear_Colour = 109,
+                External_Switch_Colour = 110,
+                SIP = 111,
+                Mute_All = 112,
+                TalkToBusesGroup = 113,
+                OnOffStatusColour = 114,
+                SoloStatusColour = 115,
+                monLCRName = 116,
+                monLRName = 117,
+                monPhoneName = 118,
+                monWedgeName = 119,
+                ModeSv = 120,
+                ModeSvLCR = 121,
+                OpenStatus = 122,
+                Talkback_Key1RelayGainSwitched = 123,
+                MonitorController_GAIN_HEADPHONE_LEVEL = Phones_Fader,
+                MonitorController_GAIN_MONITOR_LEVEL = Monitor_LR_Fader,
             }
 
             public enum MonitorControlSvIds
@@ -1279,15 +1280,15 @@ namespace Galritra.Objects
 
             public enum MonitorControllerIDs
             {
-                CueMuteSafe = 0,
-                DimFunction = 1,
-                Mute = 2,
+                CueMuteSafe = MonitorControlIDs.Solo_Clear_Switch,
+                DimFunction = MonitorControlIDs.Monitor_Dim_SW,
+                Mute = MonitorControlIDs.Mute_All,
             }
 
             public enum MonitorCtl
             {
-                TalktoAdvBuses = 0,
-                TalktoBus = 1,
+                TalktoAdvBuses = MonitorControlIDs.Talk_To_Buses,
+                TalktoBus = MonitorControlIDs.Talk_To_Bus,
             }
 
             public enum MonitorModeIDs
