@@ -1471,7 +1471,7 @@ namespace Galritra.Objects
                 RightOutputStatusFlags = 30,
                 TrimGain = 31,
                 ReturnTrimGain = 32,
-                Return1_OnOffSw = 33,
+                Send_TrimGain = 33,  // TrimGain + 2: the third zero-trim target
                 Return_Enable = 34,
                 EqBypass = 35,
                 GraphicsEqFlat = 36,
@@ -1502,7 +1502,7 @@ namespace Galritra.Objects
                 LowPassFilterBypass = 61,
                 LowPassFilterFrequency = 62,
                 GraphicsEqFreqRange = 63,
-                Send_TrimGain = 64,
+                Return1_OnOffSw = 64,
                 ParametricEqFrequency = 65,
                 ParametricEqGain = 66,
                 ParametricEqQ = 67,

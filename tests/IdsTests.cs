@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Galritra.Messages;
+using Galritra.Objects;
+using TalmeLin;
+using Xunit;
+using Id = Galritra.Objects.StateVariablesIds.StateVariableIDs;
+
+namespace Tests
+{
+    /// <summary>
+    /// State-variable ids as the code uses them: a message sent under the id a surface or the
+    /// device sends reaches the value or handler meant, built as the device builds the object.
+    /// </summary>
+    [Collection("ConsoleData")]
+    public class IdsTests : IDisposable
+    {
+        const string TablesPending = "OutputChannel's constructor stops at DspDriver's output tables (breaks.md section 2), filled on another branch";
+        const ushort SurfaceHandle = 9000;
+
+        /// <summary>A subscriber on the device, as a surface's object is: it keeps what it is sent.</summary>
+        class Subscriber : BaseObject
+        {
+            public readonly List<DataMsg> Got = new List<DataMsg>();
+
+            public override ushort EntryPointMessage(Message message)
+            {
+                Got.Add((DataMsg)message);
+                return 0;
+            }
+        }
+
+        readonly string log = Path.GetTempFileName();
+        readonly DeviceManager dm = new DeviceManager { DeviceServerID = Message.eServerIDs.ANALOGUE_DSP };
+        readonly Subscriber surface = new Subscriber { Handle = SurfaceHandle };
+        readonly List<ushort> handles = new List<ushort> { SurfaceHandle };
+
+        public IdsTests()
+        {
+            Environment.SetEnvironmentVariable("DSP_STUB_LOG", log);
+            dm.ObjectMap[SurfaceHandle] = surface;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("DSP_STUB_LOG", null);
+            handles.ForEach(h => dm.ObjectMap.Remove(h));
+            File.Delete(log);
+        }
+
+        T Add<T>(T obj, ushort handle) where T : BaseObject
+        {
+            obj.Parent = dm;
+            obj.Handle = handle;
+            dm.ObjectMap[handle] = obj;
+            handles.Add(handle);
+            return obj;
+        }
+
+        static DataMsg Data(ushort svId, byte[] block)
+        {
+            return new DataMsg { SvParamID = svId, DataBlock = block };
+        }
+
+        string[] Sent()
+        {
+            string[] lines = File.ReadAllLines(log);
+            File.WriteAllText(log, "");
+            return lines;
+        }
+
+        [Theory]
+        [InlineData(0, BaseObject.eRackType.mioIS)]
+        [InlineData(0, BaseObject.eRackType.mioST)]
+        [InlineData(1, BaseObject.eRackType.csCDCIR3)]
+        [InlineData(2, BaseObject.eRackType.mio)]
+        [InlineData(3, BaseObject.eRackType.mio)]
+        [InlineData(4, BaseObject.eRackType.mioWL)]
+        [InlineData(5, BaseObject.eRackType.csCDCIR4)]
+        public void A_socket_name_sent_to_each_rack_the_device_makes_reaches_its_subscriber(int rackNumber, BaseObject.eRackType type)
+        {
+            IORackControl rack = Add(new IORackControl(dm, rackNumber, type) { Name = BaseObject.RackControllerNames[rackNumber] }, 9001);
+            const ushort firstOutputName = 282; // the id the surface subscribes the rack's output names at
+            rack.getSV(firstOutputName).SubscribeTo(7, SurfaceHandle, Message.eServerIDs.ANALOGUE_DSP);
+
+            rack.EntryPointMessage(Data(firstOutputName, Encoding.UTF8.GetBytes("Vox")));
+
+            DataMsg seen = Assert.Single(surface.Got);
+            Assert.Equal(7, seen.SvParamID);
+            Assert.Equal("Vox", Encoding.UTF8.GetString(seen.DataBlock));
+        }
+
+        [Fact]
+        public void An_output_assignment_lands_in_that_outputs_block()
+        {
+            IORackControl rack = Add(new IORackControl(dm, 2, BaseObject.eRackType.mio) { Name = BaseObject.RackControllerNames[2] }, 9001);
+            const ushort output5 = 218 + 5;
+            rack.getSV(output5).SubscribeTo(1, SurfaceHandle, Message.eServerIDs.ANALOGUE_DSP);
+
+            rack.EntryPointMessage(Data(output5, new byte[] { 5, 12 }));
+
+            Assert.Equal(new byte[] { 5, 12 }, ((StateVarsBlock)rack.getSV(output5)).Data);
+            Assert.Equal(new byte[] { 5, 12 }, Assert.Single(surface.Got).DataBlock);
+            Assert.IsType<StateVarsString>(rack.getSV(282 + 5));
+        }
+
+        [Fact]
+        public void A_data_message_switches_a_GPIO_output_on()
+        {
+            // GPIOCtl is internal: made by its constructor as the device makes it.
+            BaseObject gpio = (BaseObject)Activator.CreateInstance(typeof(OutputChannel).Assembly.GetType("TalmeLin.GPIOCtl"), dm);
+            Add(gpio, 9001).Name = "GPIOController";
+            ushort gpo3 = (ushort)Id.GPIOControlIDs.GPO3Id;
+            gpio.getSV(gpo3).SubscribeTo(3, SurfaceHandle, Message.eServerIDs.ANALOGUE_DSP);
+
+            gpio.EntryPointMessage(Data(gpo3, new byte[] { BaseObject.Switch_ON }));
+
+            Assert.Equal(BaseObject.Switch_ON, ((StateVarsSwitch)gpio.getSV(gpo3)).Data);
+            Assert.Equal(new[] { BaseObject.Switch_ON }, Assert.Single(surface.Got).DataBlock);
+        }
+
+        [Fact]
+        public void Every_id_the_user_option_writer_asks_for_has_one_name_that_reads_back()
+        {
+            Type table = typeof(OutputChannel).Assembly.GetType("TalmeLin.SvidToElName");
+            Func<object, string> name = id => (string)table.GetMethod("GetXmlElementNameFromSvid", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { id });
+            Func<string, object> id_of = n => table.GetMethod("GetSvidFromXmlElementName", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { n });
+            var device = new List<Id.AudioDeviceIDs>
+            {
+                Id.AudioDeviceIDs.UserOption_AutoMuteVCA, Id.AudioDeviceIDs.UserOption_AutoOnVCA, Id.AudioDeviceIDs.UserOption_BusHightLights,
+                Id.AudioDeviceIDs.UserOption_FocusHightLights, Id.AudioDeviceIDs.UserOption_BusFocus_On_and_Up, Id.AudioDeviceIDs.UserOption_MonitorFollow,
+                Id.AudioDeviceIDs.UserOption_SurfaceLink, Id.AudioDeviceIDs.UserOption_VcaPopOut_RightOnScreen, Id.AudioDeviceIDs.UserOption_AutoSave,
+                Id.AudioDeviceIDs.UserOption_MonitorSolo, Id.AudioDeviceIDs.UserOption_VcaColour, Id.AudioDeviceIDs.UserOption_FaderDisplay,
+                Id.AudioDeviceIDs.UserOption_RecallSafeFaderVCA, Id.AudioDeviceIDs.UserOption_RecallSafeMuteVCA, Id.AudioDeviceIDs.UserOption_RecallSafeIO_PatchingIn,
+                Id.AudioDeviceIDs.UserOption_RecallSafeIO_PatchingOut, Id.AudioDeviceIDs.UserOption_RecallSafeOutputs, Id.AudioDeviceIDs.UserOption_RecallSafeChannelModes,
+                Id.AudioDeviceIDs.UserOption_RecallSafeBusModes, Id.AudioDeviceIDs.UserOption_RecallSafeHeadAmp, Id.AudioDeviceIDs.UserOption_RecallSafeBrightness,
+                Id.AudioDeviceIDs.TimingAflArb, Id.AudioDeviceIDs.TimingPflArb, Id.AudioDeviceIDs.TimingSipArb,
+                Id.AudioDeviceIDs.UserOption_LED_Intensity_BusMaster, Id.AudioDeviceIDs.UserOption_LED_Intensity_BusAssign, Id.AudioDeviceIDs.UserOption_LED_Intensity_Meter,
+                Id.AudioDeviceIDs.UserOption_LED_Intensity_MeterParent, Id.AudioDeviceIDs.UserOption_LED_Intensity_Encoder, Id.AudioDeviceIDs.UserOption_LED_Intensity_EncoderParent,
+                Id.AudioDeviceIDs.UserOption_AudioDeviceControlledByMonitor,
+                Id.AudioDeviceIDs.IpSoloModeFunction, Id.AudioDeviceIDs.Solo_PrioModeFunction, Id.AudioDeviceIDs.AutoCancelModeFunction,
+            };
+            device.AddRange(Enumerable.Range(0, BaseObject.MaxUserButtons).Select(i => Id.AudioDeviceIDs.UserOption_MuteGroup_01 + i));
+            var names = device.Select(d => name(d))
+                .Concat(new[] { Id.MonitorControlIDs.MonitorController_GAIN_MONITOR_LEVEL, Id.MonitorControlIDs.MonitorController_GAIN_HEADPHONE_LEVEL }.Select(m => name(m)))
+                .ToList();
+
+            Assert.DoesNotContain(null, names);
+            Assert.Equal(names.Count, names.Distinct().Count());
+            Assert.Equal((ushort)Id.AudioDeviceIDs.SoloSafeData, (ushort)id_of(name(Id.AudioDeviceIDs.UserOption_AudioDeviceControlledByMonitor)));
+            // The monitor controller saves its trims under the low byte of their ids.
+            Assert.Equal("MonitorDimTrim", name((Id.MonitorControlIDs)(byte)Id.MonitorControlIDs.Monitor_Dim_Trim));
+            Assert.Equal("PFLtrim", name((Id.MonitorControlIDs)(byte)Id.MonitorControlIDs.PFL_Trim));
+        }
+
+        OutputChannel Output()
+        {
+            // As the device makes output channel 3 (Audiodevice2055.cs).
+            OutputChannel output = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3), 9001);
+            output.OutputDefaultValuestoDSP();
+            Sent();
+            return output;
+        }
+
+        [Fact(Skip = TablesPending)]
+        public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
+        {
+            OutputChannel output = Output();
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.TrimGain, DataFloat = -6f });
+            Assert.EndsWith(" -6", Assert.Single(Sent()));
+
+            output.EntryPointMessage(Data(14, new byte[] { 1 }));
+
+            Assert.Equal(DspDriver.Zero_dBs, ((StateVarsGain)output.getSV((ushort)Id.OutputChannelSvIds.TrimGain)).Data);
+            Assert.EndsWith(" " + DspDriver.Zero_dBs, Assert.Single(Sent()));
+        }
+
+        [Fact(Skip = TablesPending)]
+        public void An_EQ_band_and_a_graphic_EQ_band_reach_the_processor_by_the_surfaces_ids()
+        {
+            OutputChannel output = Output();
+            const ushort lfGain = 41, geqIn = 466, geqBand1 = 469; // FrameSelectObj: "LF_Gain" 41, "GEQ_On" 466, "GraphicsEqArray" 469-499
+
+            output.EntryPointMessage(new DataMsg { SvParamID = lfGain, DataFloat = 4.5f });
+            Assert.Contains(Sent(), line => line.StartsWith("DSPInterface SetPar") && line.EndsWith(" 4.5"));
+
+            output.EntryPointMessage(Data(geqIn, new byte[] { 0 }));
+            Sent();
+            output.EntryPointMessage(new DataMsg { SvParamID = geqBand1, DataFloat = -3.5f });
+            Assert.Contains(Sent(), line => line.StartsWith("DSPInterface SetPar") && line.EndsWith(" -3.5"));
+        }
+    }
+}
