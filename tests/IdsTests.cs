@@ -19,7 +19,6 @@ namespace Tests
     [Collection("ConsoleData")]
     public class IdsTests : IDisposable
     {
-        const string TablesPending = "OutputChannel's constructor stops at DspDriver's output tables (breaks.md section 2), filled on another branch";
         const ushort SurfaceHandle = 9000;
 
         /// <summary>A subscriber on the device, as a surface's object is: it keeps what it is sent.</summary>
@@ -166,7 +165,7 @@ namespace Tests
             return output;
         }
 
-        [Fact(Skip = TablesPending)]
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();
@@ -179,7 +178,7 @@ namespace Tests
             Assert.EndsWith(" " + DspDriver.Zero_dBs, Assert.Single(Sent()));
         }
 
-        [Fact(Skip = TablesPending)]
+        [Fact]
         public void An_EQ_band_and_a_graphic_EQ_band_reach_the_processor_by_the_surfaces_ids()
         {
             OutputChannel output = Output();
