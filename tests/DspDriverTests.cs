@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Galritra.Messages;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
+using static Tests.Parts;
 
 namespace Tests
 {
@@ -167,11 +167,6 @@ namespace Tests
         {
             Exception e = Record.Exception(send);
             Assert.True(e is BadImageFormatException || e is FileNotFoundException, e?.ToString());
-        }
-
-        static T Part<T>(object driver, string name)
-        {
-            return (T)driver.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(driver);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using Galritra.Messages;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
+using static Tests.Parts;
 using Id = Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace Tests
@@ -163,6 +164,42 @@ namespace Tests
             output.OutputDefaultValuestoDSP();
             Sent();
             return output;
+        }
+
+        [Fact]
+        public void A_fader_level_reaches_the_processor()
+        {
+            OutputChannel output = Output();
+            int level = (int)(DspDriver.getDspOutputChannelMappings(3) << 16) | (int)BaseObject.DspParameterIDs.Level;
+
+            // The start leaves the output off. Its on switch saves the mutes through AudioDevice,
+            // which does not load here; the master switch then applies it.
+            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.fader1BusNo, new byte[] { 1 }));
+            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.MasterFaderBusNo, new byte[] { 1 }));
+            Sent();
+
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
+
+            Assert.Equal(new[] { "DSPInterface SetPar " + level + " -10" }, Sent());
+        }
+
+        [Fact]
+        public void A_matrix_send_switched_on_and_moved_sets_its_gain_word_on_its_matrix_mixer()
+        {
+            // The ids the surface's frame select links for send n: on 97 + 4n, level 98 + 4n
+            // (FrameSelectObj.2.2.cs). The FPGA send itself stops at MainWindow's link.
+            OutputChannel output = Output();
+            const int matrix = 5;
+            ushort on = (ushort)((ushort)Id.OutputChannelSvIds.OutputOn + 4 * matrix);
+
+            output.EntryPointMessage(Data(on, new byte[] { 1 }));
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)(on + 1), DataFloat = -6f });
+
+            MtxDspDriver send = Part<OutBusObject[]>(output, "BusObjectArray")[matrix].MtxDriver;
+            BussFpgaGainDriver gain = Part<BussFpgaGainDriver>(send, "BusLeftValueParameter");
+            Assert.Equal(DspDriver.BusGainMap[-6f], gain.DataIndex);
+            Assert.Equal(DspDriver.getDspAuxToMatrixGaindata(matrix).m_MixerNumber, gain.FpgaMixerNumber);
+            Assert.Equal(DspDriver.getDspAuxToMatrixGaindata(matrix).GainAddress, gain.FpgaGainAddr);
         }
 
         [Fact]
