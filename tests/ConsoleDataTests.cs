@@ -29,11 +29,11 @@ namespace Tests
         [Theory]
         [InlineData("CDC8-32 Single PC", BaseObject.eCDC_ConsoleType.CDC_8_32, 64, 48, 3)]
         [InlineData("CDC8-16 1PC Sidecar A", BaseObject.eCDC_ConsoleType.SideCar16, 32, 24, 3)]
-        [InlineData("CDC_8_24", BaseObject.eCDC_ConsoleType.CDC_8_24, 48, 30, 3)]
-        [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2, 48, 54, 3)]
+        [InlineData("CDC_8_24", BaseObject.eCDC_ConsoleType.CDC_8_24, 48, 30, 0)]
+        [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2, 48, 54, 0)]
         [InlineData("Odin2_32", BaseObject.eCDC_ConsoleType.Odin2_32, 64, 56, 3)]
         [InlineData("RSCL", BaseObject.eCDC_ConsoleType.RSCL, 64, 62, 0)]
-        [InlineData("Leo", BaseObject.eCDC_ConsoleType.Leo, 96, 62, 3)]
+        [InlineData("Leo", BaseObject.eCDC_ConsoleType.Leo, 96, 62, 0)]
         public void GetConsoleSize_sets_the_model_and_its_counts(string value, BaseObject.eCDC_ConsoleType type, int inputs, int outputs, int mix)
         {
             SetInfo(BaseObject.ConsoleTypeValueName, value);

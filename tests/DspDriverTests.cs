@@ -26,6 +26,7 @@ namespace Tests
 
         readonly string log = Path.GetTempFileName();
         readonly int outputs = BaseObject.MaxOutputChannels;
+        readonly BaseObject.eCDC_ConsoleType model = BaseObject.CDC_Consoletype;
 
         public DspDriverTests()
         {
@@ -35,6 +36,7 @@ namespace Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("DSP_STUB_LOG", null);
+            BaseObject.SetConsoleSize(model);
             BaseObject.MaxOutputChannels = outputs;
             AudioDriver.ConsoleWarmStart = BaseObject.Switch_OFF;
             File.Delete(log);
@@ -129,33 +131,39 @@ namespace Tests
         }
 
         [Fact]
-        public void Every_output_count_has_the_tables_the_start_reads()
+        public void Every_console_size_has_the_tables_the_start_reads()
         {
-            foreach (int count in new[] { 24, 30, 48, 54, 56, 62 })
+            // One model of each size: 24, 30, 48, 54, 56 and 62 outputs, the last with both input counts.
+            foreach (BaseObject.eCDC_ConsoleType size in new[] { BaseObject.eCDC_ConsoleType.CDC_8_16, BaseObject.eCDC_ConsoleType.CDC_8_24,
+                BaseObject.eCDC_ConsoleType.CDC_8_32, BaseObject.eCDC_ConsoleType.CDC_8_24_2_2, BaseObject.eCDC_ConsoleType.Odin2_32,
+                BaseObject.eCDC_ConsoleType.RSCL, BaseObject.eCDC_ConsoleType.Leo })
             {
-                BaseObject.MaxOutputChannels = count;
+                BaseObject.SetConsoleSize(size);
+                int count = BaseObject.MaxOutputChannels;
+                // CreateAudioObjects numbers the mix, output and listen buses' modules from 640 on.
+                int channels = BaseObject.MaxMixChannels + count + BaseObject.MaxListenChannels;
                 int mixes = count == 24 || count == 48 || count == 56 ? 8 : 0;
                 ushort[] rom = Enumerable.Range(0, DspDriver.getfull_sport_rom_lenght()).Select(i => DspDriver.getfull_sport_rom((ushort)i)).ToArray();
 
                 // processBusModes: one mixer per output from the first bus slot, the monitor
-                // mixers, and a patch ROM holding every bus slot from 128.
+                // mixers, and a patch ROM holding every bus slot from 128 (its search ends only then).
                 for (int i = 0; i < count; i++)
                 {
                     Assert.Equal(mixes + i, DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerBlock * 4 + DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerNumber);
-                    Assert.Contains((ushort)(128 + i), rom);
                 }
+                Assert.All(Enumerable.Range(128, BaseObject.MaxFpgaBuss), slot => Assert.Contains((ushort)slot, rom));
                 DspDriver.getBusToMixerAndBlock(DspDriver.MonitorIndexlookup(BaseObject.MaxListenChannels - 1));
                 // Input and output channels, their bus sends, pans and monitors.
                 DspDriver.getDspBusGaindata((ushort)(count - 1));
                 DspDriver.getDspLcrMatrixGaindata(15);
                 DspDriver.getDspAuxToMatrixGaindata((ushort)(count - 1));
-                DspDriver.getDspOutputChannelMappings((ushort)(count - 1));
+                DspDriver.getDspOutputChannelMappings((ushort)(channels - 1));
                 DspDriver.getDspOpPanGaindataArray(out DspDriver.FgpaGainData[] pans);
                 DspDriver.getFgpaLcrMonitorGainDataArray(out DspDriver.FgpaGainData[] monitors);
                 DspDriver.getFpgaOutputChannelMappings(out ushort[] fpgaOutputs);
                 Assert.Equal(3, pans.Length);
                 Assert.Equal(5, monitors.Length);
-                Assert.True(fpgaOutputs.Length >= count);
+                Assert.True(fpgaOutputs.Length >= channels);
                 Assert.NotEqual(DspDriver.getDspOutputChannelMappings(0), DspDriver.getDspOutputChannelMappings(1));
             }
             Assert.Equal(3, DspDriver.DspPanGaindata.Length);

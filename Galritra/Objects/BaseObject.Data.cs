@@ -115,7 +115,8 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Sets the counts of one console model. The DSP tables exist only for 24, 30, 48, 54, 56 and
-        /// 62 outputs, so every model uses one of those.
+        /// 62 outputs, so every model uses one of those. Only the 24, 48 and 56 tables hold the LCR mix
+        /// and its three monitor buses; the 30, 54 and 62 tables have the buses and the phones pair only.
         /// </summary>
         public static bool SetConsoleSize(eCDC_ConsoleType type)
         {
@@ -130,11 +131,11 @@ namespace Galritra.Objects
                     break;
                 case eCDC_ConsoleType.CDC_8_24:
                 case eCDC_ConsoleType.CDC_8_24_DEMO:
-                    inputs = 48; outputs = 30;
+                    inputs = 48; outputs = 30; mix = 0;
                     break;
                 case eCDC_ConsoleType.CDC_8_24_2_2:
                 case eCDC_ConsoleType.CDC_8_24_2_2_DEMO:
-                    inputs = 48; outputs = 54;
+                    inputs = 48; outputs = 54; mix = 0;
                     break;
                 case eCDC_ConsoleType.CDC_8_32:
                 case eCDC_ConsoleType.CDC_8_32_DEMO:
@@ -151,13 +152,14 @@ namespace Galritra.Objects
                     inputs = 64; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
                     break;
                 default:
-                    inputs = 96; outputs = 62; vcas = 12; muteGroups = 12;
+                    inputs = 96; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
                     break;
             }
             CDC_Consoletype = type;
             MaxInputChannels = inputs;
             MaxOutputChannels = outputs;
             MaxMixChannels = mix;
+            MaxListenChannels = mix == 0 ? 2 : 5;
             MaxVcas = vcas;
             MaxNumberOfVCAOutputs = (ushort)vcas;
             MaxMuteGrps = (ushort)muteGroups;
