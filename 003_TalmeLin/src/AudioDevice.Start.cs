@@ -46,6 +46,11 @@ namespace TalmeLin
             DelayGroup_TimeDataArray = new float[BaseObject.MaxDelayGroups];
             LocalBusVcaGroupGainDataArray = new float[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
             LocalBusVcaGroupOnDataArray = new byte[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
+            // Each VCA's bus on switches start on (VcaObj) and reach the device only when they change.
+            for (int i = 0; i < LocalBusVcaGroupOnDataArray.Length; i++)
+            {
+                LocalBusVcaGroupOnDataArray[i / BaseObject.MaxNumberOfVCAOutputs, i % BaseObject.MaxNumberOfVCAOutputs] = Switch_ON;
+            }
             MonitorModeCopyObj = new MonitorModeCopy(this);
 
             // Solo, mute and SIP
