@@ -42,16 +42,19 @@ namespace Galritra.Objects
             Switched1096_DDI64 = 1096,
         }
 
-        /// <summary>Per-bus routing state-variable indexes of an input (Base + bus).</summary>
+        /// <summary>
+        /// The first send bus's ids of an input (Base + 10 * bus), as InputChannel.4.cs hands them
+        /// to the bus handlers: level, on and source of each side.
+        /// </summary>
         public enum InputSV_BusRouting_Indexes : ushort
         {
-            Input_Mix_Bus1_Start_Idx = 0,
-            Input_Bus1R_Gain_Idx = 64,
-            Input_Bus1L_Gain_Idx = 128,
-            Input_Bus1R_Source_Idx = 192,
-            Input_Bus_Right_Index = 256,
-            Input_Bus1L_Index = 320,
-            Input_Bus_Left_Index = 384,
+            Input_Mix_Bus1_Start_Idx = StateVariableIDs.InputChannelSvIds.BUS_LEFT_ON,
+            Input_Bus1R_Gain_Idx = StateVariableIDs.InputChannelSvIds.BUS_RIGHT_LEVEL,
+            Input_Bus1L_Gain_Idx = StateVariableIDs.InputChannelSvIds.BUS_LEFT_LEVEL,
+            Input_Bus1R_Source_Idx = StateVariableIDs.InputChannelSvIds.BUS_RIGHT_ON,
+            Input_Bus_Right_Index = StateVariableIDs.InputChannelSvIds.BUS_RIGHT_SOURCE,
+            Input_Bus1L_Index = StateVariableIDs.InputChannelSvIds.BUS_LEFT_ON,
+            Input_Bus_Left_Index = StateVariableIDs.InputChannelSvIds.BUS_LEFT_SOURCE,
         }
 
         /// <summary>Gain state-variable indexes of an input.</summary>

@@ -334,7 +334,7 @@ namespace Galritra.Objects
         public enum ChannelTypesEnum
         {
             ChannelMic_Mono = 0,
-            ChannelMic_Stereo = 1,
+            ChannelMic_Stereo = 6,  // the link-mode type AudioMicInput.2.cs compares getSV(1) with
         }
 
         /// <summary>Parameter ids of the DSP (SetPar); blocks addressed as Base + n are contiguous.</summary>
