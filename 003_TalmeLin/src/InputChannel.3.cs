@@ -250,6 +250,8 @@ namespace TalmeLin
 			{
 				MainMixSection.addPanSvToFunctionMapWithoutLCR(SvFunctionMap);
 			}
+			MonitorSection.addSvToMap(SvMap);
+			MonitorSection.addPanSvToFunctionMap(SvFunctionMap);
             SafeAssignObj = new FrameSelectObj( MyDeviceManager, this, true, FrameSelectObj.FrameType.Safe );
 
 			// This runs after every Add, so values registered by the sections and buses also get
