@@ -971,7 +971,7 @@ namespace Galritra.Objects
                 ChannelMuteStatusSv = 780,
                 ChannelName = 781,
                 ChannelNameSv = 782,
-                ChannelOffOverSeasSvIds = 783,
+                ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.5.cs: 611)
                 ChannelOn = 593,
                 ChannelOnSv = ChannelOn,
                 ChannelOpenStatus = 786,
