@@ -970,7 +970,7 @@ namespace Galritra.Objects
                 ChannelModeSv = ChannelMode,
                 ChannelMuteStatusSv = 780,
                 ChannelName = 781,
-                ChannelNameSv = 782,
+                ChannelNameSv = ChannelName,
                 ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.5.cs: 611)
                 ChannelOn = 593,
                 ChannelOnSv = ChannelOn,
