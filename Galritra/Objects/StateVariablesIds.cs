@@ -1309,17 +1309,17 @@ namespace Galritra.Objects
 
             public enum MuteGroupCtrlIDs
             {
-                ClearAllMutes = 0,
-                MuteGrp1 = 1,
-                MuteGrp2 = 2,
-                MuteGrp3 = 3,
-                MuteGrp4 = 4,
-                MuteGrp5 = 5,
-                MuteGrp6 = 6,
-                MuteGrp7 = 7,
-                MuteGrp8 = 8,
-                MuteGrpSetup = 9,
-                Name = 10,
+                ClearAllMutes = 1,
+                MuteGrp1 = 3,
+                MuteGrp2 = 4,
+                MuteGrp3 = 5,
+                MuteGrp4 = 6,
+                MuteGrp5 = 7,
+                MuteGrp6 = 8,
+                MuteGrp7 = 9,
+                MuteGrp8 = 10,
+                MuteGrpSetup = 2,
+                Name = 0,
             }
 
             public enum MuteGroupIDs
