@@ -166,6 +166,24 @@ namespace Tests
         }
 
         [Fact]
+        public void A_monitor_route_sent_to_one_bus_of_a_stereo_pair_stays_on_that_bus()
+        {
+            // As the device pairs output buses (Audiodevice2055.cs); width 2 passes all but the
+            // bus's own monitor routes (455-457, the phones routes) to its partner.
+            OutputChannel left = Output();
+            OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
+            left.PairedChannel = right;
+            right.PairedChannel = left;
+            left.BusWidthSv.Data = 2;
+            const ushort routeLeft = 456; // MonitorCtl's MIX_CHAN_1_GAIN, kept local by OutputChannel.EntryPointMessage
+
+            left.EntryPointMessage(Data(routeLeft, new byte[] { 1 }));
+
+            Assert.Equal(1, ((StateVarsSwitch)left.getSV(routeLeft)).Data);
+            Assert.Equal(0, ((StateVarsSwitch)right.getSV(routeLeft)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();
