@@ -184,6 +184,20 @@ namespace Tests
         }
 
         [Fact]
+        public void The_monitor_level_trim_adds_to_the_output_fader()
+        {
+            OutputChannel output = Output();
+            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.fader1BusNo, new byte[] { 1 }));
+            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.MasterFaderBusNo, new byte[] { 1 })); // opens the channel (ProcessOn names AudioDevice, not loadable here)
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
+            Sent();
+
+            output.EntryPointMessage(new DataMsg { SvParamID = 426, DataFloat = -20f }); // MonitorCtl's dim / LCR level trim
+
+            Assert.EndsWith(" -30", Assert.Single(Sent()));
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

@@ -1561,7 +1561,7 @@ namespace Galritra.Objects
                 SourceGain = 622,
                 SourceStereoMode = 623,
                 FaderGain = 624,
-                BusVCAGain = 625,
+                BusVCAGain = 426,
                 DelaySw = 626,
                 DelayValueUnit = 627,
                 OutputSoloStatus = 628,
