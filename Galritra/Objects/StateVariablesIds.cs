@@ -1226,8 +1226,8 @@ namespace Galritra.Objects
 
             public enum MonitorControlIDs
             {
-                // From 82, so the dim and PFL trims are 92 and 93, the ids the user-option table names them by
-                TrimSlider = 82,
+                // From 83, so the dim and PFL trims are 92 and 93, the ids the user-option table names them by
+                TrimSlider = PFL_Trim,
                 Monitor_Source_LR = 83,
                 Monitor_Source_C = 84,
                 Phones_on = 85,
