@@ -257,7 +257,7 @@ namespace TalmeLin
                 {
                   // An unknown SV ID is only written to the console and the subscription is
                   // dropped.
-                  sv.SubscribeTo(sSCM.SurfaceSubscriberSvID, sSCM.SurfaceSubscriberHandle, sSCM.SourceServerID);
+                  sv.SubscribeTo(sSCM.SurfaceSubscriberSvID, sSCM.SurfaceSubscriberHandle, sSCM.SourceServerID, true);
                 }
               }
               catch (Exception ex)
@@ -299,7 +299,7 @@ namespace TalmeLin
                 }
                 if (sv != null)
                 {
-                  sv.SubscribeTo(sSCM.SurfaceSubscriberSvID, sSCM.SurfaceSubscriberHandle, bulkMessage.SourceServerID);
+                  sv.SubscribeTo(sSCM.SurfaceSubscriberSvID, sSCM.SurfaceSubscriberHandle, bulkMessage.SourceServerID, true);
                 }
               }
               break;
