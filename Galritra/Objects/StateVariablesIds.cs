@@ -96,8 +96,8 @@ namespace Galritra.Objects
                 BankOutputOneBNDLTXT = 956,  // 956..1019
                 ChannelConfLink1 = Input_1_2_ModeSelect,  // the pair mode: 1 linked, 2 stereo
                 BussModeAaux01 = SetBus_LeftMode,  // 205 + n, the bus mode of output n (processBusModes also reads it as 205 + n)
-                FirstBusStereoMixerFlag = 1148,  // 1148..1211
-                FirstMixBusName = 1212,  // 1212..1275
+                FirstBusStereoMixerFlag = ForceBusToSource_Panel1,  // one per pair, 1 stereo (MonitorModeCopy reads it as 274 + pair)
+                FirstMixBusName = OutputChannel_1_2_Name_Panel1,  // the output names, one per output channel
                 ADA_InputMode_00 = Input_1_2_ModeSelect,  // the pair mode an input channel writes
                 AudioOutputConfigurationSource1 = SetBus_LeftSource,
                 AudioOutputConfigurationMode1 = SetBus_LeftMode,
@@ -116,7 +116,7 @@ namespace Galritra.Objects
                 LED_Intensity_DisplayStrip = 2308,
                 LED_Intensity_Encoder = 2309,
                 LED_Intensity_Meter = 2310,
-                LocalBlockSoloTrackSwitch = 2311,
+                LocalBlockSoloTrackSwitch = UserOption_MonitorSolo,  // the solo-follow option MonitorModeObj toggles and the option handler reads
                 LogReplayData = 2312,
                 MasterSolo_Switch = 2313,
                 None = 2314,
