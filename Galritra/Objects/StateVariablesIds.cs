@@ -1458,7 +1458,7 @@ namespace Galritra.Objects
                 OutputChannel_MonitorStateSv = 465,
                 os1String = Name,
                 Name = 19,
-                Mode = 20,
+                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.8.cs)
                 Width = 21,
                 OutputAudioPatch = 22,
                 InsertSendAudioPatch = 23,
