@@ -96,8 +96,8 @@ namespace Galritra.Objects
                 BankOutputOneBNDLTXT = 956,  // 956..1019
                 ChannelConfLink1 = Input_1_2_ModeSelect,  // the pair mode: 1 linked, 2 stereo
                 BussModeAaux01 = SetBus_LeftMode,  // 205 + n, the bus mode of output n (processBusModes also reads it as 205 + n)
-                FirstBusStereoMixerFlag = 1148,  // 1148..1211
-                FirstMixBusName = 1212,  // 1212..1275
+                FirstBusStereoMixerFlag = ForceBusToSource_Panel1,  // one per pair, 1 stereo (MonitorModeCopy reads it as 274 + pair)
+                FirstMixBusName = OutputChannel_1_2_Name_Panel1,  // the output names, one per output channel
                 ADA_InputMode_00 = Input_1_2_ModeSelect,  // the pair mode an input channel writes
                 AudioOutputConfigurationSource1 = SetBus_LeftSource,
                 AudioOutputConfigurationMode1 = SetBus_LeftMode,
@@ -116,7 +116,7 @@ namespace Galritra.Objects
                 LED_Intensity_DisplayStrip = 2308,
                 LED_Intensity_Encoder = 2309,
                 LED_Intensity_Meter = 2310,
-                LocalBlockSoloTrackSwitch = 2311,
+                LocalBlockSoloTrackSwitch = UserOption_MonitorSolo,  // the solo-follow option MonitorModeObj toggles and the option handler reads
                 LogReplayData = 2312,
                 MasterSolo_Switch = 2313,
                 None = 2314,
@@ -1226,8 +1226,8 @@ namespace Galritra.Objects
 
             public enum MonitorControlIDs
             {
-                // From 82, so the dim and PFL trims are 92 and 93, the ids the user-option table names them by
-                TrimSlider = 82,
+                // From 83, so the dim and PFL trims are 92 and 93, the ids the user-option table names them by
+                TrimSlider = PFL_Trim,
                 Monitor_Source_LR = 83,
                 Monitor_Source_C = 84,
                 Phones_on = 85,
@@ -1309,17 +1309,17 @@ namespace Galritra.Objects
 
             public enum MuteGroupCtrlIDs
             {
-                ClearAllMutes = 0,
-                MuteGrp1 = 1,
-                MuteGrp2 = 2,
-                MuteGrp3 = 3,
-                MuteGrp4 = 4,
-                MuteGrp5 = 5,
-                MuteGrp6 = 6,
-                MuteGrp7 = 7,
-                MuteGrp8 = 8,
-                MuteGrpSetup = 9,
-                Name = 10,
+                ClearAllMutes = 1,
+                MuteGrp1 = 3,
+                MuteGrp2 = 4,
+                MuteGrp3 = 5,
+                MuteGrp4 = 6,
+                MuteGrp5 = 7,
+                MuteGrp6 = 8,
+                MuteGrp7 = 9,
+                MuteGrp8 = 10,
+                MuteGrpSetup = 2,
+                Name = 0,
             }
 
             public enum MuteGroupIDs
@@ -1417,18 +1417,18 @@ namespace Galritra.Objects
 
             public enum OutputChannelSVs
             {
-                ON = 0,
-                LEVEL = 1,
-                DELAY_TRIM = 2,
-                MIX_CHAN_1_GAIN = 3,
-                MIX_CHAN_2_GAIN = 4,
-                DELAY_TRIM_BM = 5,
-                BALANCE_TRIM = 6,
-                MIX_CHAN_1_BM_GAIN = 7,
-                MIX_CHAN_2_BM_GAIN = 8,
-                BALANCE_TRIM_BM = 9,
-                PAD = 10,
-                OUTPUT_PAD = 11,
+                ON = OutputChannelSvIds.fader1BusNo,
+                LEVEL = OutputChannelSvIds.FaderGain,
+                DELAY_TRIM = OutputChannelSvIds.OutputChannel_MonitorRoutedLeftGainSv,
+                MIX_CHAN_1_GAIN = OutputChannelSvIds.OutputChannel_MonitorRouteLeftSv,
+                MIX_CHAN_2_GAIN = OutputChannelSvIds.OutputChannel_MonitorRouteRightSv,
+                DELAY_TRIM_BM = OutputChannelSvIds.OutputChannel_MonitorRoutedRightGainSv,
+                BALANCE_TRIM = OutputChannelSvIds.OutputChannel_PhonesRoutedLeftGainSv,
+                MIX_CHAN_1_BM_GAIN = OutputChannelSvIds.OutputChannel_PhonesRouteLeftSv,
+                MIX_CHAN_2_BM_GAIN = OutputChannelSvIds.OutputChannel_PhonesRouteRightSv,
+                BALANCE_TRIM_BM = OutputChannelSvIds.OutputChannel_PhonesRoutedRightGainSv,
+                PAD = ON,
+                OUTPUT_PAD = OutputChannelSvIds.OutputChannel_MonitorRouteWedgeSv,
             }
 
             public enum OutputChannelStateVariables
@@ -1440,25 +1440,25 @@ namespace Galritra.Objects
             {
                 MixoutputSelect = 0,
                 MonitorOutputLevel = 1,
-                OutputChannel_MonitorRouteWedgeSv = 2,
-                OutputChannel_MonitorRouteLeftSv = 3,
-                OutputChannel_MonitorRouteRightSv = 4,
-                OutputChannel_MonitorRoutePhonesLeftSv = 5,
-                OutputChannel_MonitorRoutePhonesRightSv = 6,
-                OutputChannel_MonitorRoutedWedgeGainSv = 7,
-                OutputChannel_MonitorRoutedLeftGainSv = 8,
-                OutputChannel_MonitorRoutedRightGainSv = 9,
+                OutputChannel_MonitorRouteWedgeSv = 455,
+                OutputChannel_MonitorRouteLeftSv = 456,
+                OutputChannel_MonitorRouteRightSv = 457,
+                OutputChannel_MonitorRoutePhonesLeftSv = OutputChannel_PhonesRouteLeftSv,
+                OutputChannel_MonitorRoutePhonesRightSv = OutputChannel_PhonesRouteRightSv,
+                OutputChannel_MonitorRoutedWedgeGainSv = 458,
+                OutputChannel_MonitorRoutedLeftGainSv = 459,
+                OutputChannel_MonitorRoutedRightGainSv = 460,
                 DirectOutTrimGain = 10,
                 InsertReturnTrimGain = 11,
                 InsertLoopOn = 12,
-                OutputChannel_PhonesRouteLeftSv = 13,
-                OutputChannel_PhonesRouteRightSv = 343,
-                OutputChannel_PhonesRoutedLeftGainSv = 344,
-                OutputChannel_PhonesRoutedRightGainSv = 345,
-                OutputChannel_MonitorStateSv = 17,
+                OutputChannel_PhonesRouteLeftSv = 461,
+                OutputChannel_PhonesRouteRightSv = 462,
+                OutputChannel_PhonesRoutedLeftGainSv = 463,
+                OutputChannel_PhonesRoutedRightGainSv = 464,
+                OutputChannel_MonitorStateSv = 465,
                 os1String = Name,
                 Name = 19,
-                Mode = 20,
+                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.8.cs)
                 Width = 21,
                 OutputAudioPatch = 22,
                 InsertSendAudioPatch = 23,
@@ -1561,7 +1561,7 @@ namespace Galritra.Objects
                 SourceGain = 622,
                 SourceStereoMode = 623,
                 FaderGain = 624,
-                BusVCAGain = 625,
+                BusVCAGain = 426,
                 DelaySw = 626,
                 DelayValueUnit = 627,
                 OutputSoloStatus = 628,
@@ -1588,8 +1588,8 @@ namespace Galritra.Objects
                 SwitchDummyOn = 649,
                 EncoderDummy = 650,
                 Crossovers = 651,
-                SoloToPhonesLeftStereoSwitched = 652,
-                SoloToPhonesRightStereoSwitched = 653,
+                SoloToPhonesLeftStereoSwitched = OutputChannel_PhonesRouteLeftSv,
+                SoloToPhonesRightStereoSwitched = OutputChannel_PhonesRouteRightSv,
                 MicGain = 654,
                 Bus7EqBypass = 655,
                 DelayOn = 593,
