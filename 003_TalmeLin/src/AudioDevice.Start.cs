@@ -77,8 +77,7 @@ namespace TalmeLin
                 AttachSwitch(Id.SetBus_LeftSource + i, (i % 2 == 0) ? (CommandHandler)SetBusLeftSource : SetBusRightSource);
                 AttachSv(Id.OutputChannel_1_2_Name_Panel1 + i, new StateVarsString(BaseObject.getSystemOutputChannelNames((ushort)(i + BaseObject.MaxMixChannels))));
                 SvFunctionMap[Id.OutputChannel_1_2_Name_Panel1 + i] = (i % 2 == 0) ? (CommandHandler)SetBus_LeftBusName : SetBus_RightBusName;
-                AttachSwitch(Id.SetBus_LeftMode + i, SetBus_LeftMode);
-                AttachSwitch(Id.Bus_2_Mode + i, SetBus_RightMode);
+                AttachSwitch(Id.SetBus_LeftMode + i, (i % 2 == 0) ? (CommandHandler)SetBus_LeftMode : SetBus_RightMode);
             }
             for (int i = 0; i < BaseObject.MaxOutputChannels / 2; i++)
             {

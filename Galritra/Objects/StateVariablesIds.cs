@@ -81,8 +81,7 @@ namespace Galritra.Objects
                 IO15Config = 134,
                 Input_1_2_ModeSelect = 413,  // 413..460, one per input pair (TestChannelStereo reads 413 + channel / 2)
                 SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.9.cs)
-                Bus_1_2_Mode = 1724,  // 1724..1755, one per output pair
-                Bus_2_Mode = 1660,  // 1660..1723, one per output channel
+                Bus_2_Mode = SetBus_LeftMode,  // SetBus_RightMode takes the bus as id - Bus_2_Mode (SetBusWidthMode hands it 205 + right bus)
                 IpSoloModeFunction = 380,
                 Solo_PrioModeFunction = 384,
                 AutoCancelModeFunction = 387,
@@ -91,6 +90,7 @@ namespace Galritra.Objects
                 SetBus_LeftSource = 700,  // 700..763, one per output channel
                 OutputChannel_1_2_Name_Panel1 = 764,  // 764..827, one per output channel
                 ForceBusToSource_Panel1 = 274,  // 274..304, one per output pair (the bus width the input channels read at 274 + pair)
+                Bus_1_2_Mode = ForceBusToSource_Panel1,  // the pair's link, 1 linked (SetBus_RightMode, AudioDevice.11.cs:359)
                 BankInputOneAndTwo = 860,  // 860..923
                 BankOutputOne = 924,  // 924..955
                 BankOutputOneBNDLTXT = 956,  // 956..1019
