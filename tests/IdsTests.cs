@@ -235,6 +235,20 @@ namespace Tests
         }
 
         [Fact]
+        public void A_continued_pairs_copy_sets_the_right_outputs_fader()
+        {
+            // As SetBusWidthMode copies the left output onto its partner (AudioDevice.8.cs).
+            OutputChannel left = Output();
+            OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
+            left.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
+
+            FrameSelectObj copy = new FrameSelectObj(dm, left, false, FrameSelectObj.FrameType.CopyWithOutMode);
+            copy.PasteSpecific(right, false, copy.MiscSectionOutput);
+
+            Assert.Equal(-10f, ((StateVarsGain)right.getSV((ushort)Id.OutputChannelSvIds.FaderGain)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

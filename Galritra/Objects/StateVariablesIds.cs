@@ -1560,9 +1560,9 @@ namespace Galritra.Objects
                 MuteGrp_AssignedGrpNo = 621,
                 SourceGain = 622,
                 SourceStereoMode = 623,
-                FaderGain = 624,
+                FaderGain = Fader,  // the output's fader, as the frame select links it (FrameSelectObj.2.2.cs) and the other version spoofs 425
                 BusVCAGain = 426,
-                DelaySw = 626,
+                DelaySw = DelayOn,  // the delay on beside DelayValue 594, as the frame select links it
                 DelayValueUnit = 627,
                 OutputSoloStatus = 628,
                 OutputSoloPressed = 629,
@@ -1574,7 +1574,7 @@ namespace Galritra.Objects
                 OutputSelectReleased = 635,
                 OutputSelectColour = 636,
                 OutputSelectPressAndHold = 637,
-                fader1BusNo = 638,
+                fader1BusNo = LROn,  // the output's on, as the frame select links it and the other version spoofs 427
                 MasterFaderBusNo = 639,
                 OnOff1ColourStatus = 640,
                 OnOff1ColourFlashStatus = 641,
@@ -1582,7 +1582,7 @@ namespace Galritra.Objects
                 HardMutePandHStatus = 643,
                 HardMuteStatus = 644,
                 Source = 645,
-                CopySource = 646,
+                CopySource = SrcAB,  // the source a copy reads and a paste sets (ChangeBusSource keeps it), the frame select's SourceSp
                 FaderDummy = 647,
                 SwitchDummyOff = 648,
                 SwitchDummyOn = 649,
