@@ -60,15 +60,15 @@ namespace Tests
         }
 
         [Fact]
-        public void Output_names_start_with_the_mix_channels_and_scroll_buses_first()
+        public void Output_names_start_with_the_mix_channels_in_system_and_scroll_order()
         {
             BaseObject.SetConsoleSize(BaseObject.eCDC_ConsoleType.CDC_8_32);
             var obj = new BaseObject();
 
             Assert.Equal(BaseObject.SystemMixChannelNames[2], BaseObject.getSystemOutputChannelNames(2));
             Assert.Equal("OutputChannel1", BaseObject.getSystemOutputChannelNames(3));
-            Assert.Equal("OutputChannel1", obj.getScrollOrderOutputChannelNames(0));
-            Assert.Equal(BaseObject.SystemMixChannelNames[0], obj.getScrollOrderOutputChannelNames(48));
+            Assert.Equal(BaseObject.SystemMixChannelNames[2], obj.getScrollOrderOutputChannelNames(2));
+            Assert.Equal("OutputChannel1", obj.getScrollOrderOutputChannelNames(3));
         }
 
         [Fact]

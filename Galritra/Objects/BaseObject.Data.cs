@@ -260,16 +260,12 @@ namespace Galritra.Objects
         }
 
         /// <summary>
-        /// Output channel names in the order the surface scrolls them: the output buses first, then
-        /// the mix channels.
+        /// Output channel names in the order the surface scrolls them: the mix (LCR) channels first,
+        /// which MonitorCtl's LCR fader and on take as 0..2, then the output buses.
         /// </summary>
         public string getScrollOrderOutputChannelNames(int index)
         {
-            if (index < MaxOutputChannels)
-            {
-                return getSystemOutputChannelNames((ushort)(index + MaxMixChannels));
-            }
-            return getSystemOutputChannelNames((ushort)(index - MaxOutputChannels));
+            return getSystemOutputChannelNames((ushort)index);
         }
 
         /// <summary>Names shown on the surface.</summary>
