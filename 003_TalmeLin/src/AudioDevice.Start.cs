@@ -42,6 +42,11 @@ namespace TalmeLin
             BaseObject.IO_RackArray = IO_RackArray = new IORackControl[BaseObject.MaxNumberOfIoRacks];
             TalkBackChannelArray = new InputChannel[2];
             LocalVcaGroupGainDataArray = new float[BaseObject.MaxVcas];
+            // Each VCA's fader starts at the DSP floor (VcaObj) and reaches the device only when it moves.
+            for (int i = 0; i < LocalVcaGroupGainDataArray.Length; i++)
+            {
+                LocalVcaGroupGainDataArray[i] = DspDriver.Min_DSP_dBs;
+            }
             VcaGroupOnDataArray = new byte[BaseObject.MaxVcas];
             DelayGroup_TimeDataArray = new float[BaseObject.MaxDelayGroups];
             LocalBusVcaGroupGainDataArray = new float[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
