@@ -42,6 +42,11 @@ namespace TalmeLin
             BaseObject.IO_RackArray = IO_RackArray = new IORackControl[BaseObject.MaxNumberOfIoRacks];
             TalkBackChannelArray = new InputChannel[2];
             LocalVcaGroupGainDataArray = new float[BaseObject.MaxVcas];
+            // Each VCA's fader starts at the DSP floor (VcaObj) and reaches the device only when it moves.
+            for (int i = 0; i < LocalVcaGroupGainDataArray.Length; i++)
+            {
+                LocalVcaGroupGainDataArray[i] = DspDriver.Min_DSP_dBs;
+            }
             VcaGroupOnDataArray = new byte[BaseObject.MaxVcas];
             DelayGroup_TimeDataArray = new float[BaseObject.MaxDelayGroups];
             LocalBusVcaGroupGainDataArray = new float[BaseObject.MaxVcas, BaseObject.MaxNumberOfVCAOutputs];
@@ -77,8 +82,7 @@ namespace TalmeLin
                 AttachSwitch(Id.SetBus_LeftSource + i, (i % 2 == 0) ? (CommandHandler)SetBusLeftSource : SetBusRightSource);
                 AttachSv(Id.OutputChannel_1_2_Name_Panel1 + i, new StateVarsString(BaseObject.getSystemOutputChannelNames((ushort)(i + BaseObject.MaxMixChannels))));
                 SvFunctionMap[Id.OutputChannel_1_2_Name_Panel1 + i] = (i % 2 == 0) ? (CommandHandler)SetBus_LeftBusName : SetBus_RightBusName;
-                AttachSwitch(Id.SetBus_LeftMode + i, SetBus_LeftMode);
-                AttachSwitch(Id.Bus_2_Mode + i, SetBus_RightMode);
+                AttachSwitch(Id.SetBus_LeftMode + i, (i % 2 == 0) ? (CommandHandler)SetBus_LeftMode : SetBus_RightMode);
             }
             for (int i = 0; i < BaseObject.MaxOutputChannels / 2; i++)
             {
