@@ -664,8 +664,8 @@ namespace Galritra.Objects
 
             public enum InputChannelSvIds
             {
-                ModeSelect = 0,
-                ChannleIdent = 1,
+                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.6.2.cs; 7.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
+                ChannleIdent = 0,
                 Select_A_B = 6,
                 Input_DelayUnits = 3,
                 Input_MainA_AudioPatch = 4,
