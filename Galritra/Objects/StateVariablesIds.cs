@@ -654,7 +654,7 @@ namespace Galritra.Objects
 
             public enum InputChannelSVs
             {
-                TALK_BACK_ON = 0,
+                TALK_BACK_ON = InputChannelSvIds.ChannelOn,  // the talkback channel's on, which ProcessOn mirrors to the monitor in talkback mode
             }
 
             public enum InputChannelStateVariables
