@@ -158,6 +158,7 @@ namespace TalmeLin
                         // their own SV, and the patch handlers copy the value across only after it
                         // has been validated.
                         if (SvID == (ushort)StateVariablesIds.InputChannelSvIds.ChannelTalkBackOnSv ||
+                            SvID == (ushort)StateVariablesIds.InputChannelSvIds.InsertReturnPatch ||
                             SvID == (ushort)StateVariablesIds.InputChannelSvIds.Aux1PrefadeSV ||
                             SvID == (ushort)StateVariablesIds.InputChannelSvIds.Aux1PostFrontSV ||
                             SvID == (ushort)StateVariablesIds.InputChannelSvIds.Aux2PrefadeSV)

@@ -983,7 +983,7 @@ namespace Galritra.Objects
                 ChannelSoloPressed = 792,
                 ChannelSoloReleased = 793,
                 ChannelSoloStatus = 794,
-                ChannelTalkBackOnSv = IVPatchInsertSend,  // the four patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
+                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
                 ChannelType = 796,
                 CopyInputActivate = 797,
                 CopyMode = 798,
