@@ -1096,7 +1096,7 @@ namespace Galritra.Objects
                 Mix_WidthSv = StereoWidth,
                 Mode = 909,
                 MuteGroupAss = 910,
-                MuteGroupNoSv = 911,
+                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.5.2.cs)
                 MuteSelectAutoLampIds = 912,
                 MuteSelectManualLampIds = 913,
                 Name = 914,
