@@ -654,7 +654,7 @@ namespace Galritra.Objects
 
             public enum InputChannelSVs
             {
-                TALK_BACK_ON = 0,
+                TALK_BACK_ON = InputChannelSvIds.ChannelOn,  // the talkback channel's on, which ProcessOn mirrors to the monitor in talkback mode
             }
 
             public enum InputChannelStateVariables
@@ -664,8 +664,8 @@ namespace Galritra.Objects
 
             public enum InputChannelSvIds
             {
-                ModeSelect = 0,
-                ChannleIdent = 1,
+                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.6.2.cs; 7.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
+                ChannleIdent = 0,
                 Select_A_B = 6,
                 Input_DelayUnits = 3,
                 Input_MainA_AudioPatch = 4,
@@ -983,7 +983,7 @@ namespace Galritra.Objects
                 ChannelSoloPressed = 792,
                 ChannelSoloReleased = 793,
                 ChannelSoloStatus = 794,
-                ChannelTalkBackOnSv = IVPatchInsertSend,  // the four patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
+                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
                 ChannelType = 796,
                 CopyInputActivate = 797,
                 CopyMode = 798,
@@ -1096,7 +1096,7 @@ namespace Galritra.Objects
                 Mix_WidthSv = StereoWidth,
                 Mode = 909,
                 MuteGroupAss = 910,
-                MuteGroupNoSv = 911,
+                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.5.2.cs)
                 MuteSelectAutoLampIds = 912,
                 MuteSelectManualLampIds = 913,
                 Name = 914,
