@@ -249,6 +249,22 @@ namespace Tests
         }
 
         [Fact]
+        public void A_linked_pairs_left_output_passes_its_fader_to_the_right()
+        {
+            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.8.cs).
+            OutputChannel left = Output();
+            OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
+            left.PairedChannel = right;
+            right.PairedChannel = left;
+            left.ChangeBusWidth(Id.OutputChannelBusWidths.TwoChannelOutputWidth);
+            right.ChangeBusWidth(Id.OutputChannelBusWidths.OppositeSideModeTwoChWidth);
+
+            left.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
+
+            Assert.Equal(-10f, ((StateVarsGain)right.getSV((ushort)Id.OutputChannelSvIds.FaderGain)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

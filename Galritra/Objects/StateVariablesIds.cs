@@ -1393,21 +1393,23 @@ namespace Galritra.Objects
 
             public enum OutputChannelBusWidths
             {
+                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.11/9.cs), 2-3 fold
+                // to linked (AudioDevice.7.2.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
                 MONO = 0,
                 MonoChannel = 1,
-                Mono = 2,
-                Left = 3,
-                Right = 4,
-                BreakoutMode = 5,
-                BusMonoWidth = 6,
-                BusStereoWidth = 7,
-                ContinuiedMode = 8,
-                MonoOutputWidth = 9,
-                NarMono = 10,
-                OppositeSideModeTwoChWidth = 11,
-                SplitRightInvertMode = 12,
-                SplitRightOffMode = 13,
-                TwoChannelOutputWidth = 14,
+                Mono = 0,
+                Left = 2,
+                Right = 3,
+                BreakoutMode = 0,
+                BusMonoWidth = 0,
+                BusStereoWidth = 1,
+                ContinuiedMode = 1,
+                MonoOutputWidth = 0,
+                NarMono = 0,
+                OppositeSideModeTwoChWidth = 3,
+                SplitRightInvertMode = 3,
+                SplitRightOffMode = 2,
+                TwoChannelOutputWidth = 2,
             }
 
             public enum OutputChannelModes
