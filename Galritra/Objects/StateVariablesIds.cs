@@ -25,7 +25,7 @@ namespace Galritra.Objects
 
             public enum AdcObjectServerSvIds
             {
-                OutputChannelPair1Type = 0,
+                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.8.2.cs reads at + pair
             }
 
             public enum AudioDeviceIDs
