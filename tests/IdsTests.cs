@@ -265,6 +265,19 @@ namespace Tests
         }
 
         [Fact]
+        public void A_whole_output_copy_pastes_the_outputs_mode()
+        {
+            OutputChannel source = Output();
+            OutputChannel target = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 6), 9002);
+            ((StateVarsSwitch)source.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data = (byte)Id.OutputChannelBusModes.AUX;
+
+            FrameSelectObj copy = new FrameSelectObj(dm, source, false, FrameSelectObj.FrameType.Copy);
+            copy.PasteSpecific(target, false, copy.MiscSectionOutput);
+
+            Assert.Equal((byte)Id.OutputChannelBusModes.AUX, ((StateVarsSwitch)target.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

@@ -1601,8 +1601,8 @@ namespace Galritra.Objects
                 BUS_TX_RIGHT_TYPE = AudioDeviceIDs.SetBus_LeftMode + 1,
                 Band_1 = 469,
                 Band_31 = 499,
-                ChannelType = 818,
-                ChannelTypeCopy = 819,
+                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.2.2.cs)
+                ChannelTypeCopy = CopyMode,  // its mode copy, pasted through SetBusModefromCopyFunction
                 DigitalNormSourceSwitch = 820,
                 EQ_Bypass = EqBypass,
                 EQ_Flat = GraphicsEqFlat,
@@ -1643,7 +1643,7 @@ namespace Galritra.Objects
                 LPF_Bypass = LowPassFilterBypass,
                 LPF_Freq = LowPassFilterFrequency,
                 LineTrimGain = 946,
-                Link = 947,
+                Link = CopyStereoMode,  // a whole-output copy's link (width), pasted through SetBusWidthFunction
                 Mix_BalanceSv = 948,
                 Mix_PanSv = 949,
                 Mix_WidthSv = 950,
