@@ -278,6 +278,17 @@ namespace Tests
         }
 
         [Fact]
+        public void An_output_pan_out_of_range_sent_by_the_frame_selects_id_is_centred()
+        {
+            OutputChannel output = Output();
+            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.2.2.cs)
+
+            output.EntryPointMessage(new DataMsg { SvParamID = pan, DataFloat = 50f });
+
+            Assert.Equal(0f, ((StateVarsDegree)output.getSV(pan)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

@@ -1644,10 +1644,10 @@ namespace Galritra.Objects
                 LPF_Freq = LowPassFilterFrequency,
                 LineTrimGain = 946,
                 Link = CopyStereoMode,  // a whole-output copy's link (width), pasted through SetBusWidthFunction
-                Mix_BalanceSv = 948,
-                Mix_PanSv = 949,
-                Mix_WidthSv = 950,
-                Pan_StateSv = 951,
+                Mix_BalanceSv = PanBalance,  // the output's pan at 441-449 (as the frame select links them and EntryPointMessage keeps 441/442 local)
+                Mix_PanSv = Pan,
+                Mix_WidthSv = StereoWidth,
+                Pan_StateSv = PanState,
                 RecallSafeToggle = 952,
                 RecallSafeUpdateSvs = 953,
                 VcaGroupRun = 954,
