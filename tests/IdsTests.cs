@@ -249,6 +249,46 @@ namespace Tests
         }
 
         [Fact]
+        public void A_linked_pairs_left_output_passes_its_fader_to_the_right()
+        {
+            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.8.cs).
+            OutputChannel left = Output();
+            OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
+            left.PairedChannel = right;
+            right.PairedChannel = left;
+            left.ChangeBusWidth(Id.OutputChannelBusWidths.TwoChannelOutputWidth);
+            right.ChangeBusWidth(Id.OutputChannelBusWidths.OppositeSideModeTwoChWidth);
+
+            left.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
+
+            Assert.Equal(-10f, ((StateVarsGain)right.getSV((ushort)Id.OutputChannelSvIds.FaderGain)).Data);
+        }
+
+        [Fact]
+        public void A_whole_output_copy_pastes_the_outputs_mode()
+        {
+            OutputChannel source = Output();
+            OutputChannel target = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 6), 9002);
+            ((StateVarsSwitch)source.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data = (byte)Id.OutputChannelBusModes.AUX;
+
+            FrameSelectObj copy = new FrameSelectObj(dm, source, false, FrameSelectObj.FrameType.Copy);
+            copy.PasteSpecific(target, false, copy.MiscSectionOutput);
+
+            Assert.Equal((byte)Id.OutputChannelBusModes.AUX, ((StateVarsSwitch)target.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data);
+        }
+
+        [Fact]
+        public void An_output_pan_out_of_range_sent_by_the_frame_selects_id_is_centred()
+        {
+            OutputChannel output = Output();
+            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.2.2.cs)
+
+            output.EntryPointMessage(new DataMsg { SvParamID = pan, DataFloat = 50f });
+
+            Assert.Equal(0f, ((StateVarsDegree)output.getSV(pan)).Data);
+        }
+
+        [Fact]
         public void A_zero_trim_sets_the_output_trim_to_zero_and_sends_it()
         {
             OutputChannel output = Output();

@@ -25,7 +25,7 @@ namespace Galritra.Objects
 
             public enum AdcObjectServerSvIds
             {
-                OutputChannelPair1Type = 0,
+                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.8.2.cs reads at + pair
             }
 
             public enum AudioDeviceIDs
@@ -1393,21 +1393,23 @@ namespace Galritra.Objects
 
             public enum OutputChannelBusWidths
             {
+                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.11/9.cs), 2-3 fold
+                // to linked (AudioDevice.7.2.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
                 MONO = 0,
                 MonoChannel = 1,
-                Mono = 2,
-                Left = 3,
-                Right = 4,
-                BreakoutMode = 5,
-                BusMonoWidth = 6,
-                BusStereoWidth = 7,
-                ContinuiedMode = 8,
-                MonoOutputWidth = 9,
-                NarMono = 10,
-                OppositeSideModeTwoChWidth = 11,
-                SplitRightInvertMode = 12,
-                SplitRightOffMode = 13,
-                TwoChannelOutputWidth = 14,
+                Mono = 0,
+                Left = 2,
+                Right = 3,
+                BreakoutMode = 0,
+                BusMonoWidth = 0,
+                BusStereoWidth = 1,
+                ContinuiedMode = 1,
+                MonoOutputWidth = 0,
+                NarMono = 0,
+                OppositeSideModeTwoChWidth = 3,
+                SplitRightInvertMode = 3,
+                SplitRightOffMode = 2,
+                TwoChannelOutputWidth = 2,
             }
 
             public enum OutputChannelModes
@@ -1599,8 +1601,8 @@ namespace Galritra.Objects
                 BUS_TX_RIGHT_TYPE = AudioDeviceIDs.SetBus_LeftMode + 1,
                 Band_1 = 469,
                 Band_31 = 499,
-                ChannelType = 818,
-                ChannelTypeCopy = 819,
+                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.2.2.cs)
+                ChannelTypeCopy = CopyMode,  // its mode copy, pasted through SetBusModefromCopyFunction
                 DigitalNormSourceSwitch = 820,
                 EQ_Bypass = EqBypass,
                 EQ_Flat = GraphicsEqFlat,
@@ -1641,11 +1643,11 @@ namespace Galritra.Objects
                 LPF_Bypass = LowPassFilterBypass,
                 LPF_Freq = LowPassFilterFrequency,
                 LineTrimGain = 946,
-                Link = 947,
-                Mix_BalanceSv = 948,
-                Mix_PanSv = 949,
-                Mix_WidthSv = 950,
-                Pan_StateSv = 951,
+                Link = CopyStereoMode,  // a whole-output copy's link (width), pasted through SetBusWidthFunction
+                Mix_BalanceSv = PanBalance,  // the output's pan at 441-449 (as the frame select links them and EntryPointMessage keeps 441/442 local)
+                Mix_PanSv = Pan,
+                Mix_WidthSv = StereoWidth,
+                Pan_StateSv = PanState,
                 RecallSafeToggle = 952,
                 RecallSafeUpdateSvs = 953,
                 VcaGroupRun = 954,
