@@ -520,7 +520,7 @@ namespace TalmeLin
                     Bus_PanSp[bus] = new SpoofDegree(IChan);
                     // The pan id sits in the same 10-id block as the left and right controls, so
                     // it shifts by the same offset.
-                    Bus_PanSp[bus].SetSV((ushort)(MON.OutputChannelSvIds.Pan + Type));  // linked as "Bus_Pan" SVId: 163
+                    Bus_PanSp[bus].SetSV((ushort)(MON.InputChannelSvIds.BUS_PAN + Type));  // linked as "Bus_Pan" SVId: 163
 
                     Bus_RightGainSp[bus] = new SpoofGain(IChan);
                     Bus_RightGainSp[bus].SetSV((ushort)(MON.OutputChannelSvIds.RightGain + Type));  // linked as "Bus_Right_Gain" SVId: 172
