@@ -25,6 +25,7 @@ namespace Tests
             new AudioMicInput().addSvToMap(map);
             for (int i = 0; i < BaseObject.MaxOutputChannels / 2; i++)
                 new InputBusObject(channel).addSvToMap((ushort)i, map);
+            map.Add(Id.ChannelFaderTrim, new StateVarsGain()); // InputChannel.3.cs maps it after the buses
             new AudioPan(channel, 606).addSvToMap(map);
             new AudioMonitor(channel, 631, false).addSvToMap(map);
 

@@ -862,8 +862,8 @@ namespace Galritra.Objects
                 PanBalance = 609,
                 SubPan = 610,
                 PanState = 611,
-                BUS_LEFT_PRESSHOLD = 612,
-                BUS_RIGHT_PRESSHOLD = 613,
+                BUS_LEFT_PRESSHOLD = 473,  // two a bus after the send block (163..472 for 31 buses), clear of the fader trim 644; InputChannel.5.cs keeps 163..538 local
+                BUS_RIGHT_PRESSHOLD = 474,
                 BundleSelect = 676,
                 BusGain1 = 677,
                 BusGain2 = 678,
