@@ -170,13 +170,6 @@ namespace Tests
             Assert.Equal(128, DspDriver.DspInputChannelMappings.Distinct().Count());
         }
 
-        /// <summary>Runs a driver call whose FPGA send stops at MainWindow's link (see above).</summary>
-        static void Fpga(Action send)
-        {
-            Exception e = Record.Exception(send);
-            Assert.True(e is BadImageFormatException || e is FileNotFoundException, e?.ToString());
-        }
-
         [Fact]
         public void Bus_send_sends_the_gain_word_of_its_level_to_its_bus_mixer()
         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Galritra.Objects;
 using TalmeLin;
 using Xunit;
+using static Tests.Parts;
 using Id = Galritra.Objects.StateVariablesIds.StateVariableIDs.InputChannelSvIds;
 
 namespace Tests
@@ -51,6 +52,25 @@ namespace Tests
             new AudioMicInput().addSvToMap(map);
 
             Assert.Same(mode, map[(Id)1]);
+        }
+
+        [Fact]
+        public void A_send_reaches_its_mixer_only_while_switched_on()
+        {
+            var map = new Dictionary<Id, StateVars>();
+            var send = new InputBusObject(new AudioObject(new DeviceManager()) { ModuleID = 3 });
+            send.addSvToMap(0, map);
+            ((StateVarsGain)map[(Id)167]).Data = -3f;
+            BussFpgaGainDriver gain = Part<BussFpgaGainDriver>(send.BusDriver, "BusLeftValueParameter");
+            Fpga(() => send.BusDriver.leftOnChanged(1, 0f)); // the driver's own gate open
+            uint sent = gain.DataIndex;
+
+            send.Adjust_BVCA_Left(0f); // the send's on switch starts off
+            Assert.Equal(sent, gain.DataIndex);
+
+            ((StateVarsSwitch)map[(Id)164]).Data = BaseObject.Channel_ON;
+            Fpga(() => send.Adjust_BVCA_Left(0f));
+            Assert.Equal(DspDriver.BusGainMap[-3f], gain.DataIndex);
         }
     }
 }

@@ -649,7 +649,7 @@ namespace Galritra.Objects
 
             public enum InputChannelOnStates
             {
-                ChannelActive = 0,
+                ChannelActive = 1,  // a send's on switch (InputBusObject starts it off at 0, press-and-hold sets it to Channel_ON)
             }
 
             public enum InputChannelSVs
@@ -1405,7 +1405,7 @@ namespace Galritra.Objects
                 BusStereoWidth = 1,
                 ContinuiedMode = 1,
                 MonoOutputWidth = 0,
-                NarMono = 0,
+                NarMono = 1,  // pan to groups needs a stereo (linked) destination pair (InputChannel.6.2.cs)
                 OppositeSideModeTwoChWidth = 3,
                 SplitRightInvertMode = 3,
                 SplitRightOffMode = 2,
