@@ -278,6 +278,22 @@ namespace Tests
         }
 
         [Fact]
+        public void A_whole_output_paste_walks_every_section_and_carries_the_trim()
+        {
+            // Each list a whole-output Paste walks (OutputList: trims and patches, EQ, dynamics,
+            // matrix, pan, misc), pasted as PasteSpecific does; Paste's CheckChannelData names
+            // InputChannel, which does not load here.
+            OutputChannel source = Output();
+            OutputChannel target = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 6), 9002);
+            source.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.TrimGain, DataFloat = -6f });
+
+            FrameSelectObj copy = new FrameSelectObj(dm, source, false, FrameSelectObj.FrameType.Copy);
+            copy.OutputList.ForEach(section => copy.PasteSpecific(target, false, section));
+
+            Assert.Equal(-6f, ((StateVarsGain)target.getSV((ushort)Id.OutputChannelSvIds.TrimGain)).Data);
+        }
+
+        [Fact]
         public void An_output_pan_out_of_range_sent_by_the_frame_selects_id_is_centred()
         {
             OutputChannel output = Output();

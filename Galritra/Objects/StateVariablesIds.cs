@@ -1450,9 +1450,9 @@ namespace Galritra.Objects
                 OutputChannel_MonitorRoutedWedgeGainSv = 458,
                 OutputChannel_MonitorRoutedLeftGainSv = 459,
                 OutputChannel_MonitorRoutedRightGainSv = 460,
-                DirectOutTrimGain = 10,
-                InsertReturnTrimGain = 11,
-                InsertLoopOn = 12,
+                DirectOutTrimGain = Send_TrimGain,  // a whole-output copy's third trim (FrameSelectObj.2.2.cs DirectOutSp): the send trim, as the input copy's and the zero trims' third (TrimGain + 2)
+                InsertReturnTrimGain = ReturnTrimGain,  // the copy's return trim (ReturnTrimFunction)
+                InsertLoopOn = Return1_OnOffSw,  // the copy's insert switch: the return switch ProcessInsert handles
                 OutputChannel_PhonesRouteLeftSv = 461,
                 OutputChannel_PhonesRouteRightSv = 462,
                 OutputChannel_PhonesRoutedLeftGainSv = 463,
@@ -1462,10 +1462,10 @@ namespace Galritra.Objects
                 Name = 19,
                 Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.8.cs)
                 Width = 21,
-                OutputAudioPatch = 22,
-                InsertSendAudioPatch = 23,
-                InsertReturnAudioPatch = 24,
-                DirectOutPatch = 25,
+                OutputAudioPatch = MainOutputPatch,  // the copy's four patches: the output's own, staged and handled as patches (EntryPointMessage)
+                InsertSendAudioPatch = InsertSend_Patch,
+                InsertReturnAudioPatch = Return_Patch,
+                DirectOutPatch = DirectOut_Patch,
                 CopyStereoMode = 26,
                 CopyMode = 27,
                 Safes = 28,
@@ -1642,7 +1642,7 @@ namespace Galritra.Objects
                 LMF_Q = LowMidFilterQ,
                 LPF_Bypass = LowPassFilterBypass,
                 LPF_Freq = LowPassFilterFrequency,
-                LineTrimGain = 946,
+                LineTrimGain = TrimGain,  // the copy's one line trim (InputA_TrimGainsp): the output's trim, ProcessInputTrim
                 Link = CopyStereoMode,  // a whole-output copy's link (width), pasted through SetBusWidthFunction
                 Mix_BalanceSv = PanBalance,  // the output's pan at 441-449 (as the frame select links them and EntryPointMessage keeps 441/442 local)
                 Mix_PanSv = Pan,
