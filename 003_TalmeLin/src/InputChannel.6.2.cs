@@ -763,9 +763,9 @@ namespace TalmeLin
             for (var idx = 0; idx < BusObjectArray.Length; idx++)
             {
          
-                // Dividing by 5 assumes ToGroup_Opsz is 5, so basesv is the group index. Shifting
-                // right by one gives the bus-pair width index; for example, group 3 reads width
-                // index 1.
+                // Each step (ToGroup_Opsz) is one bus pair, two groups of five ids, so dividing by 5
+                // gives the group index of the pair's left bus. Shifting right by one gives the
+                // bus-pair width index; for example, group 2 reads width index 1.
                 var basesv = (ushort)((offset - CompareOffSet) / 5);
                 var widthIdx = (ushort)(basesv >> 1);
 

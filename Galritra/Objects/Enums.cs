@@ -71,8 +71,8 @@ namespace Galritra.Objects
         /// <summary>Which rack a data packet came from.</summary>
         public enum eAudioMessages : ushort
         {
-            DATA_FROM_RACK_ONE = 0,
-            DATA_FROM_RACK_TWO = 1,
+            DATA_FROM_RACK_ONE = StateVariablesIds.StateVariableIDs.AudioDeviceIDs.ProcessRack1_function,
+            DATA_FROM_RACK_TWO = StateVariablesIds.StateVariableIDs.AudioDeviceIDs.ProcessRack2_function,
         }
     }
 }

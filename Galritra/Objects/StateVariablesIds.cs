@@ -1184,8 +1184,8 @@ namespace Galritra.Objects
                 TalkBackMDOnIds = 996,
                 TalkBackMaOnIds = 997,
                 TalkBackTOnIds = 998,
-                ToGroup_Opsz = 5,
-                ToPanGroup1Btn = BUS_PAN,  // InputChannel.6.2 walks the send block from its pan, five ids a group
+                ToGroup_Opsz = BusSpacing,  // the walk reads each pair's send: +1 left on, +5 PTG, and hands its pan id to the bus
+                ToPanGroup1Btn = BUS_PAN,  // InputChannel.6.2 walks the send block from its pan, one pair (two groups) a step
                 TrimGain1_Ctrl = TrimChannel,
                 TrimGain2_Ctrl = ChannelFaderTrim,
                 TrimGain3_Ctrl = SendTrim,
