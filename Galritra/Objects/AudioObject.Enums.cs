@@ -130,19 +130,26 @@ namespace Galritra.Objects
             On = 1,
         }
 
-        /// <summary>Channel pairing modes (the ChannelMode byte of a channel).</summary>
+        /// <summary>
+        /// Channel pairing modes (the ChannelMode byte of a channel), on the scale the device writes
+        /// with InputChannelModes (AudioDevice.9.cs through ChangeChannelMode): 9 and 10 are the
+        /// talkback pair, held from automation (InputChannel.5.2.cs "DirectOutput (9)", 5.cs and
+        /// 6.2.cs test 9 and 10); 5 (the stereo-pan pair's first channel, as AudioPan and
+        /// FrameSelectObj.5 read it) relays to the partner's right, 7 to the right and 8 to the
+        /// left, as InputChannel.5.cs relays them.
+        /// </summary>
         public static class ChannelModes
         {
-            public const byte Off = 0;
-            public const byte DIRECT_OUTPUTS = 1;
-            public const byte HAR_MUTE = 2;
-            public const byte PAIRED_CHANNEL_RIGHT = 3;
-            public const byte PAIRED_CHANNEL_RIGHT_GANGED_EQ = 4;
-            public const byte PAIRED_CHANNEL_LEFT = 5;
-            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = 6;
-            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ_HPF_DELAY_DIRECT_OUT = 7;
-            public const byte TalkBackA = 8;
-            public const byte TalkBackB = 9;
+            public const byte Off = (byte)StateVariableIDs.InputChannelModes.Off;
+            public const byte DIRECT_OUTPUTS = (byte)StateVariableIDs.InputChannelModes.TalkbackFollower;
+            public const byte HAR_MUTE = (byte)StateVariableIDs.InputChannelModes.TalkbackSub;
+            public const byte PAIRED_CHANNEL_RIGHT = (byte)StateVariableIDs.InputChannelModes.StereoPanFollower;
+            public const byte PAIRED_CHANNEL_RIGHT_GANGED_EQ = 7;
+            public const byte PAIRED_CHANNEL_LEFT = 8;
+            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = PAIRED_CHANNEL_LEFT;  // no first-commit number; InputChannel.5.cs has one left relay (8)
+            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ_HPF_DELAY_DIRECT_OUT = PAIRED_CHANNEL_LEFT;
+            public const byte TalkBackA = (byte)StateVariableIDs.InputChannelModes.TalkbackFollower;
+            public const byte TalkBackB = (byte)StateVariableIDs.InputChannelModes.TalkbackSub;
         }
 
         /// <summary>Colours of an input channel's on/off switch (switch colour bytes).</summary>
