@@ -773,7 +773,7 @@ namespace TalmeLin
                 var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                 var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                var widthsv = base.Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
+                var widthsv = base.Parent.getSV((ushort)((ushort)274 + widthIdx));
                 var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                 var panGroupEnable =(StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -832,7 +832,7 @@ namespace TalmeLin
                         var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
+                        var widthsv = Parent.getSV((ushort)((ushort)274 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -874,7 +874,7 @@ namespace TalmeLin
                         var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)ADA_OutputBusWidth_00 + widthIdx));
+                        var widthsv = Parent.getSV((ushort)((ushort)274 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));

@@ -18,8 +18,8 @@ namespace Galritra.Objects
         public const StateVariableIDs.InputChannelSvIds ARAP_dev_inputa_name = StateVariableIDs.InputChannelSvIds.InputActive_Type;
         /// <summary>The head amp gain of input B of an input channel.</summary>
         public const StateVariableIDs.InputChannelSvIds ARAP_hdv_INPB_gr_main = StateVariableIDs.InputChannelSvIds.Input_B_MicGain;
-        /// <summary>The audio device's first output bus width switch; bus n is this + n.</summary>
-        public const ushort ADA_OutputBusWidth_00 = 274;
+        /// <summary>The audio device's first output bus mode switch (205 + bus, as the other InputChannel reads it); bus n is this + n.</summary>
+        public const ushort ADA_OutputBusWidth_00 = (ushort)StateVariableIDs.AudioDeviceIDs.SetBus_LeftMode;
 
         #endregion
 
