@@ -166,17 +166,24 @@ namespace Tests
             return output;
         }
 
-        [Fact]
-        public void A_fader_level_reaches_the_processor()
+        /// <summary>
+        /// An output switched on. The start leaves it off; its on switch saves the mutes through
+        /// AudioDevice, which does not load here, and the master switch then applies it.
+        /// </summary>
+        OutputChannel Opened()
         {
             OutputChannel output = Output();
-            int level = (int)(DspDriver.getDspOutputChannelMappings(3) << 16) | (int)BaseObject.DspParameterIDs.Level;
-
-            // The start leaves the output off. Its on switch saves the mutes through AudioDevice,
-            // which does not load here; the master switch then applies it.
             output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.fader1BusNo, new byte[] { 1 }));
             output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.MasterFaderBusNo, new byte[] { 1 }));
             Sent();
+            return output;
+        }
+
+        [Fact]
+        public void A_fader_level_reaches_the_processor()
+        {
+            OutputChannel output = Opened();
+            int level = (int)(DspDriver.getDspOutputChannelMappings(3) << 16) | (int)BaseObject.DspParameterIDs.Level;
 
             output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
 
@@ -223,9 +230,7 @@ namespace Tests
         [Fact]
         public void The_monitor_level_trim_adds_to_the_output_fader()
         {
-            OutputChannel output = Output();
-            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.fader1BusNo, new byte[] { 1 }));
-            output.EntryPointMessage(Data((ushort)Id.OutputChannelSvIds.MasterFaderBusNo, new byte[] { 1 })); // opens the channel (ProcessOn names AudioDevice, not loadable here)
+            OutputChannel output = Opened();
             output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
             Sent();
 
@@ -265,20 +270,7 @@ namespace Tests
         }
 
         [Fact]
-        public void A_whole_output_copy_pastes_the_outputs_mode()
-        {
-            OutputChannel source = Output();
-            OutputChannel target = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 6), 9002);
-            ((StateVarsSwitch)source.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data = (byte)Id.OutputChannelBusModes.AUX;
-
-            FrameSelectObj copy = new FrameSelectObj(dm, source, false, FrameSelectObj.FrameType.Copy);
-            copy.PasteSpecific(target, false, copy.MiscSectionOutput);
-
-            Assert.Equal((byte)Id.OutputChannelBusModes.AUX, ((StateVarsSwitch)target.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data);
-        }
-
-        [Fact]
-        public void A_whole_output_paste_walks_every_section_and_carries_the_trim()
+        public void A_whole_output_paste_walks_every_section_and_carries_the_trim_and_mode()
         {
             // Each list a whole-output Paste walks (OutputList: trims and patches, EQ, dynamics,
             // matrix, pan, misc), pasted as PasteSpecific does; Paste's CheckChannelData names
@@ -286,11 +278,13 @@ namespace Tests
             OutputChannel source = Output();
             OutputChannel target = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 6), 9002);
             source.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.TrimGain, DataFloat = -6f });
+            ((StateVarsSwitch)source.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data = (byte)Id.OutputChannelBusModes.AUX;
 
             FrameSelectObj copy = new FrameSelectObj(dm, source, false, FrameSelectObj.FrameType.Copy);
             copy.OutputList.ForEach(section => copy.PasteSpecific(target, false, section));
 
             Assert.Equal(-6f, ((StateVarsGain)target.getSV((ushort)Id.OutputChannelSvIds.TrimGain)).Data);
+            Assert.Equal((byte)Id.OutputChannelBusModes.AUX, ((StateVarsSwitch)target.getSV((ushort)Id.OutputChannelSvIds.Mode)).Data);
         }
 
         [Fact]

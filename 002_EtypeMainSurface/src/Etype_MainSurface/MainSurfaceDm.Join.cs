@@ -312,8 +312,8 @@ namespace Etype_MainSurface
         /// <summary>
         /// Rack values the surface shows (ToRack false: the rack's value is sent to the surface's)
         /// and surface values the rack's handlers take (ToRack true: the surface's value is sent to
-        /// the rack's). Bus modes and widths follow as ranges: mode n (left of its pair when n is
-        /// even) and width b of pair b.
+        /// the rack's). Bus modes and widths follow as ranges: mode n of bus n and width b of
+        /// pair b.
         /// </summary>
         private static readonly (AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)[] RackLinkTable =
         {
@@ -362,7 +362,7 @@ namespace Etype_MainSurface
             ushort rackHandle = GetAudioHandle(Galritra.Globals.STR_AudioRackName);
             BulkAudioSubscriptionMsg shown = new BulkAudioSubscriptionMsg { SrcHandle = Handle, DestHandle = rackHandle, SourceServerID = DeviceServerID };
             IEnumerable<(AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)> links = RackLinkTable
-                .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels).Select(n => ((n % 2 == 0 ? AudioDeviceIDs.SetBus_LeftMode : AudioDeviceIDs.Bus_2_Mode) + n, SvId(SurfaceDeviceIDs.BUSMODE1, n), true)))
+                .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels).Select(n => (AudioDeviceIDs.SetBus_LeftMode + n, SvId(SurfaceDeviceIDs.BUSMODE1, n), true)))
                 .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels / 2).Select(b => (AudioDeviceIDs.ForceBusToSource_Panel1 + b, SvId(SurfaceDeviceIDs.BUSWIDTH1, b), true)));
             foreach (var link in links)
             {
