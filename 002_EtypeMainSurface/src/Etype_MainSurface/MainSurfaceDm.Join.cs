@@ -338,6 +338,7 @@ namespace Etype_MainSurface
             (AudioDeviceIDs.Selected_Bus_Function, SurfaceDeviceIDs.SELECTED_BUS, false),
             (AudioDeviceIDs.Selected_Bus_Routed_Function, SurfaceDeviceIDs.SELECTED_BUS_ROUTED, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKSTATUS, false),
+            (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, true),
             (AudioDeviceIDs.ProcessClearInputRack_Function, SurfaceDeviceIDs.CLEARRACKINPUTASSIGN, true),
             (AudioDeviceIDs.ProcessClearOutputRack_Function, SurfaceDeviceIDs.CLEARRACKOUTPUTASSIGN, true),
