@@ -156,7 +156,7 @@ namespace Etype_MainSurface
             RightScreenOffsettSv = new StateVarsSwitch(0, false, false);
             CustomLayerSwitchtSv = new StateVarsSwitch(0, false, false);
             CustomInputChannelLayoutSv = new StateVarsBlock(new byte[BaseObject.MaxInputChannels], false, false);
-            DefaultInputChannelLayoutSv = new StateVarsBlock(new byte[BaseObject.MaxInputChannels], false, false);
+            DefaultInputChannelLayoutSv = new StateVarsBlock(Enumerable.Range(0, BaseObject.MaxInputChannels).Select(i => (byte)i).ToArray(), false, false);
             UserOption_FaderDisplaySv = new StateVarsSwitch(0, false, false);
             UserOption_VCAColourSv = new StateVarsSwitch(0, false, false);
             AttachSv(SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, ChannelModeBlockDataEvent);
@@ -312,8 +312,8 @@ namespace Etype_MainSurface
         /// <summary>
         /// Rack values the surface shows (ToRack false: the rack's value is sent to the surface's)
         /// and surface values the rack's handlers take (ToRack true: the surface's value is sent to
-        /// the rack's). Bus modes and widths follow as ranges: mode n of bus n and width b of
-        /// pair b.
+        /// the rack's). Bus names, modes and widths follow as ranges: name and mode n of bus n and
+        /// width b of pair b.
         /// </summary>
         private static readonly (AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)[] RackLinkTable =
         {
@@ -363,6 +363,7 @@ namespace Etype_MainSurface
             ushort rackHandle = GetAudioHandle(Galritra.Globals.STR_AudioRackName);
             BulkAudioSubscriptionMsg shown = new BulkAudioSubscriptionMsg { SrcHandle = Handle, DestHandle = rackHandle, SourceServerID = DeviceServerID };
             IEnumerable<(AudioDeviceIDs Rack, SurfaceDeviceIDs Surface, bool ToRack)> links = RackLinkTable
+                .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels).Select(n => (AudioDeviceIDs.OutputChannel_1_2_Name_Panel1 + n, SvId(SurfaceDeviceIDs.BUSNAME1, n), false)))
                 .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels).Select(n => (AudioDeviceIDs.SetBus_LeftMode + n, SvId(SurfaceDeviceIDs.BUSMODE1, n), true)))
                 .Concat(Enumerable.Range(0, BaseObject.MaxOutputChannels / 2).Select(b => (AudioDeviceIDs.ForceBusToSource_Panel1 + b, SvId(SurfaceDeviceIDs.BUSWIDTH1, b), true)));
             foreach (var link in links)
