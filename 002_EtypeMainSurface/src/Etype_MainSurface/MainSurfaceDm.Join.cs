@@ -29,6 +29,7 @@ namespace Etype_MainSurface
         {
             MyMainWindows = mainWindow;
             MyDeviceManager = this;
+            Parent = this;
             Name = mainWindow.ProcessParameters.IpProcessName;
             DeviceServerID = serverID;
             // The pipe link exists before any value can notify; it sends once connected.
@@ -340,6 +341,9 @@ namespace Etype_MainSurface
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKSTATUS, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, true),
+            (AudioDeviceIDs.UserOption_FaderDisplay, SurfaceDeviceIDs.USEROPTION_FADERDISPLAY, false),
+            (AudioDeviceIDs.ProcessLeftVcaPopoutGroupSv_function, SurfaceDeviceIDs.LEFTVCAPOPOUTGROUP, false),
+            (AudioDeviceIDs.ProcessRightVcaPopoutGroupSv_function, SurfaceDeviceIDs.RIGHTVCAPOPOUTGROUP, false),
             (AudioDeviceIDs.ProcessClearInputRack_Function, SurfaceDeviceIDs.CLEARRACKINPUTASSIGN, true),
             (AudioDeviceIDs.ProcessClearOutputRack_Function, SurfaceDeviceIDs.CLEARRACKOUTPUTASSIGN, true),
             (AudioDeviceIDs.ProcessAssignSocketRange_Function, SurfaceDeviceIDs.ASSIGNSOCKETRANGE, true),
