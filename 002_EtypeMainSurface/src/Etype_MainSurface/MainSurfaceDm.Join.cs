@@ -341,6 +341,8 @@ namespace Etype_MainSurface
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKSTATUS, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, false),
             (AudioDeviceIDs.ProcessChannelBlockdata, SurfaceDeviceIDs.CHANNELMODEBLOCKEVENT, true),
+            (AudioDeviceIDs.CustomLayerSwitch, SurfaceDeviceIDs.CUSTOMLAYERSWITCH, false),
+            (AudioDeviceIDs.CustomInputChannelLayout, SurfaceDeviceIDs.CUSTOMINPUTCHANNELLAYOUT, false),
             (AudioDeviceIDs.UserOption_FaderDisplay, SurfaceDeviceIDs.USEROPTION_FADERDISPLAY, false),
             (AudioDeviceIDs.ProcessLeftVcaPopoutGroupSv_function, SurfaceDeviceIDs.LEFTVCAPOPOUTGROUP, false),
             (AudioDeviceIDs.ProcessRightVcaPopoutGroupSv_function, SurfaceDeviceIDs.RIGHTVCAPOPOUTGROUP, false),

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Etype_MainSurface;
@@ -18,8 +17,8 @@ namespace Galritra.Objects
         public int CurrentLayer { get; private set; }
 
         /// <summary>
-        /// Builds the layer controller of a surface. The custom-layer queue is drained every 50 ms;
-        /// the fader-disable timer re-enables the faders 500 ms after a layer change.
+        /// Builds the layer controller of a surface. The fader-disable timer re-enables the faders
+        /// 500 ms after a layer change.
         /// </summary>
         public LayerControllerObj(MainSurfaceDm surface) : base(surface)
         {
@@ -37,47 +36,9 @@ namespace Galritra.Objects
             _CueRippleSelectedChannels = new byte[BaseObject.MaxInputChannels];
             _FollowBusVCAProperty = 255;
             InputLayerActive = true;
-            if (CustomQueue == null)
-            {
-                CustomQueue = Queue.Synchronized(new Queue());
-            }
-
-            CustomQueueTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(50) };
-            CustomQueueTimer.Tick += CustomQueueTimer_Tick;
-            CustomQueueTimer.Start();
 
             FaderDisableTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(500) };
             FaderDisableTimer.Tick += FaderDisableTimer_Tick;
-        }
-
-        /// <summary>
-        /// Queues a custom layer to be put on the screen by the queue timer.
-        /// </summary>
-        public void QueueCustomLayer(List<LayerLibItem.Libitem> layer)
-        {
-            CustomQueue.Enqueue(layer);
-        }
-
-        /// <summary>
-        /// Puts the oldest queued custom layer on the surface.
-        /// </summary>
-        private void CustomQueueTimer_Tick(object sender, EventArgs e)
-        {
-            if (QueueAccess || CustomQueue.Count == 0)
-            {
-                return;
-            }
-            QueueAccess = true;
-            try
-            {
-                CurrentCustomLayer = (List<LayerLibItem.Libitem>)CustomQueue.Dequeue();
-                MySurfaceDM.AttachControltoCustomLayer(CurrentCustomLayer);
-                CustomStarted = true;
-            }
-            finally
-            {
-                QueueAccess = false;
-            }
         }
 
         /// <summary>
