@@ -334,6 +334,7 @@ namespace Etype_MainSurface
             (AudioDeviceIDs.ConsoleMode, SurfaceDeviceIDs.CONSOLEMODE, false),
             (AudioDeviceIDs.MicTracking_Function, SurfaceDeviceIDs.MICTRACKING, false),
             (AudioDeviceIDs.WndTopDisplayFunction, SurfaceDeviceIDs.WNDTOPDISPLAY, false),
+            (AudioDeviceIDs.SelectCueRippleParams_Function, SurfaceDeviceIDs.CUERIPPLEPARAMETERSELECT, false),
             (AudioDeviceIDs.MultiBusCopySourceName, SurfaceDeviceIDs.MULTIBUSCOPYSOURCENAME, false),
             (AudioDeviceIDs.MultiBusCopyDestName, SurfaceDeviceIDs.MULTIBUSCOPYDESTNAME, false),
             (AudioDeviceIDs.Selected_Bus_Function, SurfaceDeviceIDs.SELECTED_BUS, false),
