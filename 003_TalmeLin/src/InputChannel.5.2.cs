@@ -88,7 +88,7 @@ namespace TalmeLin
                             // Check for mute overwrite of flag so we do not process.
                             if (!ReqMessage.AutomationFlag)
                             {
-                                if (VcaMuteSv.Data == BaseObject.Switch_ON)
+                                if (VcaMuteSv.Data == BaseObject.Switch_OFF)
                                 {
                                     CallMuteOverRide();
                                     return (0);
