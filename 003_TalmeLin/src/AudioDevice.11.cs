@@ -115,6 +115,7 @@ namespace TalmeLin
         public void Selected_Bus_Function(StateVariablesIds.StateVariableIDs.AudioDeviceIDs Data)
         {
             Console.WriteLine("Selected_Bus_Function {0}", Selected_Bus.Data);
+            Selected_Bus.NotifySubscriber();
             byte newSelectedBus = Selected_Bus.Data;
             ushort tmp = 0;
             byte[] busroutedArray = new byte[BaseObject.MaxInputChannels];
