@@ -37,6 +37,13 @@ namespace TalmeLin
                 d.UpdateSmDsp();
             }
 
+            // An uploaded IO_Racks.txt (transfer_OnFinished) is taken in here, on the device's thread.
+            if (IO_Rack_Upgrade)
+            {
+                IO_Rack_Upgrade = false;
+                ReadNewCustomSlaveRacks();
+            }
+
 
 
         }
