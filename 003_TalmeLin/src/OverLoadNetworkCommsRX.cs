@@ -10,8 +10,8 @@ using Galritra.Objects;
 namespace TalmeLin
 {
 	/// <summary>
-	/// Receives overload and rack-presence datagrams on PortNumber and publishes which of the two
-	/// racks are present to the AudioDevice given to setAudioDM.
+	/// Receives overload and rack-presence datagrams on PortNumber and publishes each datagram
+	/// (OverloadsSv) and which of the two racks are present to the AudioDevice given to setAudioDM.
 	/// </summary>
 	public class OverLoadNetworkCommsRX
 	{
@@ -173,6 +173,8 @@ namespace TalmeLin
 						m_AudioDM.Rack2PresentSv.Data = Rack2Here;
 						m_AudioDM.Rack1PresentSv.NotifySubscriber();
 						m_AudioDM.Rack2PresentSv.NotifySubscriber();
+						m_AudioDM.OverloadsSv.Data = m_RXdata;
+						m_AudioDM.OverloadsSv.NotifySubscriber();
 						m_AudioDM.IO_RackArray[0].Present = Rack1Here;
 						m_AudioDM.IO_RackArray[1].Present = Rack2Here;
 						
