@@ -9,8 +9,8 @@ namespace TalmeLin
 {
     /// <summary>
     /// The audio rack's window, opened by App's StartupUri. When it opens it starts the rack: the
-    /// FPGA link and the rack receivers, the USB clients, the audio device and its objects, and the
-    /// pipes that the surface programs connect to.
+    /// FPGA link and the rack receivers, the USB clients, the EFX library's callbacks, the audio
+    /// device and its objects, and the pipes that the surface programs connect to.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -18,6 +18,12 @@ namespace TalmeLin
         /// The running audio device.
         /// </summary>
         public AudioDevice AudioDM;
+
+        /// <summary>
+        /// The EFX library's error and loader callbacks, kept while the library holds them.
+        /// </summary>
+        private EFX_ErrorCallBack EfxErrorCallBack;
+        private EFX_LoadErrorCallBack EfxLoadErrorCallBack;
 
         public MainWindow()
         {
@@ -37,6 +43,12 @@ namespace TalmeLin
             AudioClientThread.RackNetworkRxTD = new RackDataNetworkCommsRX(short.Parse(Setting("RackDataPort")));
             UsbAudioRackClientThread = new SurfaceUsbClient(Setting("UsbAudioRackDevice"));
             UsbWavesClientThread = new SurfaceUsbClient(Setting("UsbWavesDevice"));
+
+            // The EFX library is up once its callbacks are in place; the reverb presets go to it from then on.
+            AudioDriver efxDriver = new AudioDriver();
+            EfxErrorCallBack = new EFX_ErrorCallBack(efxDriver);
+            EfxLoadErrorCallBack = new EFX_LoadErrorCallBack(efxDriver);
+            DspDriver.EFX_InitStatus = true;
 
             AudioDM = new AudioDevice();
             AudioDM.mainWindow = this;
