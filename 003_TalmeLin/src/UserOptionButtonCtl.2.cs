@@ -463,9 +463,10 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// The parent's talkback value is not changed here. Its low bit is flipped and sent as a
-        /// spoof to the monitor control's TalktoBus variable. The local switch then copies whatever
-        /// the parent holds after the send. For example, 0 sends 1, and 3 sends 2.
+        /// The low bit of the parent's talkback value is flipped and sent as a spoof to the monitor
+        /// control's TalktoBus variable; the monitor control's resulting state is then spoofed to
+        /// the parent, whose handler mirrors it into every user-option controller. For example, 0
+        /// sends 1, and 3 sends 2.
         /// </summary>
         private void TalktoBus_UserOptionFunction(ushort SvID)
         {
@@ -476,6 +477,13 @@ namespace TalmeLin
             byte onoff = ((AudioDevice)Parent).TalktoBusUserOptionSv.Data;
             onoff = (byte)(onoff ^ 0x01);
             spoof.Data = onoff;
+            spoof.SpoofData();
+            spoof.SendSpoof();
+
+            // The device takes the monitor's new state, and its handler mirrors it into each controller.
+            spoof = new SpoofSwitch(Parent);
+            spoof.SetServer(Parent.Handle, (ushort)StateVariableIDs.AudioDeviceIDs.TalktoBus_UserOptionFunction, Handle);
+            spoof.Data = ((AudioDevice)Parent).MonitorCtlObj.Talk_To_Bus;
             spoof.SpoofData();
             spoof.SendSpoof();
             ((AudioDevice)Parent).TalktoBusUserOptionSv.NotifySubscriber();
@@ -496,6 +504,13 @@ namespace TalmeLin
             byte onoff = ((AudioDevice)Parent).TalktoBusesUserOptionSv.Data;
             onoff = (byte)(onoff ^ 0x01);
             spoof.Data = onoff;
+            spoof.SpoofData();
+            spoof.SendSpoof();
+
+            // The device takes the monitor's new state, and its handler mirrors it into each controller.
+            spoof = new SpoofSwitch(Parent);
+            spoof.SetServer(Parent.Handle, (ushort)StateVariableIDs.AudioDeviceIDs.TalktoBuses_UserOptionFunction, Handle);
+            spoof.Data = ((AudioDevice)Parent).MonitorCtlObj.Talk_To_Buses;
             spoof.SpoofData();
             spoof.SendSpoof();
             ((AudioDevice)Parent).TalktoBusesUserOptionSv.NotifySubscriber();
