@@ -1042,7 +1042,7 @@ namespace Galritra.Objects
                 InputDirectOutputsOnSvIds = 854,
                 InputHardMuteStatusSvIds = HardMuteBtn,
                 InputStatus = 856,
-                InputStatusFlags = 857,
+                InputStatusFlags = InputStatus,  // the channel's status word, which AudioMicInput reads back under this name
                 Input_RightType = 858,
                 Input_Type = 859,
                 InsertOPWOnSvIds = 860,
