@@ -1217,8 +1217,10 @@ namespace Galritra.Objects
 
             public enum LocalStateVariableIDsForS6
             {
-                BankSelectAndModeSv1 = 0,
-                BankSelectAndModeSv2 = 32,
+                // One slot per output bank (as BankOutputOneBNDLTXT + n), past the device's ids:
+                // 3..30 are its user options and 31.. its mute-group names (SvidToElName)
+                BankSelectAndModeSv1 = 1020,  // 1020..1083
+                BankSelectAndModeSv2 = 1084,  // 1084..1147
                 LeftVCAData = 64,
                 PanPopoutStatus = 65,
                 ToggleButtonIndex = 66,
