@@ -1082,7 +1082,7 @@ namespace Galritra.Objects
                 MainOutputPatchName = 894,
                 Matrix = 895,
                 MeterPostFaderSv = 896,
-                MicGainRightChannel = 897,
+                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.2.2.cs
                 MidBoostCutLimitSv = 898,
                 MidBoostCutSv = 899,
                 MidFrequencyHzLimitSv = 900,
