@@ -325,7 +325,7 @@ namespace Galritra.Objects
         /// <summary>Listen state of a channel.</summary>
         public enum ChannelState
         {
-            PFL = 0,
+            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.2.cs: InitAsTB writes 1)
         }
 
         /// <summary>Mic input channel types.</summary>
@@ -502,29 +502,34 @@ namespace Galritra.Objects
             Insert_Output = 7,
         }
 
-        /// <summary>Solo modes and states.</summary>
+        /// <summary>
+        /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
+        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.8.cs), the names it gives a first press
+        /// in each mode (AudioDevice.3.2.cs), the output and VCA states (AudioDevice.4.2.cs), and
+        /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
+        /// </summary>
         public enum SoloModes : byte
         {
-            Safe = 0,
-            Solo = 1,
-            Off = 2,
-            SoloModes_SIP = 3,
-            AFL = 4,
-            Latching = 5,
-            SIP = 6,
-            KillAFL = 7,
-            IPSolo = 8,
+            SoloNone = 0,
+            SoloUndefined = SoloNone,
+            SoloOff = SoloNone,
+            PFL = 1,
+            SoloPFL = PFL,
+            SMALL_FIRST = PFL,
+            Safe = PFL,  // output join in mode 1, VCA mode 1
+            KillAFL = PFL,
+            AFL = 2,
+            SoloAFL = AFL,
+            SOLO_FIRST = AFL,
+            Solo = AFL,
+            Latching = AFL,
+            IPSolo = AFL,  // InputChannel.6.cs passes SoloAFL here
+            SIP = 3,
+            SoloSIP = SIP,
+            SMALL_SOLO = SIP,
+            SoloModes_SIP = SIP,
+            Off = SIP,  // VCA mode 3
             InPlace = 9,
-            PFL = 10,
-            SMALL_FIRST = 11,
-            SMALL_SOLO = 12,
-            SOLO_FIRST = 13,
-            SoloAFL = 14,
-            SoloNone = 15,
-            SoloOff = 16,
-            SoloPFL = 17,
-            SoloSIP = 18,
-            SoloUndefined = 19,
         }
 
         /// <summary>Solo state flags.</summary>
