@@ -149,10 +149,10 @@ namespace Galritra.Objects
                 case eCDC_ConsoleType.csCDCST:
                 case eCDC_ConsoleType.RSCL:
                     // Stage and recording consoles have no LCR mix channels; buses start at OutputChannelsOffset.
-                    inputs = 64; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
+                    inputs = 64; outputs = 62; mix = 0; vcas = 12;
                     break;
                 default:
-                    inputs = 96; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
+                    inputs = 96; outputs = 62; mix = 0; vcas = 12;
                     break;
             }
             CDC_Consoletype = type;
@@ -231,8 +231,8 @@ namespace Galritra.Objects
         };
         /// <summary>Index 0 is the VCA controller, index n + 1 the VCA group n.</summary>
         public static readonly string[] VcaControllerNames = new[] { "VcaController" }.Concat(Numbered("VcaGroup", 32)).ToArray();
-        /// <summary>Index 0 is the mute controller, index n + 1 the mute group n.</summary>
-        public static readonly string[] MuteControllerNames = new[] { "MuteController" }.Concat(Numbered("MuteGroup", 32)).ToArray();
+        /// <summary>Index 0 is the mute controller, index n + 1 the mute group n, as MuteGroupCtl reads group MuteNo + 1 at MuteNo + 2.</summary>
+        public static readonly string[] MuteControllerNames = new[] { "MuteController" }.Concat(Numbered("MuteGroup", 33, 0)).ToArray();
         /// <summary>Index 0 is the delay group controller, index n + 1 the delay group n.</summary>
         public static readonly string[] DelaygroupControllerNames = new[] { "DelayGroupController" }.Concat(Numbered("DelayGroup", 32)).ToArray();
         public static readonly string[] UserControlObjNames = Numbered("UserOptionButton", 32);
@@ -274,7 +274,7 @@ namespace Galritra.Objects
         public static readonly string[] DisplayedOutputBusNames = Numbered("Bus ", NameTableSize);
         public static readonly string[] DisplayedListenChannelNames = Numbered("Listen ", NameTableSize);
         public static readonly string[] DisplayedVcaNames = Numbered("VCA ", 33, 0);
-        public static readonly string[] DisplayedMuteNames = Numbered("Mute ", 33, 0);
+        public static readonly string[] DisplayedMuteNames = Numbered("Mute ", 34, -1);  // group n at n + 1, as MuteControllerNames
         public static readonly string[] DisplayedDelayGroupNames = Numbered("Delay ", 33, 0);
 
         /// <summary>System names of the rack sockets, indexed by patch number.</summary>
