@@ -75,8 +75,13 @@ namespace TalmeLin
             ReturnOutputSharkAddressLookup = Lookup(typeof(ReturnOutputSharkAddress), "Bus_{0}_Return", 0, 64);
             MainOutputSharkAddressLookup = Lookup(typeof(OutputSharkAddress), "Channel_{0}_Output", 1, 64);
             DirectOutputSharkAddressLookup = Lookup(typeof(OP_DirectSharkAddress), "Channel_{0}_Output", 1, 64);
-            FpgaInputPatching = Declared(typeof(InputSharkData)).Select(f => new InputPatchData((InputSharkData)f.GetValue(null))).ToArray();
-            FpgaOutputPatching = Declared(typeof(OutputSharkData)).Select(f => new OutputPatchData((OutputSharkData)f.GetValue(null))).ToArray();
+            // The patch words, indexed by patch number as MicDspDriver reads them; the numbers are
+            // AudioDevice.11.cs's: inputs 1-64 rack 1, 65-128 rack 2, 129-192 local, 203-234
+            // effects, 235-298 Waves; outputs the same to 192, then 201-232 effects, 233-296 Waves.
+            FpgaInputPatching = Patches(typeof(InputSharkData), "Unasigned_IP", ("Rack_1_Input_{0}", 1), ("Rack_2_Input_{0}", 65),
+                ("LocalIP_{0}", 129), ("Fx_{0:00}_Input", 203), ("WavesIP_{0}", 235)).Select(v => new InputPatchData((InputSharkData)v)).ToArray();
+            FpgaOutputPatching = Patches(typeof(OutputSharkData), "Unasigned_OP", ("Rack_1_Output_{0}", 1), ("Rack_2_Output_{0}", 65),
+                ("LocalOP_{0}", 129), ("Fx_{0:00}_Output", 201), ("WavesOP_{0}", 233)).Select(v => new OutputPatchData((OutputSharkData)v)).ToArray();
 
             // Stand-in for the FPGA gain addresses: a mixer's gain word for a source sits at the
             // source's SPORT slot (channels 0x00-0x7F, buses from 0x80, then the mains), which the
@@ -164,6 +169,23 @@ namespace TalmeLin
                 field.SetValue(null, value);
             }
             return field?.GetValue(null);
+        }
+
+        /// <summary>
+        /// A patch table to 2047: from each range's first patch on, the members named format(1..)
+        /// that e has; 0 (no patch), 2047 (unpatched) and the numbers between hold unassigned.
+        /// </summary>
+        static object[] Patches(Type e, string unassigned, params (string format, int first)[] ranges)
+        {
+            object[] table = Enumerable.Repeat(Enum.Parse(e, unassigned), 2048).ToArray();
+            foreach ((string format, int first) in ranges)
+            {
+                for (int n = 1; Enum.IsDefined(e, string.Format(format, n)); n++)
+                {
+                    table[first + n - 1] = Enum.Parse(e, string.Format(format, n));
+                }
+            }
+            return table;
         }
 
         /// <summary>Values of the members named format(first..first+count-1); 0 where none.</summary>
