@@ -217,7 +217,12 @@ namespace TalmeLin
 
             // VCA pop-outs, A/B, talk to buses, automation
             AttachSv(Id.TalkToBusesGroup, TalkToBusesGroupSv = new StateVarsBlock(new byte[0]));
+            // Every channel starts free (0xFF), as the mute-group assigns do, so all follow the global A/B.
             AB_SwitchingGroupSv = new StateVarsBlock(new byte[BaseObject.MaxInputChannels]);
+            for (int i = 0; i < BaseObject.MaxInputChannels; i++)
+            {
+                AB_SwitchingGroupSv.Data[i] = 0xFF;
+            }
             AB_GlobaltoggleSv = AttachSwitch(Id.ProcessGlobalABSwitching, ProcessGlobalABSwitching);
             GlobalBusVcaModeSv = new StateVarsSwitch();
             LeftVcaPopoutGroupSv = AttachSwitch(Id.ProcessLeftVcaPopoutGroupSv_function, ProcessLeftVcaPopoutGroupSv_function);
