@@ -149,10 +149,10 @@ namespace Galritra.Objects
                 case eCDC_ConsoleType.csCDCST:
                 case eCDC_ConsoleType.RSCL:
                     // Stage and recording consoles have no LCR mix channels; buses start at OutputChannelsOffset.
-                    inputs = 64; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
+                    inputs = 64; outputs = 62; mix = 0; vcas = 12;
                     break;
                 default:
-                    inputs = 96; outputs = 62; mix = 0; vcas = 12; muteGroups = 12;
+                    inputs = 96; outputs = 62; mix = 0; vcas = 12;
                     break;
             }
             CDC_Consoletype = type;
@@ -231,8 +231,8 @@ namespace Galritra.Objects
         };
         /// <summary>Index 0 is the VCA controller, index n + 1 the VCA group n.</summary>
         public static readonly string[] VcaControllerNames = new[] { "VcaController" }.Concat(Numbered("VcaGroup", 32)).ToArray();
-        /// <summary>Index 0 is the mute controller, index n + 1 the mute group n.</summary>
-        public static readonly string[] MuteControllerNames = new[] { "MuteController" }.Concat(Numbered("MuteGroup", 32)).ToArray();
+        /// <summary>Index 0 is the mute controller, index n + 1 the mute group n, as MuteGroupCtl reads group MuteNo + 1 at MuteNo + 2.</summary>
+        public static readonly string[] MuteControllerNames = new[] { "MuteController" }.Concat(Numbered("MuteGroup", 33, 0)).ToArray();
         /// <summary>Index 0 is the delay group controller, index n + 1 the delay group n.</summary>
         public static readonly string[] DelaygroupControllerNames = new[] { "DelayGroupController" }.Concat(Numbered("DelayGroup", 32)).ToArray();
         public static readonly string[] UserControlObjNames = Numbered("UserOptionButton", 32);
@@ -274,7 +274,7 @@ namespace Galritra.Objects
         public static readonly string[] DisplayedOutputBusNames = Numbered("Bus ", NameTableSize);
         public static readonly string[] DisplayedListenChannelNames = Numbered("Listen ", NameTableSize);
         public static readonly string[] DisplayedVcaNames = Numbered("VCA ", 33, 0);
-        public static readonly string[] DisplayedMuteNames = Numbered("Mute ", 33, 0);
+        public static readonly string[] DisplayedMuteNames = Numbered("Mute ", 34, -1);  // group n at n + 1, as MuteControllerNames
         public static readonly string[] DisplayedDelayGroupNames = Numbered("Delay ", 33, 0);
 
         /// <summary>System names of the rack sockets, indexed by patch number.</summary>
@@ -325,7 +325,7 @@ namespace Galritra.Objects
         /// <summary>Listen state of a channel.</summary>
         public enum ChannelState
         {
-            PFL = 0,
+            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.2.cs: InitAsTB writes 1)
         }
 
         /// <summary>Mic input channel types.</summary>
@@ -502,29 +502,34 @@ namespace Galritra.Objects
             Insert_Output = 7,
         }
 
-        /// <summary>Solo modes and states.</summary>
+        /// <summary>
+        /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
+        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.8.cs), the names it gives a first press
+        /// in each mode (AudioDevice.3.2.cs), the output and VCA states (AudioDevice.4.2.cs), and
+        /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
+        /// </summary>
         public enum SoloModes : byte
         {
-            Safe = 0,
-            Solo = 1,
-            Off = 2,
-            SoloModes_SIP = 3,
-            AFL = 4,
-            Latching = 5,
-            SIP = 6,
-            KillAFL = 7,
-            IPSolo = 8,
+            SoloNone = 0,
+            SoloUndefined = SoloNone,
+            SoloOff = SoloNone,
+            PFL = 1,
+            SoloPFL = PFL,
+            SMALL_FIRST = PFL,
+            Safe = PFL,  // output join in mode 1, VCA mode 1
+            KillAFL = PFL,
+            AFL = 2,
+            SoloAFL = AFL,
+            SOLO_FIRST = AFL,
+            Solo = AFL,
+            Latching = AFL,
+            IPSolo = AFL,  // InputChannel.6.cs passes SoloAFL here
+            SIP = 3,
+            SoloSIP = SIP,
+            SMALL_SOLO = SIP,
+            SoloModes_SIP = SIP,
+            Off = SIP,  // VCA mode 3
             InPlace = 9,
-            PFL = 10,
-            SMALL_FIRST = 11,
-            SMALL_SOLO = 12,
-            SOLO_FIRST = 13,
-            SoloAFL = 14,
-            SoloNone = 15,
-            SoloOff = 16,
-            SoloPFL = 17,
-            SoloSIP = 18,
-            SoloUndefined = 19,
         }
 
         /// <summary>Solo state flags.</summary>

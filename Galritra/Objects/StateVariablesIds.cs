@@ -1042,7 +1042,7 @@ namespace Galritra.Objects
                 InputDirectOutputsOnSvIds = 854,
                 InputHardMuteStatusSvIds = HardMuteBtn,
                 InputStatus = 856,
-                InputStatusFlags = 857,
+                InputStatusFlags = InputStatus,  // the channel's status word, which AudioMicInput reads back under this name
                 Input_RightType = 858,
                 Input_Type = 859,
                 InsertOPWOnSvIds = 860,
@@ -1082,7 +1082,7 @@ namespace Galritra.Objects
                 MainOutputPatchName = 894,
                 Matrix = 895,
                 MeterPostFaderSv = 896,
-                MicGainRightChannel = 897,
+                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.2.2.cs
                 MidBoostCutLimitSv = 898,
                 MidBoostCutSv = 899,
                 MidFrequencyHzLimitSv = 900,
@@ -1217,8 +1217,10 @@ namespace Galritra.Objects
 
             public enum LocalStateVariableIDsForS6
             {
-                BankSelectAndModeSv1 = 0,
-                BankSelectAndModeSv2 = 32,
+                // One slot per output bank (as BankOutputOneBNDLTXT + n), past the device's ids:
+                // 3..30 are its user options and 31.. its mute-group names (SvidToElName)
+                BankSelectAndModeSv1 = 1020,  // 1020..1083
+                BankSelectAndModeSv2 = 1084,  // 1084..1147
                 LeftVCAData = 64,
                 PanPopoutStatus = 65,
                 ToggleButtonIndex = 66,
