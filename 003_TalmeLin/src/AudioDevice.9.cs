@@ -65,7 +65,7 @@ namespace TalmeLin
                 }
             }
             //Do a rename Bus if it is not an input
-            for (ushort i = (ushort)MaxMixChannels; i < MaxOutputChannels; i++)
+            for (ushort i = (ushort)MaxMixChannels; i < MaxOutputChannels + MaxMixChannels; i++)
             {
                 string sPort = getSystemOutputChannelNames(i);
                 if (sChannelName == sPort)
