@@ -16,11 +16,6 @@ namespace TalmeLin
     /// </summary>
     public partial class AudioDevice : DeviceManager
     {
-        
-        
-
-
-
         #region cue ripple data related
 
         /// <summary>

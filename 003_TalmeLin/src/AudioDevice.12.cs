@@ -20,15 +20,6 @@ namespace TalmeLin
     public partial class AudioDevice : DeviceManager
     {
 
-
-        /// <summary>
-        /// Last accepted bus counts, restored when a new count would overrun MaxOutputChannels.
-        /// </summary>
-
-        /// <summary>
-        /// Static, so the TFTP server and the DontSend flag are shared by every AudioDevice.
-        /// </summary>
-
        //----------------------------------------------------------------------------------
         //                             TestOutputChannelStereo
         //----------------------------------------------------------------------------------

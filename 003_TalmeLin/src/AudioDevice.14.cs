@@ -740,11 +740,6 @@ namespace TalmeLin
         #endregion
 
         /// <summary>
-        /// Matches the Process..._function and RackControlCustomNames_Functions handlers above,
-        /// which take only the SvID.
-        /// </summary>
-
-        /// <summary>
         /// Static, so this flag is shared by every AudioDevice in the process.
         /// </summary>
         public static bool RunningFlag = false;

@@ -786,7 +786,7 @@ namespace TalmeLin
                 //pan to group pan avaliable only in st buss or input mono
                 if (modeSv == StateIds.OutputChannelBusModes.Stereo && destWidth == StateIds.OutputChannelBusWidths.NarMono && panGroupEnable.Data == 1)
                 {
-                    // Halving gives the stereo bus pair. For example, groups 2 and 3 both map to
+                    // Halving gives the stereo bus pair. For example, group 2 maps to
                     // bus 1.
                     basesv /= 2; //first dest buss root st 1,2 //exact what we want
 

@@ -510,7 +510,7 @@ namespace TalmeLin
 
                 StateVariableIDs.OutputChannelBusWidths width = (StateVariableIDs.OutputChannelBusWidths)((StateVarsSwitch)Parent.getSV((ushort)(274 + node))).Data;
 
-                BusSource BusSource = (BaseObject.BusSource)((StateVarsSwitch)getSV((ushort)(indexstart + 1))).Data;
+                BusSource BusSource = (BusSource)((StateVarsSwitch)getSV((ushort)(indexstart + 1))).Data;
                 StateVariableIDs.OutputChannelBusModes mode = (StateVariableIDs.OutputChannelBusModes)((StateVarsSwitch)MyDeviceManager.getSV((ushort)(205 + indexend))).Data;
 
                 // A mono bus has independent left and right sources, so each side is checked for
@@ -522,7 +522,7 @@ namespace TalmeLin
                         bofObject.BusToggleLeftOn(indexstart);
                     }
 
-                    BusSource = (BaseObject.BusSource)((StateVarsSwitch)getSV((ushort)(indexstart + 6))).Data;
+                    BusSource = (BusSource)((StateVarsSwitch)getSV((ushort)(indexstart + 6))).Data;
 
                     if (BusSource == BusSource.Mute)
                     {

@@ -208,9 +208,9 @@ namespace Etype_MainSurface
 
             // The window mapped to SvID must be a BusControlSmall. A missing entry leaves null,
             // and the Dispatcher call then throws.
-            BusControlSmall busControlSmall =       (BusControlSmall)MyWindow;
+            BusControlSmall BusControlSmall =       (BusControlSmall)MyWindow;
 
-            busControlSmall.Dispatcher.BeginInvoke(new UpdateSingleBusStatus(UpdateSingleBusControlName), SvID);
+            BusControlSmall.Dispatcher.BeginInvoke(new UpdateSingleBusStatus(UpdateSingleBusControlName), SvID);
         }
 
         public void MetersBrightness_Function(StateVariablesIds.StateVariableIDs.SurfaceDeviceIDs SvID)

@@ -226,7 +226,6 @@ namespace Galritra.Objects
     /// <summary>How the surface follows the selected bus.</summary>
     public enum FollowModes
     {
-        None = 0
     }
 
     /// <summary>Test server of the surface (takes commands from a test client).</summary>
