@@ -18,7 +18,6 @@ namespace Galritra
         /// </summary>
         public enum EncoderControllerModes
         {
-            ENCODER_MODE_NONE = 0,
             ENCODER_MODE_OUTPUT_BUS_FADER
         }
     }

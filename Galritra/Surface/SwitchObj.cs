@@ -3,10 +3,7 @@ namespace Galritra.Objects
     /// <summary>
     /// One hardware switch (key with LED) of the surface.
     /// </summary>
-    public class SwitchObj : SurfaceObject
+    public class SwitchObj : BaseObject
     {
-        public SwitchObj(DeviceManager dm) : base(dm)
-        {
-        }
     }
 }

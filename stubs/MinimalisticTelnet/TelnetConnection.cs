@@ -24,11 +24,6 @@ namespace MinimalisticTelnet
         /// <summary>How long Read waits for more text after the last byte.</summary>
         private const int TimeOutMs = 100;
 
-        public TelnetConnection(string hostname, int port)
-        {
-            tcpSocket = new TcpClient(hostname, port);
-        }
-
         public void WriteLine(string cmd)
         {
             Write(cmd + "\n");
