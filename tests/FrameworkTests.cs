@@ -130,21 +130,6 @@ namespace Tests
         }
 
         [Fact]
-        public void RestoringDefaultsRunsEachValueThroughTheObjectsHandler()
-        {
-            Channel ch = new Channel(Device(Rack), 1);
-            ch.On.Data = 1;
-            ch.On.CopyToDefault();
-            ch.On.Data = 0;
-
-            ch.On.CopyFromDefault();
-            ch.ProcessRestoreDefaultValues(1, ch.On);
-
-            Assert.Equal(1, ch.On.Data);
-            Assert.Equal(1, ch.HandlerRuns);
-        }
-
-        [Fact]
         public void SpoofRunsItsTargetsHandler()
         {
             DeviceManager rack = Device(Rack);

@@ -23,7 +23,7 @@ namespace Tests
         const ushort SurfaceHandle = 9000;
 
         /// <summary>A subscriber on the device, as a surface's object is: it keeps what it is sent.</summary>
-        class Subscriber : BaseObject
+        internal class Subscriber : BaseObject
         {
             public readonly List<DataMsg> Got = new List<DataMsg>();
 

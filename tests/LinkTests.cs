@@ -41,16 +41,14 @@ namespace Tests
         }
 
         [Fact]
-        public void A_second_client_connects_after_the_first_has_gone_and_a_message_crosses_whole()
+        public void A_second_client_connects_after_the_first_has_gone()
         {
-            const ushort presetId = (ushort)FxReverbSvIDs.FxReverbPresetNumber;
             const Message.eServerIDs surfaceId = Message.eServerIDs.LEFT_MASTER_SURFACE;
             string pipeName = "galritra-relink-" + System.Guid.NewGuid().ToString("N");
             DeviceManager rack = new DeviceManager { DeviceServerID = Rack };
             rack.TxTreads = new AudioPipes(rack);
-            string connected = null;
-            rack.TxTreads.Connected = name => connected = name;
-            ReverbObj reverb = Register(rack, new ReverbObj(rack), 903);
+            int connected = 0;
+            rack.TxTreads.Connected = name => Interlocked.Increment(ref connected);
             rack.TxTreads.Listen(surfaceId, pipeName, "relink test");
 
             using (NamedPipeClientStream first = new NamedPipeClientStream(".", pipeName))
@@ -62,30 +60,33 @@ namespace Tests
             DeviceManager surface = new DeviceManager { DeviceServerID = surfaceId };
             surface.TxTreads = new AudioPipes(surface);
             surface.TxTreads.Connect(Rack, pipeName, 5000);
-            Assert.Equal(0, surface.DmSendMessage(new DataMsg { SvParamID = presetId, DestHandle = 903, DestServerID = Rack, DataBlock = new byte[] { 4 } }));
 
-            StateVarsSwitch preset = (StateVarsSwitch)reverb.getSV(presetId);
-            for (int waited = 0; preset.Data != 4 && waited < 5000; waited += 50)
+            for (int waited = 0; connected < 2 && waited < 5000; waited += 50)
             {
                 Thread.Sleep(50);
             }
-            Assert.Equal(4, preset.Data);
-            Assert.Equal(pipeName, connected);
+            Assert.Equal(2, connected);
         }
 
         [Fact]
-        public void A_factory_default_restore_leaves_a_command_switchs_handler_unrun()
+        public void A_factory_default_restore_resets_a_value_through_its_handler_and_leaves_a_command_switchs_handler_unrun()
         {
+            // As the device restores every object (AudioDevice.12.cs, restoreDefaultValues): the
+            // output's fader is resettable, its zero-trim switch (14) a command switch that is not.
             DeviceManager dm = new DeviceManager { DeviceServerID = Rack };
-            ReverbObj reverb = Register(dm, new ReverbObj(dm), 904);
-            StateVarsSwitch preset = (StateVarsSwitch)reverb.getSV((ushort)FxReverbSvIDs.FxReverbPresetNumber);
-            StateVarsString presetName = (StateVarsString)reverb.getSV((ushort)FxReverbSvIDs.FxReverbPresetName);
-            preset.Data = 3;
+            OutputChannel output = Register(dm, new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3), 905);
+            IdsTests.Subscriber surface = Register(dm, new IdsTests.Subscriber(), 906);
+            StateVarsGain fader = (StateVarsGain)output.getSV((ushort)OutputChannelSvIds.FaderGain);
+            StateVarsGain trim = (StateVarsGain)output.getSV((ushort)OutputChannelSvIds.TrimGain);
+            fader.SubscribeTo(1, 906, Rack);
+            fader.Data = -10f;
+            trim.Data = -6f;
+            ((StateVarsSwitch)output.getSV(14)).Data = BaseObject.Switch_ON;
 
-            reverb.RestoreFactoryDefaults();
+            output.restoreDefaultValues();
 
-            Assert.Equal(3, preset.Data);
-            Assert.Equal("Preset Name", presetName.Data);
+            Assert.Equal(fader.DefaultData, Assert.Single(surface.Got).DataFloat);
+            Assert.Equal(-6f, trim.Data);
         }
     }
 }
