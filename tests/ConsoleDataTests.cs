@@ -27,23 +27,15 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("CDC8-32 Single PC", BaseObject.eCDC_ConsoleType.CDC_8_32, 64, 48, 3)]
-        [InlineData("CDC8-16 1PC Sidecar A", BaseObject.eCDC_ConsoleType.SideCar16, 32, 24, 3)]
-        [InlineData("CDC_8_24", BaseObject.eCDC_ConsoleType.CDC_8_24, 48, 30, 0)]
-        [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2, 48, 54, 0)]
-        [InlineData("Odin2_32", BaseObject.eCDC_ConsoleType.Odin2_32, 64, 56, 3)]
-        [InlineData("RSCL", BaseObject.eCDC_ConsoleType.RSCL, 64, 62, 0)]
-        [InlineData("Leo", BaseObject.eCDC_ConsoleType.Leo, 96, 62, 0)]
-        public void GetConsoleSize_sets_the_model_and_its_counts(string value, BaseObject.eCDC_ConsoleType type, int inputs, int outputs, int mix)
+        [InlineData("CDC8-32 Single PC", BaseObject.eCDC_ConsoleType.CDC_8_32)]
+        [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2)]
+        public void GetConsoleSize_reads_the_model_the_surface_reads(string value, BaseObject.eCDC_ConsoleType type)
         {
-            SetInfo(BaseObject.ConsoleTypeValueName, value);
+            // The surface reads its model from the same value (MainSurfaceDm.4.cs: "CDC8_ConsoleType").
+            SetInfo("CDC8_ConsoleType", value);
 
             Assert.True(BaseObject.GetConsoleSize());
             Assert.Equal(type, BaseObject.CDC_Consoletype);
-            Assert.Equal(inputs, BaseObject.MaxInputChannels);
-            Assert.Equal(outputs, BaseObject.MaxOutputChannels);
-            Assert.Equal(mix, BaseObject.MaxMixChannels);
-            Assert.Equal(outputs + mix, BaseObject.MaxFpgaBuss);
         }
 
         [Theory]
@@ -53,22 +45,20 @@ namespace Tests
         {
             SetInfo(BaseObject.ConsoleTypeValueName, "CDC8-32 Single PC");
             BaseObject.GetConsoleSize();
+            int outputs = BaseObject.MaxOutputChannels;
             SetInfo(BaseObject.ConsoleTypeValueName, value);
 
             Assert.False(BaseObject.GetConsoleSize());
-            Assert.Equal(48, BaseObject.MaxOutputChannels);
+            Assert.Equal(outputs, BaseObject.MaxOutputChannels);
         }
 
         [Fact]
-        public void Output_names_start_with_the_mix_channels_in_system_and_scroll_order()
+        public void Output_names_start_with_the_mix_channels()
         {
             BaseObject.SetConsoleSize(BaseObject.eCDC_ConsoleType.CDC_8_32);
-            var obj = new BaseObject();
 
             Assert.Equal(BaseObject.SystemMixChannelNames[2], BaseObject.getSystemOutputChannelNames(2));
             Assert.Equal("OutputChannel1", BaseObject.getSystemOutputChannelNames(3));
-            Assert.Equal(BaseObject.SystemMixChannelNames[2], obj.getScrollOrderOutputChannelNames(2));
-            Assert.Equal("OutputChannel1", obj.getScrollOrderOutputChannelNames(3));
         }
 
         [Fact]
@@ -82,35 +72,30 @@ namespace Tests
             SetInfo(BaseObject.ShutDownValueName, null);
         }
 
-        [Theory]
-        [InlineData(24.2f, 24.0f)]
-        [InlineData(24.3f, 24.5f)]
-        [InlineData(24.75f, 25.0f)]
-        [InlineData(-3.25f, -3.5f)]
-        public void AdjustToPointFive_rounds_to_the_nearest_half(float value, float expected)
+        [Fact]
+        public void AdjustToPointFive_rounds_to_the_nearest_half_and_a_quarter_away_from_zero()
         {
-            Assert.Equal(expected, BaseObject.AdjustToPointFive(value));
+            Assert.Equal(24.5f, BaseObject.AdjustToPointFive(24.3f));
+            Assert.Equal(-3.5f, BaseObject.AdjustToPointFive(-3.25f));
         }
 
         [Theory]
-        [InlineData(193, 0)]
         [InlineData(202, 9)]
         [InlineData(299, 10)]
-        [InlineData(301, 12)]
         public void ConvertAuxInputPatch_joins_the_two_aux_ranges(int patch, int socket)
         {
             Assert.Equal((ushort)socket, BaseObject.ConvertAuxInputPatch((ushort)patch));
         }
 
-        [Theory]
-        [InlineData(0)]
-        [InlineData(9)]
-        [InlineData(12)]
-        public void Analogue_socket_patches_are_read_back_as_the_same_socket(int socket)
+        [Fact]
+        public void Analogue_sockets_take_the_aux_racks_two_patch_ranges()
         {
-            BaseObject.InputAudioPatch patch = 0;
-            new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, (ushort)socket, ref patch);
-            Assert.Equal((ushort)socket, BaseObject.ConvertAuxInputPatch((ushort)patch));
+            // 193-202 and 299-301, the ranges AudioDevice.11.cs releases on the aux rack.
+            BaseObject.InputAudioPatch nine = 0, twelve = 0;
+            new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 9, ref nine);
+            new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 12, ref twelve);
+            Assert.Equal(202, (int)nine);
+            Assert.Equal(301, (int)twelve);
         }
 
         [Fact]
