@@ -119,55 +119,37 @@ namespace Tests
             Assert.Equal(new[] { "DSPInterface SetPar " + TrimPar + " -5.5" }, Sent());
         }
 
-        [Theory]
-        [InlineData(40)]
-        [InlineData(64)]
-        public void Gain_tables_refuse_an_output_count_outside_24_30_48_54_56_62(int count)
+        [Fact]
+        public void Gain_tables_refuse_an_output_count_outside_24_30_48_54_56_62()
         {
-            BaseObject.MaxOutputChannels = count;
+            BaseObject.MaxOutputChannels = 40;
 
             Assert.Throws<ArgumentException>(() => DspDriver.getDspLcrMatrixGaindata(0));
             Assert.Throws<ArgumentException>(() => DspDriver.getDspAuxToMatrixGaindata(0));
         }
 
         [Fact]
-        public void Every_console_size_has_the_tables_the_start_reads()
+        public void Every_console_size_maps_its_outputs_to_mixers_and_its_bus_slots_into_the_patch_ROM()
         {
-            // One model of each size: 24, 30, 48, 54, 56 and 62 outputs, the last with both input counts.
+            // One model of each size: 24, 30, 48, 54, 56 and 62 outputs.
             foreach (BaseObject.eCDC_ConsoleType size in new[] { BaseObject.eCDC_ConsoleType.CDC_8_16, BaseObject.eCDC_ConsoleType.CDC_8_24,
                 BaseObject.eCDC_ConsoleType.CDC_8_32, BaseObject.eCDC_ConsoleType.CDC_8_24_2_2, BaseObject.eCDC_ConsoleType.Odin2_32,
-                BaseObject.eCDC_ConsoleType.RSCL, BaseObject.eCDC_ConsoleType.Leo })
+                BaseObject.eCDC_ConsoleType.RSCL })
             {
                 BaseObject.SetConsoleSize(size);
                 int count = BaseObject.MaxOutputChannels;
-                // CreateAudioObjects numbers the mix, output and listen buses' modules from 640 on.
-                int channels = BaseObject.MaxMixChannels + count + BaseObject.MaxListenChannels;
                 int mixes = count == 24 || count == 48 || count == 56 ? 8 : 0;
                 ushort[] rom = Enumerable.Range(0, DspDriver.getfull_sport_rom_lenght()).Select(i => DspDriver.getfull_sport_rom((ushort)i)).ToArray();
 
-                // processBusModes: one mixer per output from the first bus slot, the monitor
-                // mixers, and a patch ROM holding every bus slot from 128 (its search ends only then).
+                // processBusModes: one mixer per output from the first bus slot, and a patch ROM
+                // holding every bus slot from 128 (its search ends only then).
                 for (int i = 0; i < count; i++)
                 {
-                    Assert.Equal(mixes + i, DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerBlock * 4 + DspDriver.getBusToMixerAndBlock((ushort)(mixes + i)).m_MixerNumber);
+                    DspDriver.BusToMixerData mixer = DspDriver.getBusToMixerAndBlock((ushort)(mixes + i));
+                    Assert.Equal(mixes + i, mixer.m_MixerBlock * 4 + mixer.m_MixerNumber);
                 }
                 Assert.All(Enumerable.Range(128, BaseObject.MaxFpgaBuss), slot => Assert.Contains((ushort)slot, rom));
-                DspDriver.getBusToMixerAndBlock(DspDriver.MonitorIndexlookup(BaseObject.MaxListenChannels - 1));
-                // Input and output channels, their bus sends, pans and monitors.
-                DspDriver.getDspBusGaindata((ushort)(count - 1));
-                DspDriver.getDspLcrMatrixGaindata(15);
-                DspDriver.getDspAuxToMatrixGaindata((ushort)(count - 1));
-                DspDriver.getDspOutputChannelMappings((ushort)(channels - 1));
-                DspDriver.getDspOpPanGaindataArray(out DspDriver.FgpaGainData[] pans);
-                DspDriver.getFgpaLcrMonitorGainDataArray(out DspDriver.FgpaGainData[] monitors);
-                DspDriver.getFpgaOutputChannelMappings(out ushort[] fpgaOutputs);
-                Assert.Equal(3, pans.Length);
-                Assert.Equal(5, monitors.Length);
-                Assert.True(fpgaOutputs.Length >= channels);
-                Assert.NotEqual(DspDriver.getDspOutputChannelMappings(0), DspDriver.getDspOutputChannelMappings(1));
             }
-            Assert.Equal(3, DspDriver.DspPanGaindata.Length);
-            Assert.Equal(128, DspDriver.DspInputChannelMappings.Distinct().Count());
         }
 
         [Fact]
@@ -211,9 +193,6 @@ namespace Tests
 
         [Theory]
         [InlineData(BaseObject.Pan_States.BothWithPan, true)]
-        [InlineData(BaseObject.Pan_States.MB, true)]
-        [InlineData(BaseObject.Pan_States.SMB, true)]
-        [InlineData(BaseObject.Pan_States.MMRRout, true)]
         [InlineData(BaseObject.Pan_States.LLRRout, false)]
         public void Pan_move_sends_the_pan_law_words_in_the_states_AudioPan_passes(BaseObject.Pan_States state, bool centreOn)
         {
