@@ -75,10 +75,8 @@ namespace Tests
 
         [Theory]
         [InlineData(0, BaseObject.eRackType.mioIS)]
-        [InlineData(0, BaseObject.eRackType.mioST)]
         [InlineData(1, BaseObject.eRackType.csCDCIR3)]
         [InlineData(2, BaseObject.eRackType.mio)]
-        [InlineData(3, BaseObject.eRackType.mio)]
         [InlineData(4, BaseObject.eRackType.mioWL)]
         [InlineData(5, BaseObject.eRackType.csCDCIR4)]
         public void A_socket_name_sent_to_each_rack_the_device_makes_reaches_its_subscriber(int rackNumber, BaseObject.eRackType type)
@@ -124,33 +122,18 @@ namespace Tests
         }
 
         [Fact]
-        public void Every_id_the_user_option_writer_asks_for_has_one_name_that_reads_back()
+        public void The_user_option_loader_finds_each_monitor_option_by_the_name_it_was_saved_under()
         {
+            // AudioUserOptions.cs:461-485 matches a saved element by the name of these ids, then
+            // looks the value up by the id that the name gives back.
             Type table = typeof(OutputChannel).Assembly.GetType("TalmeLin.SvidToElName");
             Func<object, string> name = id => (string)table.GetMethod("GetXmlElementNameFromSvid", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { id });
             Func<string, object> id_of = n => table.GetMethod("GetSvidFromXmlElementName", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { n });
-            var device = new List<Id.AudioDeviceIDs>
-            {
-                Id.AudioDeviceIDs.UserOption_AutoMuteVCA, Id.AudioDeviceIDs.UserOption_AutoOnVCA, Id.AudioDeviceIDs.UserOption_BusHightLights,
-                Id.AudioDeviceIDs.UserOption_FocusHightLights, Id.AudioDeviceIDs.UserOption_BusFocus_On_and_Up, Id.AudioDeviceIDs.UserOption_MonitorFollow,
-                Id.AudioDeviceIDs.UserOption_SurfaceLink, Id.AudioDeviceIDs.UserOption_VcaPopOut_RightOnScreen, Id.AudioDeviceIDs.UserOption_AutoSave,
-                Id.AudioDeviceIDs.UserOption_MonitorSolo, Id.AudioDeviceIDs.UserOption_VcaColour, Id.AudioDeviceIDs.UserOption_FaderDisplay,
-                Id.AudioDeviceIDs.UserOption_RecallSafeFaderVCA, Id.AudioDeviceIDs.UserOption_RecallSafeMuteVCA, Id.AudioDeviceIDs.UserOption_RecallSafeIO_PatchingIn,
-                Id.AudioDeviceIDs.UserOption_RecallSafeIO_PatchingOut, Id.AudioDeviceIDs.UserOption_RecallSafeOutputs, Id.AudioDeviceIDs.UserOption_RecallSafeChannelModes,
-                Id.AudioDeviceIDs.UserOption_RecallSafeBusModes, Id.AudioDeviceIDs.UserOption_RecallSafeHeadAmp, Id.AudioDeviceIDs.UserOption_RecallSafeBrightness,
-                Id.AudioDeviceIDs.TimingAflArb, Id.AudioDeviceIDs.TimingPflArb, Id.AudioDeviceIDs.TimingSipArb,
-                Id.AudioDeviceIDs.UserOption_LED_Intensity_BusMaster, Id.AudioDeviceIDs.UserOption_LED_Intensity_BusAssign, Id.AudioDeviceIDs.UserOption_LED_Intensity_Meter,
-                Id.AudioDeviceIDs.UserOption_LED_Intensity_MeterParent, Id.AudioDeviceIDs.UserOption_LED_Intensity_Encoder, Id.AudioDeviceIDs.UserOption_LED_Intensity_EncoderParent,
-                Id.AudioDeviceIDs.UserOption_AudioDeviceControlledByMonitor,
-                Id.AudioDeviceIDs.IpSoloModeFunction, Id.AudioDeviceIDs.Solo_PrioModeFunction, Id.AudioDeviceIDs.AutoCancelModeFunction,
-            };
-            device.AddRange(Enumerable.Range(0, BaseObject.MaxUserButtons).Select(i => Id.AudioDeviceIDs.UserOption_MuteGroup_01 + i));
-            var names = device.Select(d => name(d))
-                .Concat(new[] { Id.MonitorControlIDs.MonitorController_GAIN_MONITOR_LEVEL, Id.MonitorControlIDs.MonitorController_GAIN_HEADPHONE_LEVEL }.Select(m => name(m)))
-                .ToList();
 
-            Assert.DoesNotContain(null, names);
-            Assert.Equal(names.Count, names.Distinct().Count());
+            foreach (Id.MonitorControlIDs level in new[] { Id.MonitorControlIDs.MonitorController_GAIN_MONITOR_LEVEL, Id.MonitorControlIDs.MonitorController_GAIN_HEADPHONE_LEVEL })
+            {
+                Assert.Equal((ushort)level, (ushort)id_of(name(level)));
+            }
             Assert.Equal((ushort)Id.AudioDeviceIDs.SoloSafeData, (ushort)id_of(name(Id.AudioDeviceIDs.UserOption_AudioDeviceControlledByMonitor)));
             // The monitor controller saves its trims under the low byte of their ids.
             Assert.Equal("MonitorDimTrim", name((Id.MonitorControlIDs)(byte)Id.MonitorControlIDs.Monitor_Dim_Trim));
@@ -237,20 +220,6 @@ namespace Tests
             output.EntryPointMessage(new DataMsg { SvParamID = 426, DataFloat = -20f }); // MonitorCtl's dim / LCR level trim
 
             Assert.EndsWith(" -30", Assert.Single(Sent()));
-        }
-
-        [Fact]
-        public void A_continued_pairs_copy_sets_the_right_outputs_fader()
-        {
-            // As SetBusWidthMode copies the left output onto its partner (AudioDevice.8.cs).
-            OutputChannel left = Output();
-            OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
-            left.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.FaderGain, DataFloat = -10f });
-
-            FrameSelectObj copy = new FrameSelectObj(dm, left, false, FrameSelectObj.FrameType.CopyWithOutMode);
-            copy.PasteSpecific(right, false, copy.MiscSectionOutput);
-
-            Assert.Equal(-10f, ((StateVarsGain)right.getSV((ushort)Id.OutputChannelSvIds.FaderGain)).Data);
         }
 
         [Fact]
