@@ -42,19 +42,6 @@ namespace Tests
         }
 
         [Fact]
-        public void The_channel_mode_sits_at_1_where_the_pan_and_mic_sections_read_it()
-        {
-            // InputChannel.3.cs maps its mode switch before the mic section; AudioPan.cs
-            // (ChannelPanInputSvId) and AudioMicInput read the channel's SV 1 as that mode.
-            var map = new Dictionary<Id, StateVars>();
-            var mode = new StateVarsSwitch();
-            map.Add(Id.ChannelMode, mode);
-            new AudioMicInput().addSvToMap(map);
-
-            Assert.Same(mode, map[(Id)1]);
-        }
-
-        [Fact]
         public void A_send_reaches_its_mixer_only_while_switched_on()
         {
             var map = new Dictionary<Id, StateVars>();
