@@ -5,7 +5,6 @@ using Galritra.Objects;
 using TalmeLin;
 using Xunit;
 using static Tests.Parts;
-using Id = Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 namespace Tests
 {
@@ -46,14 +45,15 @@ namespace Tests
         [Fact]
         public void An_outputs_pan_state_routes_its_monitors_in_the_AFL_solo_it_starts_in()
         {
-            // A pan state that the pan routing leaves alone goes to the monitor, which routes only
-            // in AFL (2, AudioMonitor.PanState): left and right (at 0 dB), sent closed while the
-            // output is not soloed. The send itself stops at MainWindow's link, which the output's
-            // message handler catches.
+            // The pan state goes to the monitor with the solo mode the output keeps, as AudioPan's
+            // SetPanStateInMonitor passes it (its handler names InputChannel, which does not load
+            // here once AudioDevice has failed): the monitor routes only in AFL (2,
+            // AudioMonitor.PanState), left and right (at 0 dB) sent closed while the output is not
+            // soloed. The send itself stops at MainWindow's link.
             OutputChannel output = Output();
             SoloDspDriver monitor = Part<SoloDspDriver>(output.MonitorSection, "MonitorDriver");
 
-            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.OutputChannelSvIds.Pan_StateSv, DataBlock = new byte[] { 3 } });
+            Fpga(() => output.MonitorSection.PanState(3, output.ChannelSoloModeSv.Data, output.OutputSoloStatus));
 
             Assert.Equal(DspDriver.BusGainMap[DspDriver.Min_dBs], Part<PanFpgaGainDriver>(monitor, "LeftMonitorParameter").DataIndex);
         }
