@@ -12,10 +12,12 @@ namespace Tests
     /// <summary>
     /// The rules by which the input and output jobs reach the signal processor: the fader cut-off
     /// and mute, the mic offset folded into the trim, the warm-start hold, the output counts the
-    /// gain tables accept, and the bus, matrix and pan gain words. Each SetPar reaches
-    /// libDSPInterface.so (SetPar of the FX drivers libEFX_DSPInterface.so), which logs it to
-    /// DSP_STUB_LOG. The FPGA drivers' UpdateFpga needs MainWindow's link, which does not load
-    /// here: their gain words are read from the drivers once set.
+    /// gain tables accept, the bus, matrix and pan gain words, the monitor routes a solo mode
+    /// opens and the patch words. Each SetPar reaches libDSPInterface.so (SetPar of the FX drivers
+    /// libEFX_DSPInterface.so, once the start has brought the EFX library up: MainWindow_Loaded
+    /// sets DspDriver.EFX_InitStatus, a step the tests take as the window does not load here),
+    /// which logs it to DSP_STUB_LOG. The FPGA drivers' UpdateFpga needs MainWindow's link, which
+    /// does not load here: their gain and patch words are read from the drivers once set.
     /// </summary>
     [Collection("ConsoleData")]
     public class DspDriverTests : IDisposable
@@ -24,6 +26,8 @@ namespace Tests
         const int FaderPar = (3 << 16) | (int)BaseObject.DspParameterIDs.FaderValue;
         const int TrimPar = (3 << 16) | (int)BaseObject.DspParameterIDs.MicTrim;
 
+        const ushort Handle = 9001;
+        readonly DeviceManager dm = new DeviceManager { DeviceServerID = Message.eServerIDs.ANALOGUE_DSP };
         readonly string log = Path.GetTempFileName();
         readonly int outputs = BaseObject.MaxOutputChannels;
         readonly BaseObject.eCDC_ConsoleType model = BaseObject.CDC_Consoletype;
@@ -39,6 +43,8 @@ namespace Tests
             BaseObject.SetConsoleSize(model);
             BaseObject.MaxOutputChannels = outputs;
             AudioDriver.ConsoleWarmStart = BaseObject.Switch_OFF;
+            DspDriver.EFX_InitStatus = false;
+            dm.ObjectMap.Remove(Handle);
             File.Delete(log);
         }
 
@@ -209,6 +215,20 @@ namespace Tests
         }
 
         [Fact]
+        public void A_reverb_preset_reaches_the_effects_processor_once_the_start_has_brought_the_EFX_library_up()
+        {
+            ReverbObj reverb = new ReverbObj(dm) { Handle = Handle, Parent = dm };
+            dm.ObjectMap[Handle] = reverb;
+            reverb.SetupModuleID(2);
+            DspDriver.EFX_InitStatus = true;
+
+            // Preset 4 is Bright Plate: the module, the plate type (4) and the time index (0) go out.
+            reverb.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.FxReverbSvIDs.FxReverbPresetNumber, DataBlock = new byte[] { 4 } });
+
+            Assert.Contains("EFX_DSPInterface SetReverbPar 2 4 0", File.ReadAllLines(log));
+        }
+
+        [Fact]
         public void FX_filter_switched_out_sends_no_gain_and_switched_in_sends_the_stored_gain()
         {
             ModulationObj fx = new ModulationObj(new DeviceManager());
@@ -227,6 +247,58 @@ namespace Tests
 
             Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 1 } });
             Assert.NotEqual(flat, Sent().Single());
+        }
+
+        /// <summary>Output channel 3 as the device makes it (Audiodevice2055.cs).</summary>
+        OutputChannel Output()
+        {
+            OutputChannel output = new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3) { Parent = dm, Handle = Handle };
+            dm.ObjectMap[Handle] = output;
+            output.OutputDefaultValuestoDSP();
+            return output;
+        }
+
+        [Fact]
+        public void An_outputs_pan_state_routes_its_monitors_in_the_AFL_solo_it_starts_in()
+        {
+            // The pan state goes to the monitor with the solo mode the output keeps, as AudioPan's
+            // SetPanStateInMonitor passes it (its handler names InputChannel, which does not load
+            // here once AudioDevice has failed): the monitor routes only in AFL (2,
+            // AudioMonitor.PanState), left and right (at 0 dB) sent closed while the output is not
+            // soloed. The send itself stops at MainWindow's link.
+            OutputChannel output = Output();
+            SoloDspDriver monitor = Part<SoloDspDriver>(output.MonitorSection, "MonitorDriver");
+
+            Fpga(() => output.MonitorSection.PanState(3, output.ChannelSoloModeSv.Data, output.OutputSoloStatus));
+
+            Assert.Equal(DspDriver.BusGainMap[DspDriver.Min_dBs], Part<PanFpgaGainDriver>(monitor, "LeftMonitorParameter").DataIndex);
+        }
+
+        [Theory]
+        [InlineData(0, 0x0465)]   // no patch: Unasigned_IP
+        [InlineData(130, 0x0401)] // local input 2
+        [InlineData(297, 0x043E)] // Waves input 63
+        public void An_input_patch_sends_the_word_of_its_patch_number(int patch, int word)
+        {
+            // An input channel's driver as InputChannel.3.cs makes it.
+            MicDspDriver mic = new MicDspDriver { InputChannelType = true };
+            mic.SetOpFPGAModuleID(3);
+            mic.SetFPGAModuleID(3);
+            mic.SetDSPModuleID(DspDriver.DspInputChannelMappings[3]);
+
+            Fpga(() => mic.InputPatchChanged(patch));
+
+            Assert.Equal(word, Part<InputPatchDriver>(mic, "Input_AB_SwitchParameter").PatchData);
+        }
+
+        [Fact]
+        public void An_outputs_unpatched_sends_leave_every_routing_slot_unassigned()
+        {
+            MicDspDriver mic = Output().Micdriver;
+
+            Fpga(() => mic.ProcessOutputpatch());
+
+            Assert.Equal(2047UL | 2047UL << 12 | 2047UL << 36 | 2047UL << 48, Part<OutputPatchDriver>(mic, "Output_SwitchParameter").PatchData);
         }
     }
 }
