@@ -826,8 +826,8 @@ namespace Galritra.Objects
                 BusAvcaoffA = BUS_LEFT_VCA,
                 BusBvcaoffA = BUS_RIGHT_VCA,
                 BusPanValueA = BUS_PAN,
-                InputA_Safes = 1041,
-                InputB_Safes = 1042,
+                InputA_Safes = 18,  // a socket's safe: IORackControl sends 18 (A) or 19 (B) as it tells a patch its mic safe
+                InputB_Safes = 19,
                 InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.4.2.cs and FrameSelectObj.2.2.cs number phantom, pad and mic gain
                 InputB_PhantomSw = 31,
                 InputA_PadSwitch = 24,
