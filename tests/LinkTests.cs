@@ -41,31 +41,35 @@ namespace Tests
         }
 
         [Fact]
-        public void A_second_client_connects_after_the_first_has_gone()
+        public void A_second_client_reaches_the_device_after_the_first_has_gone_leaving_a_message_unread()
         {
             const Message.eServerIDs surfaceId = Message.eServerIDs.LEFT_MASTER_SURFACE;
+            const ushort presetId = (ushort)FxReverbSvIDs.FxReverbPresetNumber;
             string pipeName = "galritra-relink-" + System.Guid.NewGuid().ToString("N");
             DeviceManager rack = new DeviceManager { DeviceServerID = Rack };
+            ReverbObj reverb = Register(rack, new ReverbObj(rack), 903);
             rack.TxTreads = new AudioPipes(rack);
-            int connected = 0;
-            rack.TxTreads.Connected = name => Interlocked.Increment(ref connected);
             rack.TxTreads.Listen(surfaceId, pipeName, "relink test");
 
             using (NamedPipeClientStream first = new NamedPipeClientStream(".", pipeName))
             {
                 first.Connect(5000);
+                Thread.Sleep(200);
+                rack.TxTreads.SendServerMessage(new DataMsg { DestServerID = surfaceId, SvParamID = presetId, DataBlock = new byte[] { 1 } });
             }
             // A surface starts again only after the rack has seen the old one go.
             Thread.Sleep(500);
             DeviceManager surface = new DeviceManager { DeviceServerID = surfaceId };
             surface.TxTreads = new AudioPipes(surface);
             surface.TxTreads.Connect(Rack, pipeName, 5000);
+            surface.DmSendMessage(new DataMsg { DestServerID = Rack, DestHandle = 903, SvParamID = presetId, DataBlock = new byte[] { 3 } });
 
-            for (int waited = 0; connected < 2 && waited < 5000; waited += 50)
+            StateVarsSwitch preset = (StateVarsSwitch)reverb.getSV(presetId);
+            for (int waited = 0; preset.Data != 3 && waited < 5000; waited += 50)
             {
                 Thread.Sleep(50);
             }
-            Assert.Equal(2, connected);
+            Assert.Equal(3, preset.Data);
         }
 
         [Fact]

@@ -103,7 +103,7 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Hands every message read from a connected pipe to the device, until the other end
-        /// closes; then the pipe is dropped.
+        /// closes or goes; then the pipe is dropped.
         /// </summary>
         void Read(Message.eServerIDs server, PipeStream pipe)
         {
@@ -137,7 +137,16 @@ namespace Galritra.Objects
             int read = 0;
             while (read < buffer.Length)
             {
-                int n = stream.Read(buffer, read, buffer.Length - read);
+                int n;
+                try
+                {
+                    n = stream.Read(buffer, read, buffer.Length - read);
+                }
+                catch (IOException)
+                {
+                    // The other end went with data of ours unread (a reset): as a close.
+                    return false;
+                }
                 if (n == 0)
                 {
                     return false;
