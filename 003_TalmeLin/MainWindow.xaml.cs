@@ -4,13 +4,15 @@ using System.Threading;
 using System.Windows;
 using Galritra.Messages;
 using Galritra.Objects;
+using MinimalisticTelnet;
 
 namespace TalmeLin
 {
     /// <summary>
     /// The audio rack's window, opened by App's StartupUri. When it opens it starts the rack: the
-    /// FPGA link and the rack receivers, the USB clients, the EFX library's callbacks, the audio
-    /// device and its objects, and the pipes that the surface programs connect to.
+    /// FPGA link and the rack receivers, the USB clients, the DSP's and the EFX library's callbacks,
+    /// the DSP console's telnet session, the audio device and its objects, and the pipes that the
+    /// surface programs connect to.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -20,8 +22,10 @@ namespace TalmeLin
         public AudioDevice AudioDM;
 
         /// <summary>
-        /// The EFX library's error and loader callbacks, kept while the library holds them.
+        /// The DSP's and the EFX library's error and loader callbacks, kept while the libraries hold them.
         /// </summary>
+        private DSP_ErrorCallBack DspErrorCallBack;
+        private DSP_LoadErrorCallBack DspLoadErrorCallBack;
         private EFX_ErrorCallBack EfxErrorCallBack;
         private EFX_LoadErrorCallBack EfxLoadErrorCallBack;
 
@@ -41,8 +45,16 @@ namespace TalmeLin
             AudioClientThread.MeterNetworkRxTD = new MeterNetworkCommsRX(short.Parse(Setting("MeterPort")));
             AudioClientThread.RackOverLoadNetworkRxTD = new OverLoadNetworkCommsRX(short.Parse(Setting("OverloadPort")));
             AudioClientThread.RackNetworkRxTD = new RackDataNetworkCommsRX(short.Parse(Setting("RackDataPort")));
+            DspTelnetCommsRX dspTelnetRxTD = new DspTelnetCommsRX();
+            dspTelnetRxTD.telnet = new TelnetConnection(Setting("DspConsoleAddress"), int.Parse(Setting("DspConsolePort")));
             UsbAudioRackClientThread = new SurfaceUsbClient(Setting("UsbAudioRackDevice"));
             UsbWavesClientThread = new SurfaceUsbClient(Setting("UsbWavesDevice"));
+
+            // A loader error restarts the DSP's server over a telnet session of its own.
+            AudioDriver dspDriver = new AudioDriver();
+            dspDriver.telnet = new TelnetConnection(Setting("DspConsoleAddress"), int.Parse(Setting("DspConsolePort")));
+            DspErrorCallBack = new DSP_ErrorCallBack(dspDriver);
+            DspLoadErrorCallBack = new DSP_LoadErrorCallBack(dspDriver);
 
             // The EFX library is up once its callbacks are in place; the reverb presets go to it from then on.
             AudioDriver efxDriver = new AudioDriver();
@@ -56,6 +68,7 @@ namespace TalmeLin
             AudioClientThread.MeterNetworkRxTD.setAudioDM(AudioDM);
             AudioClientThread.RackOverLoadNetworkRxTD.setAudioDM(AudioDM);
             AudioClientThread.RackNetworkRxTD.setAudioDM(AudioDM);
+            dspTelnetRxTD.setAudioDM(AudioDM);
             AudioDM.CreateAudioObjects();
             AudioDM.InitAudioObjects();
             AudioDM.InitFtpServer();
@@ -64,6 +77,7 @@ namespace TalmeLin
             StartThread(AudioClientThread.MeterNetworkRxTD.GoMeterRecieveThread, "Meter Rx Thread");
             StartThread(AudioClientThread.RackOverLoadNetworkRxTD.GoOverLoadRecieveThread, "Overload Rx Thread");
             StartThread(AudioClientThread.RackNetworkRxTD.GoRackReadBackRecieveThread, "Rack Data Rx Thread");
+            StartThread(dspTelnetRxTD.GoMeterRecieveThread, "DSP Telnet Rx Thread");
 
             // Each surface program connects to its own pipe; every message read from a pipe is
             // handed to the device.

@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Galritra.Messages;
 using Galritra.Objects;
+using MinimalisticTelnet;
 using TalmeLin;
 using Xunit;
 using static Tests.Parts;
@@ -17,7 +21,8 @@ namespace Tests
     /// libEFX_DSPInterface.so, once the start has brought the EFX library up: MainWindow_Loaded
     /// sets DspDriver.EFX_InitStatus, a step the tests take as the window does not load here),
     /// which logs it to DSP_STUB_LOG. The FPGA drivers' UpdateFpga needs MainWindow's link, which
-    /// does not load here: their gain and patch words are read from the drivers once set.
+    /// does not load here: their gain and patch words are read from the drivers once set. A loader
+    /// error that the library reports restarts the processor's server over its console's telnet.
     /// </summary>
     [Collection("ConsoleData")]
     public class DspDriverTests : IDisposable
@@ -226,6 +231,25 @@ namespace Tests
             reverb.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.FxReverbSvIDs.FxReverbPresetNumber, DataBlock = new byte[] { 4 } });
 
             Assert.Contains("EFX_DSPInterface SetReverbPar 2 4 0", File.ReadAllLines(log));
+        }
+
+        [Fact]
+        public void A_loader_error_is_marked_and_restarts_the_processors_server_over_its_console()
+        {
+            TcpListener console = new TcpListener(IPAddress.Loopback, 0);
+            console.Start();
+            AudioDriver driver = new AudioDriver { telnet = new TelnetConnection("127.0.0.1", ((IPEndPoint)console.LocalEndpoint).Port) };
+            DSP_LoadErrorCallBack loader = new DSP_LoadErrorCallBack(driver);
+
+            using (TcpClient session = console.AcceptTcpClient())
+            {
+                loader.Test();
+                byte[] sent = new byte[session.Available];
+                session.GetStream().Read(sent, 0, sent.Length);
+                Assert.Equal(new[] { "\x03", "killall EcoServer ", "./EcoServer" }, Encoding.ASCII.GetString(sent).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            console.Stop();
+            Assert.Equal(1, loader.getErrorStatus);
         }
 
         [Fact]

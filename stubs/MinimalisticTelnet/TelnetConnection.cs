@@ -24,6 +24,19 @@ namespace MinimalisticTelnet
         /// <summary>How long Read waits for more text after the last byte.</summary>
         private const int TimeOutMs = 100;
 
+        /// <summary>Connects to the console; where nothing answers the session stays unconnected.</summary>
+        public TelnetConnection(string hostname, int port)
+        {
+            tcpSocket = new TcpClient();
+            try
+            {
+                tcpSocket.Connect(hostname, port);
+            }
+            catch (SocketException)
+            {
+            }
+        }
+
         public void WriteLine(string cmd)
         {
             Write(cmd + "\n");
@@ -40,11 +53,12 @@ namespace MinimalisticTelnet
             tcpSocket.GetStream().Write(buf, 0, buf.Length);
         }
 
-        /// <summary>Returns the text that arrives until none has come for TimeOutMs; "" when not connected.</summary>
+        /// <summary>Returns the text that arrives until none has come for TimeOutMs; "" after TimeOutMs when not connected.</summary>
         public string Read()
         {
             if (!tcpSocket.Connected)
             {
+                Thread.Sleep(TimeOutMs);
                 return "";
             }
             StringBuilder sb = new StringBuilder();
