@@ -274,6 +274,24 @@ namespace Tests
             Assert.Equal(DspDriver.BusGainMap[DspDriver.Min_dBs], Part<PanFpgaGainDriver>(monitor, "LeftMonitorParameter").DataIndex);
         }
 
+        [Fact]
+        public void The_custom_bus_setups_VCA_data_leaves_an_outputs_insert_on_and_its_DSP_alone()
+        {
+            // The setup spoofs a gain under LeftVCAData to every output (AudioDevice.12.cs), which holds no such id.
+            OutputChannel output = Output();
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSvIds.Return1_OnOffSw, DataBlock = new byte[] { 1 } });
+            Sent();
+
+            SpoofGain vca = new SpoofGain(output);
+            vca.SetServer(Handle, (ushort)StateVariablesIds.StateVariableIDs.LocalStateVariableIDsForS6.LeftVCAData, Handle);
+            vca.Data = new StateVarsGain(DspDriver.Min_dBs).Data;
+            vca.SpoofData();
+            vca.SendSpoof();
+
+            Assert.Equal(BaseObject.Switch_ON, output.InsertReturnSwSv.Data);
+            Assert.Empty(Sent());
+        }
+
         [Theory]
         [InlineData(0, 0x0465)]   // no patch: Unasigned_IP
         [InlineData(130, 0x0401)] // local input 2

@@ -1221,9 +1221,11 @@ namespace Galritra.Objects
                 // 3..30 are its user options and 31.. its mute-group names (SvidToElName)
                 BankSelectAndModeSv1 = 1020,  // 1020..1083
                 BankSelectAndModeSv2 = 1084,  // 1084..1147
-                LeftVCAData = 64,
-                PanPopoutStatus = 65,
-                ToggleButtonIndex = 66,
+                // Spoofed to every output and mix channel, which hold none of them and drop them: past
+                // the bank slots and every output id (64..66 are an output's insert switch and PEQ)
+                LeftVCAData = 1148,
+                PanPopoutStatus = 1149,
+                ToggleButtonIndex = 1150,
             }
 
             public enum MonitorControlIDs
