@@ -54,8 +54,9 @@ namespace Tests
             using (NamedPipeClientStream first = new NamedPipeClientStream(".", pipeName))
             {
                 first.Connect(5000);
-                Thread.Sleep(200);
-                rack.TxTreads.SendServerMessage(new DataMsg { DestServerID = surfaceId, SvParamID = presetId, DataBlock = new byte[] { 1 } });
+                // Sent once the rack has taken the pipe, so that it stands unread when the client goes.
+                DataMsg unread = new DataMsg { DestServerID = surfaceId, SvParamID = presetId, DataBlock = new byte[] { 1 } };
+                Assert.True(SpinWait.SpinUntil(() => rack.TxTreads.SendServerMessage(unread) == 0, 5000));
             }
             // A surface starts again only after the rack has seen the old one go.
             Thread.Sleep(500);
