@@ -29,7 +29,9 @@ namespace CommandControl {
         System.Diagnostics.Process p = System.Diagnostics.Process.Start(DriveLetter + DotnetString, "/q /norestart");
         p.WaitForExit();
         // DialogResult must be set on the UI thread; setting it closes the dialog.
-        this.Dispatcher.BeginInvoke(new Action(() => { this.DialogResult = true; }));
+        // The installer's exit codes 1641 and 3010 mean installed, with a restart needed.
+        bool succeeded = p.ExitCode == 0 || p.ExitCode == 1641 || p.ExitCode == 3010;
+        this.Dispatcher.BeginInvoke(new Action(() => { this.DialogResult = succeeded; }));
       } catch (Exception) {
         this.Dispatcher.BeginInvoke(new Action(() => { this.DialogResult = false; }));
       }
