@@ -573,10 +573,9 @@ namespace Etype_MainSurface
 				dataPacket[7] = (byte)RackSize;
 			}
 
-			// Range is never checked against RackSize, so a count larger than the slots after byte
-			// 9 throws IndexOutOfRange; a negative range, when StartingPatchNumber is past the
-			// upper bound, writes nothing.
-			for (int i = 0; i < range; i++)
+			// Range is capped at RackSize, so only the slots after byte 9 are written; a negative
+			// range, when StartingPatchNumber is past the upper bound, writes nothing.
+			for (int i = 0; i < range && i < RackSize; i++)
 
 			{
 				dataPacket[9 + i] = (byte)I_O_MappingObj.InputMapping[(StartingChannel) + i];
