@@ -99,9 +99,6 @@ namespace TalmeLin
         }
         private void app_Startup(object sender, StartupEventArgs e)
         {
-            if (e.Args.Length == 0)
-                return;
-
             // Process Command line args
             {
                 ShutdownMode shutdownMode = ShutdownMode;
