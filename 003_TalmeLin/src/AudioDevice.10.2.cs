@@ -671,7 +671,7 @@ namespace TalmeLin
             {
                 spoofMessageToAudioObject(BaseObject.SystemInputChannelNames[I], (ushort)585, (byte)bite);
                 I++;
-                if (I > BaseObject.MaxInputChannels)
+                if (I >= BaseObject.MaxInputChannels)
                 {
                     break;
                 }
