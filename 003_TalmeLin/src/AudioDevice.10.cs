@@ -553,8 +553,8 @@ namespace TalmeLin
                         if (elem == "Inputs")
                         {
                             ObjectNameMap.TryGetValue(element.Name.ToString(), out RouterChannel);
-                            // Element values changed here stay in memory. The file on disk is
-                            // written only by the rebuild path.
+                            // Element values changed here stay in memory. Each channel's
+                            // UpdateSafeData below writes its own entry to the file on disk.
                             element.Value = Convert.ToBase64String(data);
                             // Talkback inputs keep their current safe data.
                             if (((InputChannel)RouterChannel).ChannelMode != (InputChannel.ChannelModes.TalkBackA) &&
@@ -585,20 +585,35 @@ namespace TalmeLin
             {
                 // Any failure, including a missing file, a parse error, a bad cast or an unknown
                 // channel, rebuilds the file with zero-filled blocks for every input and every
-                // output plus mix channel. Unlike SafeRecallOptions, this path does not push data
-                // to the channels.
+                // output plus mix channel. As in SafeRecallOptions, this path also pushes the
+                // zeroed data to the channels, except talkback inputs.
                 string temp1;
+                BaseObject RouterChannel;
                 var inputElement = new XElement("Inputs");
                 for (var lp = 0; lp < BaseObject.MaxInputChannels; lp++)
                 {
                     temp1 = Convert.ToBase64String(data);
                     inputElement.Add(new XElement(BaseObject.SystemInputChannelNames[lp], temp1));
+
+                    ObjectNameMap.TryGetValue(BaseObject.SystemInputChannelNames[lp], out RouterChannel);
+                    if (RouterChannel != null &&
+                        ((InputChannel)RouterChannel).ChannelMode != (InputChannel.ChannelModes.TalkBackA) &&
+                        ((InputChannel)RouterChannel).ChannelMode != (InputChannel.ChannelModes.TalkBackB))
+                    {
+                        ((InputChannel)RouterChannel).UpdateSafeData(data);
+                    }
                 }
                 var outputElement = new XElement("Outputs");
                 for (var lp = 0; lp < BaseObject.MaxOutputChannels + BaseObject.MaxMixChannels; lp++)
                 {
                     temp1 = Convert.ToBase64String(data);
                     outputElement.Add(new XElement(BaseObject.getSystemOutputChannelNames((ushort)lp), temp1));
+
+                    ObjectNameMap.TryGetValue(BaseObject.getSystemOutputChannelNames((ushort)lp), out RouterChannel);
+                    if (RouterChannel != null)
+                    {
+                        ((OutputChannel)RouterChannel).UpdateSafeData(data);
+                    }
                 }
 
                 var xml = new XDocument(new XComment("Safe Recall Settings Data"),
