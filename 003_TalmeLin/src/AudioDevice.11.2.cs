@@ -579,7 +579,7 @@ namespace TalmeLin {
             { 
                 for (int i = 0; i < SocketCount; i++)
                 {
-                    if (i < OutputBusArray.Length)
+                    if (br[i] < OutputBusArray.Length)
                     {
                         if (br[i] != 255) // Unchanged socket
                         {
