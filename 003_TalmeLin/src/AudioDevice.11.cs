@@ -323,6 +323,13 @@ namespace TalmeLin
                     MultiBusCopyFromBus.NotifySubscriber();
                     if(Selected_Bus.Data!= 255)
                     {
+                        for (int i = 0; i < BaseObject.MaxInputChannels; i++)
+                        {
+                            fader_value = InputChannelArray[i].getFadervalue();
+                            off_value = InputChannelArray[i].getNovalue();
+                            MonitorModeCopyObj.AddChannelData(i, fader_value, off_value);
+                        }
+                        MonitorModeCopyObj.processChannelList();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     }
                     else
