@@ -432,7 +432,7 @@ namespace TalmeLin
                 {
                     OutputTransferStatus(transfer, "Accepting request from " + client);
                     // The stream is handed to the transfer, which reads the file from it.
-                    StartTransfer(transfer, new FileStream(file.FullName, FileMode.Open));
+                    StartTransfer(transfer, new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.Read));
                 }
             }
             catch (Exception ex)
