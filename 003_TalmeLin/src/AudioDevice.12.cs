@@ -610,7 +610,7 @@ namespace TalmeLin
                     (UInt16)StateVariableIDs.InputChannelSvIds.SoloSafeOnOff, iData);
 
                 i++;
-                if (i > BaseObject.MaxInputChannels)
+                if (i >= BaseObject.MaxInputChannels)
                     break;
 
             }
