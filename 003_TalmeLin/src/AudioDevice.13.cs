@@ -508,7 +508,7 @@ namespace TalmeLin
             {
                 for (int i = 0; i < SocketCount; i++)
                 {
-                    if (i < OutputBusArray.Length)
+                    if (source[i] < OutputBusArray.Length)
                     {
                         if (source[i] != 255)
                         {
