@@ -91,7 +91,7 @@ namespace TalmeLin
 			array[3, 1] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.TwoPressedAndHeld_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectClearAllSelect));
 			array[3, 2] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.TwoPressedAndHeld_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectClearAllSelect));
 			array[3, 3] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.TwoPressedAndHeld_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectClearAllSelect));
-			array[3, 4] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.OnePressedAndHeld_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectClearAllSelect));
+			array[3, 4] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.OnePressedAndHeld_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectNoFunction));
 			array[3, 5] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.No_Active_Selects_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectClearAllSelect));
 			array[4, 0] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.OneHeldMoreAdded_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectNoFunction));
 			array[4, 1] = new AudioDevice.OutputSelectStateMachine(AudioDevice.OutputSelectStates.OneHeldMoreAdded_State, new AudioDevice.OutputSelectStateFunctionHandler(OutputSelectAddSelectFunction));
@@ -346,16 +346,18 @@ namespace TalmeLin
 			List<string> list = Enumerable.ToList<string>(this.ScreenChannelsNamesMapSV.DatatoStringArray());
 			int num = list.IndexOf(BaseObject.SystemInputChannelNames[(int)this.InputFirstSelectPressedID]);
 			int num2 = list.IndexOf(BaseObject.SystemInputChannelNames[(int)this.InputSecondSelectPressedID]);
-			// When a name is not on screen, the channel before it by number is used instead. With
-			// an ID of 0 this subtraction wraps the uint.
-			if (num < 0)
+			// When a name is not on screen, the channel before it by number is used instead.
+			if (num < 0 && this.InputFirstSelectPressedID > 0U)
 			{
 				num = list.IndexOf(BaseObject.SystemInputChannelNames[(int)(this.InputFirstSelectPressedID - 1U)]);
 			}
-			if (num2 < 0)
+			if (num2 < 0 && this.InputSecondSelectPressedID > 0U)
 			{
 				num2 = list.IndexOf(BaseObject.SystemInputChannelNames[(int)(this.InputSecondSelectPressedID - 1U)]);
 			}
+			// An end with no visible channel before it starts at the first screen position.
+			num = Math.Max(num, 0);
+			num2 = Math.Max(num2, 0);
 			// The swap lets the loop always run from lower to higher screen position, whichever
 			// end was pressed first.
 			if (num2 < num)
@@ -620,13 +622,13 @@ namespace TalmeLin
 		}
 
 		/// <summary>
-		/// Clears all but the held output. The loop covers only MaxOutputChannels, not mix
-		/// channels, and writes OutputOffSelectColour instead of 0.
+		/// Clears all but the held output. The loop covers output and mix channels, and writes
+		/// OutputOffSelectColour instead of 0.
 		/// </summary>
 		private void OutputSelectClearLatchAllSelect(AudioDevice.OutputSelectStates nextState, uint ChannelNo, int SwitchState)
 		{
 			this.OutputFirstSelectPressedID = ChannelNo;
-			for (int i = 0; i < (int)BaseObject.MaxOutputChannels; i++)
+			for (int i = 0; i < (int)(BaseObject.MaxOutputChannels + BaseObject.MaxMixChannels); i++)
 			{
 				BaseObject baseObject;
 				ObjectNameMap.TryGetValue(BaseObject.getSystemOutputChannelNames((ushort)i), out baseObject);
@@ -636,6 +638,7 @@ namespace TalmeLin
 				{
 					StateVarsSwitch stateVarsSwitch = (StateVarsSwitch)((OutputChannel)baseObject).getSV(420);
 					stateVarsSwitch.Data = this.OutputOffSelectColour;
+					((OutputChannel)baseObject).UpdateSelectStatus(0, BaseObject.SelectModes.TargetMode);
 					stateVarsSwitch.NotifySubscriber();
 				}
 			}
