@@ -527,6 +527,7 @@ namespace TalmeLin
             else //channel was active and has been cancelled by a second swift press
             {
                 theSelectSw.Data = 0;
+                selectedChannelObj.UpdateSelectStatus(0, (BaseObject.SelectModes) OpCopySelectMode.Data);
                 OutputSelectCount--;
                 if (OutputSelectCount == 0)
                 {
