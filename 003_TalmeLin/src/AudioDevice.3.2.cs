@@ -695,9 +695,10 @@ namespace TalmeLin
                             selChSoloSV = (StateVarsSwitch)((OutputChannel)selObj).getSV((ushort)StateVariableIDs.OutputChannelStateVariables.SOLO);
                             if (selChSoloSV.Data == 1)
                             {
-                                // Survivors are restored to SMALL_FIRST, but the first-pressed
-                                // output ID is left unchanged.
+                                // Survivors are restored to SMALL_FIRST and become the
+                                // first-pressed output.
                                 selOutputChannel.UpdateSoloStatus(1, Galritra.Objects.BaseObject.SoloModes.SMALL_FIRST, true);
+                                OutputFirstPressedID = (uint)ctr;
                             }
                         }
                     
