@@ -210,7 +210,7 @@ namespace TalmeLin
 				InputSoloStateMachine.getNextState(InputSoloEvents.SoloCleared_Event), 0, 1);
 
 			OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(
-				OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloReleased_Event), 0, 1);
+				OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloCleared_Event), 0, 1);
 
 			VcaSoloStateMachine.getFunctionForEvent(VcaSoloEvents.SoloCleared_Event)(
 				VcaSoloStateMachine.getNextState(VcaSoloEvents.SoloCleared_Event), 0, 1);
