@@ -102,7 +102,7 @@ namespace TalmeLin
                     // first pressed, so at most one group stays soloed.
                     if (VcaSoloCount > 1)
                     {                        
-                        ObjectNameMap.TryGetValue(BaseObject.VcaControllerNames[VcaFirstPressedID], out bob);
+                        ObjectNameMap.TryGetValue(BaseObject.VcaControllerNames[VcaFirstPressedID + 1], out bob);
                         StateVarsSwitch firstVcaSoloSwitchSv = (StateVarsSwitch)((VcaObj)bob).getSV((ushort)VcaObj.StateVarNames.VCA_SoloSw);
                         VcaObj FirstVcaChannel = (VcaObj)bob;
 
@@ -113,9 +113,8 @@ namespace TalmeLin
                     }
                 }
                 vcaSoloSwitchSv.Data = 1;
-                // Stored one-based, to match the name table used for the auto-cancel lookup above.
-                // The other handlers store ChannelNo unchanged.
-                VcaFirstPressedID = ChannelNo+1;
+                // Stored as ChannelNo, like the other handlers. Lookups add one into the name table.
+                VcaFirstPressedID = ChannelNo;
              
                 switch (VcaSoloMode.Data)
                 {
