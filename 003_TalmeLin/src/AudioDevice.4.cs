@@ -39,7 +39,7 @@ namespace TalmeLin
          // A solo mode change first clears any active input, output and VCA solos, so no solo
          // stays latched under the old mode.
          InputSoloStateMachine.getFunctionForEvent(InputSoloEvents.SoloCleared_Event)(InputSoloStateMachine.getNextState(InputSoloEvents.SoloCleared_Event), 0, 1);
-         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloReleased_Event), 0, 1);
+         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloCleared_Event), 0, 1);
          VcaSoloStateMachine.getFunctionForEvent(VcaSoloEvents.SoloCleared_Event)(VcaSoloStateMachine.getNextState(VcaSoloEvents.SoloCleared_Event), 0, 1);
          testSoloCounters();
          // Only the input solo mode is written to the user options here. The output and VCA
@@ -54,7 +54,7 @@ namespace TalmeLin
       {
          Logger.Write(string.Format("OpSoloModeFunction [{0}]", (SoloModes)OpSoloMode.Data));
          InputSoloStateMachine.getFunctionForEvent(InputSoloEvents.SoloCleared_Event)(InputSoloStateMachine.getNextState(InputSoloEvents.SoloCleared_Event), 0, 1);
-         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloReleased_Event), 0, 1);
+         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloCleared_Event), 0, 1);
          VcaSoloStateMachine.getFunctionForEvent(VcaSoloEvents.SoloCleared_Event)(VcaSoloStateMachine.getNextState(VcaSoloEvents.SoloCleared_Event), 0, 1);
          testSoloCounters();
          OpSoloMode.NotifySubscriber();
@@ -67,7 +67,7 @@ namespace TalmeLin
       {
          Logger.Write(string.Format("VcaSoloModeFunction [{0}]", (SoloModes)VcaSoloMode.Data));
          InputSoloStateMachine.getFunctionForEvent(InputSoloEvents.SoloCleared_Event)(InputSoloStateMachine.getNextState(InputSoloEvents.SoloCleared_Event), 0, 1);
-         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloReleased_Event), 0, 1);
+         OutputSoloStateMachine.getFunctionForEvent(OutputSoloEvents.SoloCleared_Event)(OutputSoloStateMachine.getNextState(OutputSoloEvents.SoloCleared_Event), 0, 1);
          VcaSoloStateMachine.getFunctionForEvent(VcaSoloEvents.SoloCleared_Event)(VcaSoloStateMachine.getNextState(VcaSoloEvents.SoloCleared_Event), 0, 1);
          testSoloCounters();
          VcaSoloMode.NotifySubscriber();
