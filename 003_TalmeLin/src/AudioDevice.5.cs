@@ -754,7 +754,7 @@ namespace TalmeLin
                 }
             }
             OutputSoloCount = 1;
-            InputJoinToDotsMode = false;
+            OutputJoinToDotsMode = false;
             OutputSoloStateMachine.MoveToNextState();
         }
         /// <summary>
