@@ -71,18 +71,21 @@ namespace TalmeLin
                 VcaSoloCount++;
                 if (AutoCancel && VcaSoloCount > 1)
                 {
-                    channel = ObjectNameMap[VcaControllerNames[VcaFirstPressedID]];
+                    channel = ObjectNameMap[VcaControllerNames[VcaFirstPressedID + 1]];
                     solo = (StateVarsSwitch)((VcaObj)channel).getSV(4);
                     ch = (VcaObj)channel;
                     solo.Data = 0;
                     ch.UpdateSoloStatus(0, (SoloModes)VcaSoloMode.Data);
                     VcaSoloCount--;
                     solo.NotifySubscriber();
+                    channel = ObjectNameMap[VcaControllerNames[ChannelNo + 1]];
+                    solo = (StateVarsSwitch)((VcaObj)channel).getSV(4);
+                    ch = (VcaObj)channel;
                 }
                 solo.Data = 1;
-                // The stored ID is ChannelNo + 1, the same index form used with
-                // VcaControllerNames.
-                VcaFirstPressedID = ChannelNo + 1;
+                // The stored ID is the raw ChannelNo; VcaControllerNames is indexed with
+                // ID + 1.
+                VcaFirstPressedID = ChannelNo;
                 // Modes 0, 2 and any unknown value map to GALRITRA; 1 maps to Yamaha and 3 to
                 // Harrison.
                 switch (VcaSoloMode.Data)
