@@ -46,8 +46,8 @@ namespace TalmeLin
                 if (((StateVarsSwitch)SV).Data == 1)
                 {
                     PairBusIndex = (ushort)((PairBusIndex * 2) + 1);
-                    OP = findOpChannelObj(PairBusIndex);
-                    OP.SetBusColourFunction((ushort)SVdata);
+                    OutputChannel PairOP = findOpChannelObj(PairBusIndex);
+                    PairOP.SetBusColourFunction((ushort)SVdata);
 
                     PairBusIndex = (ushort)((ushort)StateVariableIDs.AudioDeviceIDs.Bus1Mode + PairBusIndex);
                     if (((StateVarsSwitch)SV).Data == 1)
