@@ -312,7 +312,7 @@ namespace TalmeLin
               {
                 StateVariableIDs.AudioDeviceIDs ct = (StateVariableIDs.AudioDeviceIDs)sUSM.AudioSubscriberSvID;
                 StateVars sv = getSV(ct);
-                sv.UnSubscribe(sUSM.SurfaceSubscriberSvID, sUSM.SurfaceSubscriberHandle, bulkMessage2.SourceServerID);
+                if (sv != null) sv.UnSubscribe(sUSM.SurfaceSubscriberSvID, sUSM.SurfaceSubscriberHandle, bulkMessage2.SourceServerID);
               }
               break;
             }
