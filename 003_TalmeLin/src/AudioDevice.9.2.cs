@@ -519,6 +519,8 @@ namespace TalmeLin
             switch (MonitorModeCopyObj.CurrentBusCopyMode)
             {
                 case MonitorModeCopy.BusCopyModes.NoBusCopyMode:
+                    if (Selected_Bus.Data == 255)               // No source bus selected.
+                        break;
                     // Let's set cbe copy from Bus mode and go to bus & destination bus paste mode.
                     MultiBusCopyFromBus.Data = 1;
                     MultiBusCopyFromBus.NotifySubscriber();
