@@ -183,9 +183,10 @@ namespace TalmeLin
 
                 //and the windows cal files
                 string galritraFolder = "C:\\Galritra";
-                // Unlike the other folders, C:\Galritra is not checked for existence first.
+                // Like the other folders, C:\Galritra is checked for existence first.
                 DirectoryInfo di = new DirectoryInfo(galritraFolder);
 
+                if (di.Exists)
                 foreach (FileInfo file in di.GetFiles())
                 {
                     // When Factory does a factory Reset, do not delete Fader Cal file as it is needed for Quick Test panel.
@@ -194,6 +195,7 @@ namespace TalmeLin
                 }
                 // Subfolders are removed whole, including any FaderCal file inside them. Only
                 // top-level FaderCal files survive.
+                if (di.Exists)
                 foreach (DirectoryInfo subDirectory in di.GetDirectories())
                 {
                     subDirectory.Delete(true);
