@@ -492,7 +492,7 @@ namespace TalmeLin
                     if(LF_ShelfSV.Data != 0)
                     {
                         LF_QSV.Data = 1f;
-                        EqDriver.EqQB1Change(LF_QSV.Data);  
+                        EqDriver.EqQB2Change(LF_QSV.Data);  
                     }
                     EqDriver.ChangeLoShelf(LF_ShelfSV.Data);
                     // Q subscribers are notified even when Q was not changed, so listeners always
@@ -506,7 +506,7 @@ namespace TalmeLin
                     if(HF_ShelfSV.Data != 0)
                     {   
                         HF_QSV.Data = 1f;
-                        EqDriver.EqQB1Change(1.0f);
+                        EqDriver.EqQB5Change(HF_QSV.Data);
                     }
                     EqDriver.ChangeHiShelf(HF_ShelfSV.Data);
                     HF_QSV.NotifySubscriber();
