@@ -570,6 +570,7 @@ namespace TalmeLin
             if (Select_A_B_sv.Data == 0)
             {
                 MainInputActive_RackSocketNo = MainInputA_RackSocketNo;
+                MainInputActive_RackPatch = MainInputA_RackPatch;
                 ActiveInputPatchNameSv.Data = InputA_PatchNameSv.Data;
                 ActiveInput_AudioPatchSv.Data = InputMainA_AudioPatchSv.Data;
 
@@ -605,6 +606,7 @@ namespace TalmeLin
             else
             {
                 MainInputActive_RackSocketNo = MainInputB_RackSocketNo;
+                MainInputActive_RackPatch = MainInputB_RackPatch;
                 ActiveInputPatchNameSv.Data = InputB_PatchNameSv.Data;
                 ActiveInput_AudioPatchSv.Data = InputMainB_AudioPatchSv.Data;
                 ActiveInput_PhantomSwSv.Data = InputB_PhantomSwSv.Data;
@@ -781,7 +783,7 @@ namespace TalmeLin
                     MainInputA_RackPatch = null;
                     MainInputA_RackSocketNo = 65535;
                 }
-                else if (((PrevPatchVal >= 194) && (PrevPatchVal <= 193)) || ((PrevPatchVal >= 299) && (PrevPatchVal <= 301)))
+                else if ((PrevPatchVal == 193) || ((PrevPatchVal >= 299) && (PrevPatchVal <= 301)))
                 {
                     MainInputA_RackSocketNo = Galritra.Objects.BaseObject.ConvertAuxInputPatch(PrevPatchVal);
                     ((AudioDevice)parent.MyDeviceManager).Aux_IO_Rack.RemoveInputAudioPatch((UInt16)MainInputA_RackSocketNo, (UInt16)InputChannelSvIds.InputMainA_AudioPatch, parent);
@@ -960,7 +962,7 @@ namespace TalmeLin
                     MainInputB_RackSocketNo = 65535;
 
                 }
-                else if (((PrevPatchVal >= 194) && (PrevPatchVal <= 193)) || ((PrevPatchVal >= 299) && (PrevPatchVal <= 301)))
+                else if ((PrevPatchVal == 193) || ((PrevPatchVal >= 299) && (PrevPatchVal <= 301)))
                 {
 
                     MainInputB_RackSocketNo = Galritra.Objects.BaseObject.ConvertAuxInputPatch(PrevPatchVal);
@@ -1407,7 +1409,11 @@ namespace TalmeLin
             ActiveInput_DelayValueSV.Data = InputB_DelayValueSV.Data;
             InputB_DelayValueSV.NotifySubscriber();
             ActiveInput_DelayValueSV.NotifySubscriber();
-            if (Select_A_B_sv.Data == 1)
+            if (InputB_DelayGroupSV.Data != 255)
+            {
+                ((AudioDevice)parent.MyDeviceManager).DelayGroupControllerObj.updateDelaygroupTime(InputB_DelayGroupSV.Data, InputB_DelayValueSV.Data);
+            }
+            else if (Select_A_B_sv.Data == 1)
             {
 
                 InputMicDriver.DelayValueChanged(ActiveInput_DelayValueSV.Data);
