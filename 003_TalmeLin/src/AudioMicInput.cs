@@ -158,8 +158,8 @@ namespace TalmeLin
 
         /// <summary>
         /// The rack and socket that the head-amp handlers write to. The socket is repointed by the
-        /// selection and the pad and phantom handlers; the rack is set by the patch handlers when
-        /// their side is selected.
+        /// selection and the pad and phantom handlers; the rack is set by the selection and by the
+        /// patch handlers when their side is selected.
         /// </summary>
         private IORackControl MainInputActive_RackPatch;     // the main Patch RackReference
         private ushort MainInputActive_RackSocketNo = 0xFFFF;     // the socket number of the Patch Value
@@ -265,6 +265,7 @@ namespace TalmeLin
                     }
                     
                     ActiveInput_DelayGroup.Data = InputB_DelayGroupSV.Data;
+                    UpdatesInputStaustFlags(InputB_DelayGroupSV.Data, StateVariableIDs.InputChannelSvIds.InputActive_DelayGroup);
                     UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data, StateVariableIDs.InputChannelSvIds.InputActive_DelaySw);
 
 
@@ -652,9 +653,9 @@ namespace TalmeLin
             //this is for for accessing the Dsp Commicator  
             if (Select_A_B_sv.Data == (byte)InputSocket.Select_InputA)
             {
-                // Only the socket number follows the selection here. The active rack reference is
-                // set by the patch handlers.
+                // The socket number and the active rack reference both follow the selection here.
                 MainInputActive_RackSocketNo = MainInputA_RackSocketNo;
+                MainInputActive_RackPatch = MainInputA_RackPatch;
 
                 ActiveInputPatchNameSv.Data = InputA_PatchNameSv.Data;
                 ActiveInput_AudioPatchSv.Data = InputMainA_AudioPatchSv.Data;
@@ -694,6 +695,7 @@ namespace TalmeLin
             else
             {
                 MainInputActive_RackSocketNo = MainInputB_RackSocketNo;
+                MainInputActive_RackPatch = MainInputB_RackPatch;
 
                 ActiveInputPatchNameSv.Data = InputB_PatchNameSv.Data;
 
@@ -1603,15 +1605,14 @@ namespace TalmeLin
                 ushort SvID,
                 bool FromAutoMationFlag = false )
         {
-            ActiveInput_PhaseSwSv.Data = InputA_PhaseSwSv.Data;
             InputA_PhaseSwSv.NotifySubscriber();
-            ActiveInput_PhaseSwSv.NotifySubscriber();
 
-            UpdatesInputStaustFlags(ActiveInput_PhaseSwSv.Data, StateVariableIDs.InputChannelSvIds.InputActive_PhaseSw); 
-
-            // The DSP follows only when A is selected.
+            // The active SV, its status bit and the DSP follow only when A is selected.
             if (Select_A_B_sv.Data == (byte)InputSocket.Select_InputA)
             {
+                ActiveInput_PhaseSwSv.Data = InputA_PhaseSwSv.Data;
+                ActiveInput_PhaseSwSv.NotifySubscriber();
+                UpdatesInputStaustFlags(ActiveInput_PhaseSwSv.Data, StateVariableIDs.InputChannelSvIds.InputActive_PhaseSw);
                 InputMicDriver.PhaseValueChanged(ActiveInput_PhaseSwSv.Data);
 
             }
@@ -1669,8 +1670,13 @@ namespace TalmeLin
             ActiveInput_DelayValueSV.Data = InputB_DelayValueSV.Data;
             InputB_DelayValueSV.NotifySubscriber();
             ActiveInput_DelayValueSV.NotifySubscriber();
-            // The DSP receives the new time only when B is selected.
-            if (Select_A_B_sv.Data == (byte)InputSocket.Select_InputB)
+            // In a group, the new delay is handed to the delay group controller as that group's
+            // time. Otherwise the DSP receives the new time only when B is selected.
+            if (InputB_DelayGroupSV.Data != 255)
+            {
+                ((AudioDevice)parent.MyDeviceManager).DelayGroupControllerObj.updateDelaygroupTime(InputB_DelayGroupSV.Data, InputB_DelayValueSV.Data);
+            }
+            else if (Select_A_B_sv.Data == (byte)InputSocket.Select_InputB)
             {
                 InputMicDriver.DelayValueChanged(ActiveInput_DelayValueSV.Data);
             }
@@ -1692,15 +1698,15 @@ namespace TalmeLin
 
         private void ProcessInputA_DelaySw(ushort SvID, bool FromAutoMationFlag = false)
         {
-            ActiveInput_DelaySwSV.Data = InputA_DelaySwSV.Data;
             InputA_DelaySwSV.NotifySubscriber();
-            ActiveInput_DelaySwSV.NotifySubscriber();
-            UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data, StateVariableIDs.InputChannelSvIds.InputActive_DelaySw);
 
 
-            // The DSP delay switch is sent only when A is selected.
+            // The active SV, its status bit and the DSP delay switch follow only when A is selected.
             if (Select_A_B_sv.Data == (byte)InputSocket.Select_InputA)
             {
+                ActiveInput_DelaySwSV.Data = InputA_DelaySwSV.Data;
+                ActiveInput_DelaySwSV.NotifySubscriber();
+                UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data, StateVariableIDs.InputChannelSvIds.InputActive_DelaySw);
                 InputMicDriver.DelaySwValueChanged(ActiveInput_DelaySwSV.Data);
             }
         }
