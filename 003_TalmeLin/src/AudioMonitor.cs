@@ -422,7 +422,7 @@ namespace TalmeLin
                                     break;
                             }
                         }
-                        MonitorRoute_W_GainSV.Data = DSPDriver.Min_dBs;
+                        MonitorRoute_W_GainSV.Data = DSPDriver.Zero_dBs;
                         MonitorDriver.RoutedMonitorWedgeChanged(MonitorRoute_WSV.Data, MonitorRoute_W_GainSV.Data);
                         break;
                     case (byte)Monitor_States.Route_LCR:
