@@ -679,10 +679,7 @@ namespace TalmeLin
             AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.UserOption_RecallSafeHeadAmp), new XAttribute(STR_Data, UserOption_RecallSafeHeadAmpSv.Data)));
             AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.UserOption_RecallSafeBrightness), new XAttribute(STR_Data, UserOption_RecallSafeBrightnessSv.Data)));
 
-            // Timing functions - set to 0
-            AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.TimingAflArb), new XAttribute(STR_Data, 0)));
-            AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.TimingPflArb), new XAttribute(STR_Data, 0)));
-            AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.TimingSipArb), new XAttribute(STR_Data, 0)));
+            // Timing functions - from their current values
             StateVars Sv;
             MyAudioDevice.SvMap.TryGetValue((StateVariableIDs.AudioDeviceIDs)Convert.ToUInt16(StateVariableIDs.AudioDeviceIDs.TimingAflArb), out Sv);
             AllElements.Add(new XElement(SvidToElName.GetXmlElementNameFromSvid(StateVariableIDs.AudioDeviceIDs.TimingAflArb), new XAttribute(STR_Data, ((StateVarsSwitch)Sv).Data)));
