@@ -627,7 +627,7 @@ namespace TalmeLin
             }
             else
             {
-                if (BusNumber < 8 && (ushort)BusLeftValueParameter.ModuleID < 32)
+                if (BusNumber < 8 && (ushort)BusRightValueParameter.ModuleID < 32)
                 {
                     if (BaseObject.MaxOutputChannels == 56)
                     {
