@@ -182,6 +182,8 @@ namespace TalmeLin
             this.BusRightValueParameter.FpgaMixerBlockNo = this.CurrentBusGainMap.m_MixerBlock;
             this.BusRightValueParameter.FpgaMixerNumber = this.CurrentBusGainMap.m_MixerNumber;
             this.BusRightValueParameter.FpgaGainAddr = (ushort)(this.CurrentBusGainMap.GainAddress + this.BusRightValueParameter.ModuleID);
+            this.BusRightSourceParameter.FpgaMixerBlockNo = this.CurrentBusGainMap.m_MixerBlock;
+            this.BusRightSourceParameter.FpgaMixerNumber = this.CurrentBusGainMap.m_MixerNumber;
         }
 
         /// <summary>
