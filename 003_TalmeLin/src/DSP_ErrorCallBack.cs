@@ -41,7 +41,7 @@ namespace TalmeLin
         /// </summary>
         int Handler(string text)
         {
-            Logger.Write(string.Format("DSP ERROR " + text), "General");
+            Logger.Write("DSP ERROR " + text, "General");
             return 42;
         }
     }
