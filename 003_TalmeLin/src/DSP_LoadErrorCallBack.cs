@@ -39,7 +39,7 @@ namespace TalmeLin
 
         int Handler(string text)
         {
-            Logger.Write(string.Format("DSP Loader ERROR " + text), "General");
+            Logger.Write("DSP Loader ERROR " + text, "General");
             // Stays 1 after any loader error until a caller sets it back to 0.
             getErrorStatus = 1;
 
