@@ -524,7 +524,10 @@ namespace TalmeLin
 			}
 			else
 			{
-				SubscriberList.AddLast(Sub);
+				lock (syncLock)
+				{
+					SubscriberList.AddLast(Sub);
+				}
 				// Assigned with on/off value 0 instead of OnSwSV's current value.
 				inChannel.AssignDGTo(DelayGroupNumber, NameSv.Data, DelayTimeSV.Data, 0, IsFromAutomation);
 			}
