@@ -358,8 +358,8 @@ namespace TalmeLin
 
                 // Pan law scaled so that centre gives 1. Only the side away from the pan is
                 // attenuated. For a pan of 0, sin(pi/4)*sqrt2 = 1. At full pan the far side
-                // reaches 0 and is then raised to 0.001. Which side is attenuated depends on Pan0.
-                if (pFxDelayPreset.Pan0 < 0.0f)
+                // reaches 0 and is then raised to 0.001. Which side is attenuated depends on the tap's pan.
+                if (pDelayData.Pan < 0.0f)
                 {
                     vDelayPanRight[i] = (float)(Math.Sin(Math.PI / 4 + Math.PI / 4 * pDelayData.Pan / 100) * Sqrt2);
                     if (vDelayPanRight[i] < 0.001) vDelayPanRight[i] = 0.001f;
