@@ -524,25 +524,25 @@ namespace TalmeLin
 
         /// <summary>
         /// Steps one tap's length change, one stage per call. Stage 0 mutes the tap, stage 1 writes
-        /// the new length, and stage 2 records it in vDelay and restores the gains read back from
-        /// the driver. Calculate spaces calls more than 30 ms apart, so one changed tap spans more
-        /// than 60 ms. Unchanged taps cost one call each. boUpdateDelay stays true only while
+        /// the new length and records it in vDelay, and stage 2 restores the tap's gains through
+        /// UpdateDelayGain. Calculate spaces calls more than 30 ms apart, so one changed tap spans
+        /// more than 60 ms. Unchanged taps cost one call each. boUpdateDelay stays true only while
         /// another stage or tap is pending.
         /// </summary>
         private void UpdateDelay()
         {
             boUpdateDelay = false;
-            // A tap whose queued length already equals the active one skips the mute and the
-            // length write and just moves on.
-            if (vDelay[iSelectedDelay] != vDelayNew[iSelectedDelay])
+            // A tap between updates whose queued length already equals the active one skips the
+            // mute and the length write and just moves on.
+            if (iUpdateState != 0 || vDelay[iSelectedDelay] != vDelayNew[iSelectedDelay])
             {
                 float fGain;
                 switch (iUpdateState)
                 {
 
                     // Tap 0 is muted on both sum pairs 1 and 2. Taps 1 to 4 mute the low-pass
-                    // gains at index iSelectedDelay + 1. Stage 2 restores the level from the
-                    // driver's low-pass gains.
+                    // gains at index iSelectedDelay. Stage 2 restores the level through
+                    // UpdateDelayGain.
                     case 0:
                         // Mute the delay set
                         fGain = 0.0F;
@@ -556,8 +556,8 @@ namespace TalmeLin
                         }
                         else
                         {
-                            DelayDriver.LP_Left_Gain_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1) * fGain, iSelectedDelay + 1, true);
-                            DelayDriver.LP_Right_Gain_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1) * fGain, iSelectedDelay + 1, true);
+                            DelayDriver.LP_Left_Gain_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay) * fGain, iSelectedDelay, true);
+                            DelayDriver.LP_Right_Gain_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay) * fGain, iSelectedDelay, true);
                         }
                         iUpdateState++;
                         boUpdateDelay = true;
@@ -585,44 +585,16 @@ namespace TalmeLin
                                 DelayDriver.T0_Len_Changed(vDelayNew[iSelectedDelay]);
                                 break;
                         }
+                        vDelay[iSelectedDelay] = vDelayNew[iSelectedDelay];
                         iUpdateState++;
                         boUpdateDelay = true;
                         break;
 
                     case 2:
-                        // vDelay must be updated before moving on, so a later pass sees this tap
-                        // as settled and does not mute it again.
-                        vDelay[iSelectedDelay] = vDelayNew[iSelectedDelay];
+                        // vDelay was set in stage 1 to the length actually written, so a later
+                        // pass sees this tap as settled only while that length is still queued.
 
-                        switch (iSelectedDelay)
-                        {
-                            case 0:
-                                DelayDriver.L1_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay), false);
-                                DelayDriver.R1_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay), false);
-                                DelayDriver.L2_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R2_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                            case 1:
-                                DelayDriver.L3_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R3_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                            case 2:
-                                DelayDriver.L4_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R4_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                            case 3:
-                                DelayDriver.L5_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R5_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                            case 4:
-                                DelayDriver.L6_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R6_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                            default:
-                                DelayDriver.L3_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1), false);
-                                DelayDriver.R3_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1), false);
-                                break;
-                        }
+                        UpdateDelayGain(iSelectedDelay);
                         iUpdateState = 0;
 
                         // CalcTempo sets boUpdateRestart. A tempo change in the middle of a pass
