@@ -333,10 +333,10 @@ namespace TalmeLin
                 DynamicsDriver.CompRatioChange(Compressor_RatioSV.Data);
             }
 
-            // Make-up gain is sent here whatever the in/out state, unlike in
+            // Make-up gain follows the in/out state, as in
             // Compressor_InOutChanged.
             DynamicsDriver.CompAttackChange(Compressor_AttackTimeSV.Data);
-            DynamicsDriver.CompMakeUpGainChange(Compressor_MakeUpGainSV.Data);
+            DynamicsDriver.CompMakeUpGainChange(Compressor_InOutSV.Data == 0 ? (float)0.0 : Compressor_MakeUpGainSV.Data);
             DynamicsDriver.CompReleaseChange(Compressor_ReleaseTimeSV.Data);
         }
 
