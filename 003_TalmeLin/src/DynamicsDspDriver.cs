@@ -368,6 +368,7 @@ namespace TalmeLin
            ChainBellGainParameter.ModuleID = id;
            ChainBellFreqParameter.ModuleID = id;
            ChainBellQParameter.ModuleID = id;
+           CompOnParameter.ModuleID = id;
            CompRatioParameter.ModuleID = id;
            CompThresholdParameter.ModuleID = id;
            CompAttackParameter.ModuleID = id;
@@ -380,6 +381,7 @@ namespace TalmeLin
            GateReleaseParameter.ModuleID = id;
            GateAttackParameter.ModuleID = id;
            GateDelayParameter.ModuleID = id;
+           GateOnParameter.ModuleID = id;
 
         }
 
