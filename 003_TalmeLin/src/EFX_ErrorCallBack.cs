@@ -42,7 +42,7 @@ namespace TalmeLin
         /// </summary>
         int Handler(string text)
         {
-            Logger.Write(string.Format("EFX ERROR " + text), "General");
+            Logger.Write("EFX ERROR " + text, "General");
             return 42;
         }
     }
