@@ -40,7 +40,7 @@ namespace TalmeLin
 
         int Handler(string text)
         {
-            Logger.Write(string.Format("EFX Loader ERROR " + text), "General");
+            Logger.Write("EFX Loader ERROR " + text, "General");
             // Stays 1 until a caller resets it; no server restart happens here.
             getErrorStatus = 1;
 
