@@ -267,8 +267,7 @@ namespace TalmeLin
             B1_On_Parameter.ParameterID = 64;
 			B1_Freq_Parameter.ParameterID = 61;
 			B1_Slope_Parameter.ParameterID = 62;      // Bilinear = 0; Pre-warped BL = 1
-			// B1_Type and B4_Type both use ID 63, so with one module ID for all drivers a change
-			// to either type reaches the same processor parameter.
+			// Each type parameter has its own ID under the one module ID shared by all drivers.
 			B1_Type_Parameter.ParameterID = 63;       // unique individual id's needed !!!
 
 			B2_Gain_Parameter.ParameterID = 70;
@@ -284,7 +283,7 @@ namespace TalmeLin
 			B4_Gain_Parameter.ParameterID = 80;
 			B4_Freq_Parameter.ParameterID = 79;
 			B4_Q_Parameter.ParameterID = 81;
-			B4_Type_Parameter.ParameterID = 63;       // NO "B4_Slope": Bilinear = 0; Pre-warped BL = 1
+			B4_Type_Parameter.ParameterID = 82;       // NO "B4_Slope": Bilinear = 0; Pre-warped BL = 1
 
 			B5_Gain_Parameter.ParameterID = 85;
 			B5_Freq_Parameter.ParameterID = 84;
@@ -729,35 +728,39 @@ namespace TalmeLin
 		/// <param name="value">type shelving (0..6) = -> {"LP6dB", "LP12dB", "LP18dB", "LP24dB", "VoctHp12db", "(Shelving) Low Shelf", "(Shelving) High Shelf", (LADR parm used to switch filters))}</param>
 		public void EqTypeB1Change(ushort value)
 		{
-			// The type setters only store the value and never call UpdateSmDsp, so the new type
-			// reaches the processor only when something else updates that parameter, such as
-			// ChangeHiShelf or ChangeLoShelf.
+			// The type setters store the value and send it to the processor.
 			this.B1_Type_Parameter.RealValue = value;
+			this.B1_Type_Parameter.UpdateSmDsp();
 		}
 		/// <param name="value"></param>
 		public void EqTypeB2Change(ushort value)
 		{
 			this.B2_Type_Parameter.RealValue = value;
+			this.B2_Type_Parameter.UpdateSmDsp();
 		}
 		/// <param name="value"></param>
 		public void EqTypeB3Change(ushort value)
 		{
 			this.B3_Type_Parameter.RealValue = value;
+			this.B3_Type_Parameter.UpdateSmDsp();
 		}
 		/// <param name="value"></param>
 		public void EqTypeB4Change(ushort value)
 		{
 			this.B4_Type_Parameter.RealValue = value;
+			this.B4_Type_Parameter.UpdateSmDsp();
 		}
 		/// <param name="value"></param>
 		public void EqTypeB5Change(ushort value)
 		{
 			this.B5_Type_Parameter.RealValue = value;
+			this.B5_Type_Parameter.UpdateSmDsp();
 		}
 		/// <param name="value"></param>
 		public void EqTypeB6Change(ushort value)
 		{
 			this.B6_Type_Parameter.RealValue = value;
+			this.B6_Type_Parameter.UpdateSmDsp();
 		}
 		#endregion
 
