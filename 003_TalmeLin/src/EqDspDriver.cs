@@ -96,7 +96,7 @@ namespace TalmeLin
             B4_Gain_Parameter.ParameterID = 80;
             B4_Freq_Parameter.ParameterID = 79;
             B4_Q_Parameter.ParameterID = 81;
-            B4_Type_Parameter.ParameterID = 63;
+            B4_Type_Parameter.ParameterID = 82;
             B5_Gain_Parameter.ParameterID = 85;
             B5_Freq_Parameter.ParameterID = 84;
             B5_Q_Parameter.ParameterID = 86;
@@ -448,26 +448,32 @@ namespace TalmeLin
         public void EqTypeB1Change(ushort value)
         {
             B1_Type_Parameter.RealValue = value;
+            B1_Type_Parameter.UpdateSmDsp();
         }
         public void EqTypeB2Change(ushort value)
         {
             B2_Type_Parameter.RealValue = value;
+            B2_Type_Parameter.UpdateSmDsp();
         }
         public void EqTypeB3Change(ushort value)
         {
             B3_Type_Parameter.RealValue = value;
+            B3_Type_Parameter.UpdateSmDsp();
         }
         public void EqTypeB4Change(ushort value)
         {
             B4_Type_Parameter.RealValue = value;
+            B4_Type_Parameter.UpdateSmDsp();
         }
         public void EqTypeB5Change(ushort value)
         {
             B5_Type_Parameter.RealValue = value;
+            B5_Type_Parameter.UpdateSmDsp();
         }
         public void EqTypeB6Change(ushort value)
         {
             B6_Type_Parameter.RealValue = value;
+            B6_Type_Parameter.UpdateSmDsp();
         }
 
         /// <summary>
