@@ -64,8 +64,8 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// Always sends, and never touches savedValue, so savedValue only tracks what
-        /// FaderValueChanged sent. The branch logic copies FaderValueChanged, and the two must stay
+        /// Always sends, and records the sent level in savedValue, so savedValue tracks what was
+        /// last sent. The branch logic copies FaderValueChanged, and the two must stay
         /// the same.
         /// </summary>
         public void MuteValueChanged(int value)
@@ -90,6 +90,7 @@ namespace TalmeLin
                 ChannelOpen = 1;
             }
             FaderParameter.UpdateSmDsp();
+            savedValue = FaderParameter.RealValue;
 
         }
 
