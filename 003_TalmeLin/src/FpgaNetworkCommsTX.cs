@@ -27,6 +27,7 @@ namespace TalmeLin
         AudioDevice m_AudioDM;
 
         bool NetworkActive = false;
+        readonly object TxLock = new object();
 
         //---------------------------------------------------------------------
         public AudioDevice getAudioDM()
@@ -47,16 +48,20 @@ namespace TalmeLin
                         // 10 s.
                         if (!TxClientSocket.Connected)  // lost the resource
                         {
-                            TxStream.Close();
-                            TxStream = null;
-                            NetworkActive = false;
+                            lock (TxLock)
+                            {
+                                if (TxStream != null)
+                                    TxStream.Close();
+                                TxStream = null;
+                                NetworkActive = false;
 
-                            Logger.Write(String.Format("FPGA Stream Gone alway"), "General");
-                            // A closed TcpClient cannot connect again, so a fresh one replaces it
-                            // for the next attempt.
-                            TxClientSocket.Close();
-                            TxClientSocket.Dispose();
-                            TxClientSocket = new TcpClient();
+                                Logger.Write(String.Format("FPGA Stream Gone alway"), "General");
+                                // A closed TcpClient cannot connect again, so a fresh one replaces it
+                                // for the next attempt.
+                                TxClientSocket.Close();
+                                TxClientSocket.Dispose();
+                                TxClientSocket = new TcpClient();
+                            }
                         }
                         else    // No Network error just wait
                             Thread.Sleep(10000);
@@ -131,9 +136,11 @@ namespace TalmeLin
                 // Tears down only when the socket reports disconnected, so a timeout on a live
                 // link keeps the stream. Clearing NetworkActive lets the transmit thread
                 // reconnect.
+                lock (TxLock)
                 if (!TxClientSocket.Connected)  // lost the resource
                 {
-                    TxStream.Close();
+                    if (TxStream != null)
+                        TxStream.Close();
                     TxStream = null;
                     NetworkActive = false;                    
                     Logger.Write(String.Format("FPGA Stream Gone alway"), "General");
