@@ -21,6 +21,7 @@ namespace TalmeLin
             InputDynamics.Clear();
             PanSection.Clear();
             MiscSection.Clear();
+            Faders.Clear();
 
             InputList.Clear();
 
