@@ -132,11 +132,6 @@ namespace TalmeLin
                                     SpoofList.Add(spoofmsg);
                                 }
                             }
-                            if (!Equals(((dynamic)StateVar1).Data, ((dynamic)StateVar2).Data))
-                            {
-                                ((dynamic)spoofmsg).Data = ((dynamic)StateVar1).Data;
-                                SpoofList.Add(spoofmsg);
-                            }
                             // This checks for the very same message instance, not one with an
                             // equal ID.
                             if (spoofmsg == GEQ_OnSp)
