@@ -88,6 +88,7 @@ namespace TalmeLin {
 								if (p == MicAmpSp) { ((InputChannel)Channel).MicInputSection.Process_MicAmpSafe(false, false, false); }
 								else { ((InputChannel)Channel).getSV(p.SvParamID).AutomationSafeFlag = false; }
 							}
+							index++;
 						}
 					}
 					else if (SafeData.Data[1] == 1) {
