@@ -133,12 +133,6 @@ namespace TalmeLin
                                 }
                             }
 
-                            if (!Equals(((dynamic)copySv).Data, ((dynamic)currSv).Data))
-                            {
-                                ((dynamic)data).Data = ((dynamic)copySv).Data;
-                                pasteSpoofs.Add(data);
-                            }
-
                             // Reference test: the bands are pasted only when GEQ_OnSp itself is
                             // one of the messages in DataList.
                             if (data == GEQ_OnSp)
