@@ -102,6 +102,7 @@ namespace TalmeLin
                 else
                   ((InputChannel) Channel).getSV(spoofMessage.SvParamID).AutomationSafeFlag = false;
               }
+              ++index1;
             }
           }
           else if (SafeData.Data[1] == (byte) 1)
