@@ -323,11 +323,11 @@ namespace TalmeLin
                 this.InputB_MicGainStereoOffsetsp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.sv_CAL_GAIN_B_OFFSET);
                 this.InputSpoofMap.Add(InputB_MicGainStereoOffsetsp, StateVariableIDs.InputChannelSvIds.sv_CAL_GAIN_B_OFFSET);
                 this.InputA_TrimStereoOffsetsp = new SpoofGain(IChan);
-                this.InputA_TrimStereoOffsetsp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.TRIM_B_OFFSET);
-                this.InputSpoofMap.Add(InputA_TrimStereoOffsetsp, StateVariableIDs.InputChannelSvIds.TRIM_B_OFFSET);
+                this.InputA_TrimStereoOffsetsp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.TRIM_OFFSET);
+                this.InputSpoofMap.Add(InputA_TrimStereoOffsetsp, StateVariableIDs.InputChannelSvIds.TRIM_OFFSET);
                 this.InputB_TrimStereoOffsetsp = new SpoofGain(IChan);
-                this.InputB_TrimStereoOffsetsp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.TRIM_OFFSET);
-                this.InputSpoofMap.Add(InputB_TrimStereoOffsetsp, StateVariableIDs.InputChannelSvIds.TRIM_OFFSET);
+                this.InputB_TrimStereoOffsetsp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.TRIM_B_OFFSET);
+                this.InputSpoofMap.Add(InputB_TrimStereoOffsetsp, StateVariableIDs.InputChannelSvIds.TRIM_B_OFFSET);
                 this.InputA_DelayValueSp = new SpoofTime(IChan);
                 this.InputA_DelayValueSp.SetSV((ushort)StateVariableIDs.InputChannelSvIds.DELAY_SEC_A);
                 this.InputSpoofMap.Add(InputA_DelayValueSp, StateVariableIDs.InputChannelSvIds.DELAY_SEC_A);
