@@ -477,7 +477,7 @@ private FxDriver RightDelayFromModulation; // DSP10 62 = 93
             PanValueCurrent = (int)pan;
 
             // While muted only the pan position is stored; unmuting through MainOutputMute resends
-            // FinalGain without pan, and the next level change applies it.
+            // FinalGain with this pan applied.
             if (FinalMute != 1)
             {
                 // Resends the stored level so the new pan takes effect at once.
@@ -516,7 +516,7 @@ private FxDriver RightDelayFromModulation; // DSP10 62 = 93
         }
 
         /// <summary>
-        /// Only 1 mutes; any other value unmutes and resends FinalGain with no pan applied.
+        /// Only 1 mutes; any other value unmutes and resends FinalGain with the current pan applied.
         /// </summary>
         public void MainOutputMute(ushort value)
         {
@@ -537,16 +537,16 @@ private FxDriver RightDelayFromModulation; // DSP10 62 = 93
                 if (currentoutputvalue <= DspDriver.FaderCutoff_dBs)
                     currentoutputvalue = DspDriver.Min_DSP_dBs;
 
-                OutputFinalGainLeft_Parameter.RealValue = currentoutputvalue;
-                OutputFinalGainRight_Parameter.RealValue = currentoutputvalue ;
+                OutputFinalGainLeft_Parameter.RealValue = AdjustforOffGain(currentoutputvalue + DspDriver.LcrTable[100, PanValueCurrent].LR_Value - 4.5f);
+                OutputFinalGainRight_Parameter.RealValue = AdjustforOffGain(currentoutputvalue + DspDriver.LcrTable[100, (180 - PanValueCurrent)].LR_Value - 4.5f);
                 OutputFinalGainLeft_Parameter.UpdateSmFx();
                 OutputFinalGainRight_Parameter.UpdateSmFx();
             }
         }
 
         /// <summary>
-        /// Stores the unclamped level so later pan and unmute calls reuse the user's value, then
-        /// sends it plus the pan law from LcrTable row 100.
+        /// Stores the unclamped level so later pan and unmute calls reuse the user's value, then,
+        /// unless muted, sends it plus the pan law from LcrTable row 100.
         /// </summary>
         public void AdjustMainOutputlevel(float value)
         {
@@ -554,6 +554,8 @@ private FxDriver RightDelayFromModulation; // DSP10 62 = 93
             float OutRight_gain = DspDriver.Zero_dBs;
 
             FinalGain = value;
+            if (FinalMute != 0)
+                return;
             if (value <= DspDriver.FaderCutoff_dBs)
                 value = DspDriver.Min_DSP_dBs;
                        
