@@ -225,8 +225,7 @@ namespace TalmeLin
             tempvalue *= 2;
             PanValueCurrent = (int)tempvalue;
             // While muted the pan is only stored, because sending the level now would overwrite
-            // the muted output gain. It takes effect on the next level or pan change made while
-            // unmuted.
+            // the muted output gain. It takes effect when the output is unmuted.
             if (FinalMute != 1)
                 AdjustMainOutputlevel(FinalGain);
         }
@@ -272,8 +271,8 @@ namespace TalmeLin
                 float temp = FinalGain;
                 if (temp <= DspDriver.FaderCutoff_dBs)  //Check for off gain
                     temp = DspDriver.Min_DSP_dBs;   // Gain fully off
-                OutputFinalGainLeft_Parameter.RealValue = temp;
-                OutputFinalGainRight_Parameter.RealValue = temp;
+                OutputFinalGainLeft_Parameter.RealValue = AdjustforOffGain(temp + DspDriver.LcrTable[100, PanValueCurrent].LR_Value - 4.5f);
+                OutputFinalGainRight_Parameter.RealValue = AdjustforOffGain(temp + DspDriver.LcrTable[100, 180 - PanValueCurrent].LR_Value - 4.5f);
                 OutputFinalGainLeft_Parameter.UpdateSmFx();
                 OutputFinalGainRight_Parameter.UpdateSmFx();
             }
@@ -284,6 +283,8 @@ namespace TalmeLin
             float tempLeftpan = DspDriver.Zero_dBs;
             float tempRightpan = DspDriver.Zero_dBs;
             FinalGain = value;
+            if (FinalMute != 0)
+                return;
             if (value <= DspDriver.FaderCutoff_dBs)
                 value = DspDriver.Min_DSP_dBs;
             // Left reads the table at the pan index and right at its mirror, 180 - index, so at
