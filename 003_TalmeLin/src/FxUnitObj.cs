@@ -1775,12 +1775,12 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// The labels name delay first, but Feed1_GainFunction maps feed 1 to the
+        /// The labels name the sources: Feed1_GainFunction maps feed 1 to the
         /// modulation-to-reverb gain and feed 2 to the delay-to-reverb gain.
         /// </summary>
         void SetupUnitConfigurationParallel_M_D_Serial_R()
         {
-            IntermixRatiosSetup(1, 1, "Delay Send", "Reverb Send");
+            IntermixRatiosSetup(1, 1, "Modulation Send", "Delay Send");
             MainInputLeftReverbSv.Data = DspDriver.Min_DSP_dBs;
             MainInputRightReverbSv.Data = DspDriver.Min_DSP_dBs;
             LeftModulationToReverbSv.Data = DspDriver.Zero_dBs;
