@@ -2673,7 +2673,7 @@ namespace TalmeLin
 
             // Same automation gate as MicGainFunction, using PhantomPowerChannelArraySv. The
             // subscriber notification below is still sent when the gate blocks the hardware write.
-            if (!MsgAutoFlag || PhantomPowerChannelArraySv.Data[reference] == 0)
+            if (!MsgAutoFlag || reference >= PhantomPowerChannelArraySv.Data.Length || PhantomPowerChannelArraySv.Data[reference] == 0)
             {
                 if (Phantomdriver[reference] != null)
                 {
@@ -2689,7 +2689,7 @@ namespace TalmeLin
             {
                 foreach (var SingleSocket in this.InputList[reference])
                 {
-                    if (!MsgAutoFlag || PhantomPowerChannelArraySv.Data[reference] == 0)
+                    if (!MsgAutoFlag || reference >= PhantomPowerChannelArraySv.Data.Length || PhantomPowerChannelArraySv.Data[reference] == 0)
                     {
                         if (SingleSocket.patch == 18)
                         { SingleSocket.objectSource.UpdateFromRackByte(30, PhantomPowerSv[reference].Data); }
@@ -2787,7 +2787,8 @@ namespace TalmeLin
                 {
                     PhantomPowerSv[SocketNo].Data = data;
                     PhantomPowerSv[SocketNo].NotifySubscriber();
-                    Phantomdriver[SocketNo].SendData(data);
+                    if (Phantomdriver[SocketNo] != null)
+                        Phantomdriver[SocketNo].SendData(data);
 
                     // Every patched object is told of the change except the exact object and patch
                     // that made it. The same object on its other patch is still updated.
