@@ -316,6 +316,7 @@ namespace TalmeLin
             RackNumberSv.Data = (byte)RackNum;
             TypeOfRack = RackType;
             MicGainChannelArraySv.Data = new byte[BaseObject.MaxInputDSP_Channels];
+            PhantomPowerChannelArraySv.Data = new byte[BaseObject.MaxInputDSP_Channels];
             // clear the mic gain channel array
             for (int loop = 0; loop < MicGainChannelArraySv.Data.Length; loop++)
             {
@@ -1253,9 +1254,10 @@ namespace TalmeLin
             {
 
                 // When the old assignment is at least as long as the new one, this branch writes
-                // only removals. Each saved address that is missing from the new block goes on
-                // KillList and is given 0xff, which switches that crosspoint off. Example: saved
-                // {12, 13} against new {12, 8} keeps 12, clears 13 and then returns.
+                // removals first. Each saved address that is missing from the new block goes on
+                // KillList and is given 0xff, which switches that crosspoint off. Each new address
+                // missing from the saved block is then set. Example: saved
+                // {12, 13} against new {12, 8} keeps 12, clears 13, sets 8 and then returns.
                 if (SavedSocketData.Length >= OutPutArary.Length)
                 {
                     // find what is to be kept  as we keep looping around  we are added all the same values until we EOF
@@ -1288,6 +1290,16 @@ namespace TalmeLin
                         {
                             Rackdriver.OutputSocketDriver[SvNo].PacketAddrProperty = KillList[loop];
                             Rackdriver.OutputSocketDriver[SvNo].PacketDataProperty = 0xff;
+                            Rackdriver.OutputSocketDriver[SvNo].UpdateFpga();
+                        }
+                    }
+                    // add new items
+                    for (ushort NewLoop = 0; NewLoop < OutPutArary.Length; NewLoop++)
+                    {
+                        if ((OutPutArary[NewLoop] != 0xff) && !SavedSocketData.Contains(OutPutArary[NewLoop]))
+                        {
+                            Rackdriver.OutputSocketDriver[SvNo].PacketAddrProperty = OutPutArary[NewLoop];
+                            Rackdriver.OutputSocketDriver[SvNo].PacketDataProperty = SocketData;
                             Rackdriver.OutputSocketDriver[SvNo].UpdateFpga();
                         }
                     }
@@ -2587,9 +2599,16 @@ namespace TalmeLin
             {
                 InputSlotNamesSv[loop].NotifySubscriber();
                 OutputSlotNamesSv[loop].NotifySubscriber();
+            }
+
+            for (ushort loop = 0; loop < NumberOfInputs; loop++)
+            {
                 InputSocketTypeSv[loop].Data = (byte)RackInputSocketTypes.MicIn;
                 InputSocketTypeSv[loop].NotifySubscriber();
+            }
 
+            for (ushort loop = 0; loop < NumberOfOutputs; loop++)
+            {
                 OutputSocketTypeSv[loop].Data = (byte)RackOutputSocketTypes.RoLineOut;
                 OutputSocketTypeSv[loop].NotifySubscriber();
             }
@@ -3350,7 +3369,7 @@ namespace TalmeLin
             // Cant use the above method as the dsp class does not have mic auto functions running
             // for speed so we have to manually reset same here reset mic auto
 
-            for (ushort loop = 0; loop < BaseObject.MaxNumberOfInputsPerRack; loop++)
+            for (ushort loop = 0; loop < InputSocketTypeSv.Length; loop++)
             {
                 // Acts only when data is 1, and only on MicIn sockets that have a gain SV. The
                 // reference becomes the current gain, so the offset is always 0 here and the clamp
@@ -3421,7 +3440,7 @@ namespace TalmeLin
 
             // Cant use the above method as the dsp class does not have mic auto functions running
             // for speed so we have to manually reset same here reset mic auto
-            for (ushort loop = 0; loop < BaseObject.MaxNumberOfInputsPerRack; loop++)
+            for (ushort loop = 0; loop < InputSocketTypeSv.Length; loop++)
             {
                 if (InputSocketTypeSv[loop].Data == ((byte)RackInputSocketTypes.MicIn))
                 {
