@@ -499,8 +499,8 @@ namespace TalmeLin
                                 InputChannel parentobject = (InputChannel)parent;
                                 parentobject.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.INPUT_CH_PAN, out LocalPanSV);
                                 // Panned aux: it follows the input channel's own pan at Zero_dBs
-                                // through BusPanToGroupsValue, with SubPan and PTG both false.
-                                BusPanToGroupsValue((ushort)(StateVariableIDs.InputChannelSvIds.BUS_PAN + BusOffset), ((StateVarsDegree)LocalPanSV).Data, DspDriver.Zero_dBs, false, false);
+                                // through BusPanToGroupsValue, with SubPan false and PTG true.
+                                BusPanToGroupsValue((ushort)(StateVariableIDs.InputChannelSvIds.BUS_PAN + BusOffset), ((StateVarsDegree)LocalPanSV).Data, DspDriver.Zero_dBs, false, true);
                             }
                             else
                             {
@@ -595,6 +595,7 @@ namespace TalmeLin
                             if (((StateVarsSwitch)BusPanSV).Data == (byte)StateVariableIDs.InputChannelModes.LinkMode)
                             {
                                 //Pan Value for Link
+                                BusDriver.leftOnChanged(((StateVarsSwitch)LeftOnSv).Data, BusVCA_Offset_Left);
                                 StateVars LocalPanSV;
                                 InputChannel parentobject = (InputChannel)parent;
                                 parentobject.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.INPUT_CH_PAN, out LocalPanSV);
