@@ -366,6 +366,8 @@ namespace TalmeLin
 
                                 if ((PTG_SV as StateVarsSwitch).Data == 1)
                                 {
+                                    BusDriver.leftOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Left);
+
                                     InputChannel Inp = parent as InputChannel;
 
                                     Inp.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.InputPan1, out NewSv);
@@ -654,6 +656,7 @@ namespace TalmeLin
                             if ((LeftOnSv as StateVarsSwitch).Data == BaseObject.Switch_ON)
                             {
                                 BusDriver.leftOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Left);
+                                BusDriver.RightOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Right);
 
                                 SvMap.TryGetValue((StateVariableIDs.InputChannelSvIds)(SvID - 1), out NewSv);
                                 BusDriver.PanValueChanged((NewSv as StateVarsDegree).Data, (LeftGainsV as StateVarsGain).Data, 0);
