@@ -126,8 +126,8 @@ namespace TalmeLin
                     break;
                 case TabMode.Input_Ouput:
                     // && binds tighter than ||, so each pair of bounds is tested as its own range.
-                    if (MicInputSection.InputMainA_AudioPatchSv.Data >= 194 &&
-                        MicInputSection.InputMainA_AudioPatchSv.Data <= 193 ||
+                    if (MicInputSection.InputMainA_AudioPatchSv.Data >= 193 &&
+                        MicInputSection.InputMainA_AudioPatchSv.Data <= 202 ||
                         MicInputSection.InputMainA_AudioPatchSv.Data >= 299 &&
                         MicInputSection.InputMainA_AudioPatchSv.Data <= 301)
                     {
@@ -135,8 +135,8 @@ namespace TalmeLin
                         return;
                     }
 
-                    if (MicInputSection.InputMainB_AudioPatchSv.Data >= 194 &&
-                        MicInputSection.InputMainB_AudioPatchSv.Data <= 193 ||
+                    if (MicInputSection.InputMainB_AudioPatchSv.Data >= 193 &&
+                        MicInputSection.InputMainB_AudioPatchSv.Data <= 202 ||
                         MicInputSection.InputMainB_AudioPatchSv.Data >= 299 &&
                         MicInputSection.InputMainB_AudioPatchSv.Data <= 301)
                     {
@@ -144,7 +144,7 @@ namespace TalmeLin
                         return;
                     }
 
-                    if (InsertReturnAudio_PatchSv.Data >= 194 && InsertReturnAudio_PatchSv.Data <= 193 ||
+                    if (InsertReturnAudio_PatchSv.Data >= 193 && InsertReturnAudio_PatchSv.Data <= 202 ||
                         InsertReturnAudio_PatchSv.Data >= 299 && InsertReturnAudio_PatchSv.Data <= 301)
                     {
                         ProcessInputReturn_PatchChange(7);
