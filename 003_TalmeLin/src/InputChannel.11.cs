@@ -253,11 +253,17 @@ namespace TalmeLin
 		}
 		
 		/// <summary>
-		/// Values 75, 92 and 100, which the top-and-bottom connect subscribes, are not released in
-		/// this list.
+		/// Values 75, 92 and 100, which the top-and-bottom connect subscribes, are released in
+		/// this list as well.
 		/// </summary>
 		void ProcessSingleObjectDisConnectTopAndBottom(ushort ControlSurfaceHandle, Message.eServerIDs ServerId)
 		{
+			getSV(75).UnSubscribe(6, ControlSurfaceHandle, ServerId);
+
+			getSV(92).UnSubscribe(34, ControlSurfaceHandle, ServerId);
+
+			getSV(100).UnSubscribe(37, ControlSurfaceHandle, ServerId);
+
 			getSV(2).UnSubscribe(1, ControlSurfaceHandle, ServerId);
 
 			getSV(52).UnSubscribe(8, ControlSurfaceHandle, ServerId);
@@ -294,10 +300,17 @@ namespace TalmeLin
 		}
 
 		/// <summary>
-		/// Values 92 and 100, which the top-only connect subscribes, are not released in this list.
+		/// Values 92, 100 and 609, which the top-only connect subscribes, are released in this
+		/// list as well.
 		/// </summary>
 		void ProcessSingleObjectDisConnectTopOnly(ushort ControlSurfaceHandle, Message.eServerIDs ServerId)
 		{
+			getSV(92).UnSubscribe(34, ControlSurfaceHandle, ServerId);
+
+			getSV(100).UnSubscribe(37, ControlSurfaceHandle, ServerId);
+
+			getSV(609).UnSubscribe(26, ControlSurfaceHandle, ServerId);
+
 			getSV(2).UnSubscribe(1, ControlSurfaceHandle, ServerId);
 
 			getSV(52).UnSubscribe(8, ControlSurfaceHandle, ServerId);
@@ -381,8 +394,12 @@ namespace TalmeLin
 
 					getSV(161).UnSubscribe(63, TheSubHandle, TheServerID);
 
-					// Values 96 and 108, which a connection-specific reset subscribes, are not
+					// Values 96 and 108, which a connection-specific reset subscribes, are also
 					// released in this list.
+					getSV(96).UnSubscribe(39, TheSubHandle, TheServerID);
+
+					getSV(108).UnSubscribe(38, TheSubHandle, TheServerID);
+
 					getSV(92).UnSubscribe(34, TheSubHandle, TheServerID);
 
 					getSV(94).UnSubscribe(35, TheSubHandle, TheServerID);
@@ -432,10 +449,10 @@ namespace TalmeLin
 					break;
 				}
 				
-				// No state values are released for this code, so the value-592 subscription made
-				// on connect stays in place after a disconnect.
+				// Releases value 592, the only value this code subscribes.
 				case Message.eConnectionControlCodes.EEPROM_SUBSCRIBE:
 				{
+					getSV(592).UnSubscribe(2, TheSubHandle, TheServerID);
 					break;
 				}
 				
