@@ -311,7 +311,7 @@ namespace TalmeLin
 
         public void processTalkToBusStatus(byte TalkToBusStatus, byte[] SafeTable)
         {
-            for (ushort i = 0; i < BusObjectArray.Length; i++)
+            for (ushort i = 0; i < ((AudioDevice)MyDeviceManager).OutputBusArray.Length; i++)
             {
                 // Only buses with a zero entry in the safe table are touched, and each one gets
                 // the talkback status only if its output is soloed. Otherwise it is routed off.
