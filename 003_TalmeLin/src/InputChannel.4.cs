@@ -327,11 +327,11 @@ namespace TalmeLin
 
         public void processTalkToBusStatus(byte TalkToBusStatus, byte[] SafeTable)
         {
-            for (ushort i = 0; i < BusObjectArray.Length; ++i)
+            for (ushort i = 0; i < ((AudioDevice)MyDeviceManager).OutputBusArray.Length; ++i)
             {
                 // Only buses whose safe entry is off are touched: a soloed bus takes
-                // TalkToBusStatus and any other bus is switched off. SafeTable and OutputBusArray
-                // need at least BusObjectArray.Length entries.
+                // TalkToBusStatus and any other bus is switched off. SafeTable must cover every
+                // output bus.
                 if (SafeTable[i] == Switch_OFF)
                 {
                     if (((AudioDevice)MyDeviceManager).OutputBusArray[i].OutputSoloStatus == Switch_ON)
