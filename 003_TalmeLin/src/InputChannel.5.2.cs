@@ -242,7 +242,7 @@ namespace TalmeLin
                             }
                         }
                         // need to handle the mic A, B  gain & pad
-                        if (SvID >= 49 && SvID <= 59)
+                        if (SvID >= 49 && SvID <= 61)
                         {
                             SvID = (UInt16)MicInputSection.PreprocessSvIds((StateVariablesIds.InputChannelSvIds)SvID);
                         }
@@ -765,7 +765,6 @@ namespace TalmeLin
             // open-channel check runs.
             if (!HardMuteActive)
             {
-                if (!MuteActiveFlags)
                 {
                     if (!MuteActiveFlags)
                     {
