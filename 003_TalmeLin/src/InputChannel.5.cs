@@ -60,6 +60,7 @@ namespace TalmeLin
                             DataMsg dataMsg = (DataMsg)message;
 
                             SvParamID = dataMsg.SvParamID;
+                            bool bChannelOnChanged = false;
 
                             // This code can take action on setting an SVs data...
                             if (SvParamID == 593)
@@ -84,7 +85,7 @@ namespace TalmeLin
                                     || UnSafeRecall == true
                                     )
                                 {
-                                    DecodeMessage(dataMsg, ChannelOnSv);
+                                    bChannelOnChanged = DecodeMessage(dataMsg, ChannelOnSv);
                                     // SavedChannelOnStatus keeps the on state last set through
                                     // this path.
                                     SavedChannelOnStatus = ChannelOnSv.Data;
@@ -198,7 +199,7 @@ namespace TalmeLin
                                 // current value still reaches the patch handler.
                                 DecodeMessage(dataMsg, SavedPatchsV);
                             } // Patch SVs
-                            else if (DecodeMessage(dataMsg, curSv) == false)
+                            else if (DecodeMessage(dataMsg, curSv) == false && bChannelOnChanged == false)
                             {
                                 // Message data has not changed in the state variable
                                 return 0;
