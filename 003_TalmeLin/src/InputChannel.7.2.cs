@@ -46,7 +46,7 @@ namespace TalmeLin
         /// Compares a proposed return patch with the current send and direct-output patches. The
         /// two numbered ranges line up by offset: return 203–234 pairs with send/direct 201–232,
         /// and return 235–298 pairs with 233–296. For example, return 210 and direct 208 both
-        /// reduce to index 7. A clash clears the direct-output source and notifies subscribers.
+        /// reduce to index 7. A clash clears the clashing source and notifies subscribers.
         /// Every path returns true.
         /// </summary>
         private bool TestReturnPatch(ushort patchnumber)
@@ -70,10 +70,10 @@ namespace TalmeLin
                         // patchnumber is at least 203 in this branch, so this test always passes.
                         if (patchnumber != 0)
                         {
-                            // A send clash in the lower range clears the direct-output source, not
-                            // the send source, and notifies subscribers.
-                            DirectOutputAudio_SourceSv.Data = 0;
-                            DirectOutputAudio_SourceSv.NotifySubscriber();
+                            // A send clash in the lower range clears the send source and notifies
+                            // subscribers.
+                            InsertSendAudio_SourceSv.Data = 0;
+                            InsertSendAudio_SourceSv.NotifySubscriber();
                             return true;
                         }
                     }
@@ -266,10 +266,9 @@ namespace TalmeLin
                     {
                         if (DirectOutputAudio_SourceSv.Data != 0 && DirectOutputAudio_SourceSv.Data != 768)
                         {
-                            // In the lower range a matching direct output returns true straight
-                            // away. That skips the send check below, so a send clash is never
-                            // reported in this case.
-                            return true; // this is not a clash
+                            // In the lower range a matching direct output is a clash, as in the
+                            // upper range.
+                            return false; // this is a clash
                         }
                     }
                 }
