@@ -432,10 +432,9 @@ namespace TalmeLin
                         if (DirectOutputAudio_SourceSv.Data != StateVariableIDs.AudioType_Unassigned &&
                             DirectOutputAudio_SourceSv.Data != 768)
                         {
-                            // A lower-range collision with an in-use direct output returns true.
-                            // Every other collision in this method returns false. This method only
+                            // Every collision in this method returns false. This method only
                             // reads state and never clears a source.
-                            return true;
+                            return false;
                         }
                     }
                 }
