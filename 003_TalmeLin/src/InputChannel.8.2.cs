@@ -90,9 +90,9 @@ namespace TalmeLin
                     {
                         if (MonoChannelMode == false)
                         {
-                            // The unclamped sum is passed on here and below, not NewBusVcaGain, so
-                            // the clamp above does not reach the bus object.
-                            BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_BVCA_Left(NewVCA_BusGAIN);
+                            // The clamped NewBusVcaGain is passed on here and below, so the clamp
+                            // above reaches the bus object.
+                            BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_BVCA_Left(NewBusVcaGain);
                         }
                         else
                         {
@@ -100,22 +100,22 @@ namespace TalmeLin
                             // channel mode on a mono bus sends nothing.
                             if (ChannelMode == (byte)InputChannelModes.StereoPanChannelOddPan)  //if channelis mono and so is bus.. but odd ch old operator.
                             {
-                                BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_Balance_BVCA_Left(NewVCA_BusGAIN);
+                                BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_Balance_BVCA_Left(NewBusVcaGain);
                             }
                             else if (ChannelMode == (byte)InputChannelModes.StereoPanChannelEvenPan)
                             {
-                                BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_Balance_BVCA_Right(NewVCA_BusGAIN);
+                                BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_Stereo_Balance_BVCA_Right(NewBusVcaGain);
                             }
                         }
                     }
                     else
                     {
-                        BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_BVCA_Left(NewVCA_BusGAIN);  //mono bus stereo chaneel
+                        BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_BVCA_Left(NewBusVcaGain);  //mono bus stereo chaneel
                     }
                 }
                 else
                 {
-                    BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_BVCA_Right(NewVCA_BusGAIN);  //odd
+                    BusObjectArray[MyAudioDevice.GlobalBusVcaModeSv.Data / 2].Adjust_BVCA_Right(NewBusVcaGain);  //odd
                 }
             }
         }
