@@ -325,7 +325,7 @@ namespace TalmeLin
             // offset 2 onward.
             spoof.Data[0] = 1;
             spoof.Data[1] = (byte)ModuleID;
-            Array.Copy(SafeData, 0, spoof.Data, 2, SafeData.Length - 2);
+            Array.Copy(SafeData, 0, spoof.Data, 2, SafeData.Length);
             spoof.SpoofData();
             spoof.SendSpoof();
         }
