@@ -344,9 +344,8 @@ namespace TalmeLin
             dm.SetServer(Parent.Handle, 509, Handle);
             dm.Data[0] = 1;
             dm.Data[1] = (byte) ModuleID;
-            // Only SafeData.Length - 2 bytes are copied here; the Length < 2 guard above keeps
-            // that count from going negative.
-            Array.Copy(SafeData, 0, dm.Data, 2, SafeData.Length - 2);
+            // All SafeData.Length bytes are copied here, as in the other senders.
+            Array.Copy(SafeData, 0, dm.Data, 2, SafeData.Length);
             dm.SpoofData();
             dm.SendSpoof();
         }
