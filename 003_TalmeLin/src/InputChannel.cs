@@ -277,6 +277,12 @@ namespace TalmeLin
 			getSV(79).UnSubscribe(33, ControlSurfaceHandle, ServerId);
 			//Subscribe Nominal LCD Contrast Settings
 			getSV(80).UnSubscribe(230, ControlSurfaceHandle, ServerId);
+			//Subscribe for VSCA
+			getSV(75).UnSubscribe(6, ControlSurfaceHandle, ServerId);
+			//Subscribe to Send Assignment 
+			getSV(92).UnSubscribe(34, ControlSurfaceHandle, ServerId);
+			//Subscribe to Send Levels 
+			getSV(100).UnSubscribe(37, ControlSurfaceHandle, ServerId);
 		}
         
         /// <summary>
@@ -303,6 +309,12 @@ namespace TalmeLin
             getSV(55).UnSubscribe(9, ControlSurfaceHandle, ServerId); 
             //Subscribe to ON Status 
             getSV(77).UnSubscribe(10, ControlSurfaceHandle, ServerId); 
+            //Subscribe to Main Mix Post Fader
+            getSV(609).UnSubscribe(26, ControlSurfaceHandle, ServerId);
+            //Subscribe to Send Assignment 
+            getSV(92).UnSubscribe(34, ControlSurfaceHandle, ServerId);
+            //Subscribe to Send Levels 
+            getSV(100).UnSubscribe(37, ControlSurfaceHandle, ServerId);
         } 
          
         /// <summary>
@@ -357,6 +369,10 @@ namespace TalmeLin
 					getSV(100).UnSubscribe(37, hdl, ServerID);
 					//Subscribe to Printed Matrix Clear 
 					getSV(95).UnSubscribe(36, hdl, ServerID);
+					//Subscribe to Application Matrix Clear  
+					getSV(96).UnSubscribe(39, hdl, ServerID);
+					//Subscribe to HPF 
+					getSV(108).UnSubscribe(38, hdl, ServerID);
 
 					//Subscribe to Enable Talk Back to Mon
 					getSV(602).UnSubscribe(232, hdl, ServerID);
@@ -387,6 +403,10 @@ namespace TalmeLin
 				//Top and Bottom
 				case Message.eConnectionControlCodes.CTRL_TYPE__STD_LINEMON:
 					ProcessSingleObjectDisConnectTopAndBottom(hdl, ServerID);
+					break;
+				case Message.eConnectionControlCodes.CTRL_TYPE__40_PATCH_DEVICE:
+					//Subscribe to Module Check
+					getSV(592).UnSubscribe(2, hdl, ServerID);
 					break;
 				//Top only
 				case Message.eConnectionControlCodes.CTRL_TYPE__SURFACE_1:
