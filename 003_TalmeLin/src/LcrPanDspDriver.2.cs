@@ -51,8 +51,7 @@ namespace TalmeLin {
     byte m_MixerNumber;
     PanFpgaGainDriver RightParameter;
     /// <summary>
-    /// Table column for the current position. Pan uses 0 to 180 (centre 90); balance writes 0 to 90
-    /// into the same field, so the two scales share it.
+    /// Table column for the current position. Pan uses 0 to 180 (centre 90).
     /// </summary>
     uint PanValueCurrent = 90;
     /// <summary>
@@ -96,10 +95,10 @@ namespace TalmeLin {
       // A balance value of -45 to 45 maps to 0 to 90; for example 0 gives 45, reading
       // BalanceTable[45] for both sides.
       float position = value + 45;  // normalise so 0 == 45 == Leftm 90 == 0, 135 == 45 == RIght
-      PanValueCurrent = (uint)position;
-      float LeftGain = BalanceTable[PanValueCurrent];
+      uint BalanceIndex = (uint)position;
+      float LeftGain = BalanceTable[BalanceIndex];
       // Right reads the mirrored entry, so 90 on the left side pairs with 0 on the right.
-      float RightGain = BalanceTable[90 - PanValueCurrent];
+      float RightGain = BalanceTable[90 - BalanceIndex];
 
       uint LeftIndex;
       // If the gain has no entry, TryGetValue leaves the index at 0 and that is what gets sent.
@@ -116,8 +115,8 @@ namespace TalmeLin {
     public void LeftBalanceValueChanged(float value) {
 
       float position = value + 45;  // normalise so 0 == 45 == Leftm 90 == 0, 135 == 45 == RIght
-      PanValueCurrent = (uint)position;
-      float LeftGain = BalanceTable[PanValueCurrent];
+      uint BalanceIndex = (uint)position;
+      float LeftGain = BalanceTable[BalanceIndex];
       // Only the left side follows the control; right is held at the minimum.
       float RightGain = Min_dBs;
 
@@ -134,10 +133,10 @@ namespace TalmeLin {
 
     public void RightBalanceValueChanged(float value) {
       float position = value + 45;  // normalise so 0 == 45 == Leftm 90 == 0, 135 == 45 == RIght
-      PanValueCurrent = (uint)position;
+      uint BalanceIndex = (uint)position;
       float LeftGain = Min_dBs;
       // Only the right side follows the control; left is held at the minimum.
-      float RightGain = BalanceTable[90 - PanValueCurrent];
+      float RightGain = BalanceTable[90 - BalanceIndex];
 
       uint LeftIndex;
       BusGainMap.TryGetValue(LeftGain, out LeftIndex);   // Use the data index to update FPGA
