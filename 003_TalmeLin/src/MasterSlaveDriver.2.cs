@@ -101,7 +101,7 @@ namespace TalmeLin
     {
       get
       {
-        if (Data == 0)
+        if ((Data & 1) == 0)
           return false;
         return true;
       }
