@@ -78,7 +78,7 @@ namespace TalmeLin
 		public void SetMegaCommsA_To_optical(bool TestData) {if (TestData) MessageData |= 0x0002; else MessageData &= 0xFFFD;}
 		public void SetMegaCommsB_To_optical(bool TestData) {if (TestData) MessageData |= 0x0004; else MessageData &= 0xFFFB;}
 		public bool SetSlaveProperty {
-			get{if (Data == (byte)0)return false;else return true;}
+			get{if ((Data & 0x0001) == 0)return false;else return true;}
 			// Clears the high byte and bit 0, then ORs in the console-type code with bit 0 as the
 			// slave flag. For Sirius as slave with test mode on: 0x0008 | 0x0601 = 0x0609. For an
 			// unlisted console type the high byte stays 0.
