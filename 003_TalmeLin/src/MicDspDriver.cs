@@ -507,7 +507,7 @@ namespace TalmeLin
             if (InsertData != 0x00000000000007FF)
             {
                 InsertData &= 0xFF;
-                InsertData |= (UInt16)(InsertSendPatchDataSrcRef) & 0xFFF;
+                InsertData |= (UInt16)(InsertSendPatchDataSrcRef) & 0xFFFu;
                 InsertData |= 0x0400;
                 InsertData |= 0x0800;
 
