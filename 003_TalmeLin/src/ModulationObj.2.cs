@@ -500,10 +500,10 @@ namespace TalmeLin
 
                         //------------------Set Modulation
                         case 1:
-                            ModulationDriver.FXMOD_DSP_DEL_MOD11_Changed(fLastModulation * vModulationPhase[0]);
-                            ModulationDriver.FXMOD_DSP_DEL_MOD12_Changed(fLastModulation * vModulationPhase[1]);
-                            ModulationDriver.FXMOD_DSP_DEL_MOD21_Changed(fLastModulation * vModulationPhase[2]);
-                            ModulationDriver.FXMOD_DSP_DEL_MOD22_Changed(fLastModulation * vModulationPhase[3]);
+                            ModulationDriver.FXMOD_DSP_DEL_MOD11_Changed(fSetModulation * vModulationPhase[0]);
+                            ModulationDriver.FXMOD_DSP_DEL_MOD12_Changed(fSetModulation * vModulationPhase[1]);
+                            ModulationDriver.FXMOD_DSP_DEL_MOD21_Changed(fSetModulation * vModulationPhase[2]);
+                            ModulationDriver.FXMOD_DSP_DEL_MOD22_Changed(fSetModulation * vModulationPhase[3]);
                             AutoMute++;
                             break;
 
@@ -625,6 +625,7 @@ namespace TalmeLin
 
             fNewModulation = fParIntensity * 2.52f; //fParIntensity*126/50
             fNewSpeed1 = fParSpeed1 * (SpeedSv.Data / 100);
+            fTyp = iParRotorType;
 
             switch (iParRotorType)
             {
