@@ -402,10 +402,10 @@ namespace TalmeLin
                         return;
 
                     case 1:
-                        ModulationDriver.FXMOD_DSP_DEL_MOD11_Changed(fLastModulation * vModulationPhase[0]);
-                        ModulationDriver.FXMOD_DSP_DEL_MOD12_Changed(fLastModulation * vModulationPhase[1]);
-                        ModulationDriver.FXMOD_DSP_DEL_MOD21_Changed(fLastModulation * vModulationPhase[2]);
-                        ModulationDriver.FXMOD_DSP_DEL_MOD22_Changed(fLastModulation * vModulationPhase[3]);
+                        ModulationDriver.FXMOD_DSP_DEL_MOD11_Changed(fSetModulation * vModulationPhase[0]);
+                        ModulationDriver.FXMOD_DSP_DEL_MOD12_Changed(fSetModulation * vModulationPhase[1]);
+                        ModulationDriver.FXMOD_DSP_DEL_MOD21_Changed(fSetModulation * vModulationPhase[2]);
+                        ModulationDriver.FXMOD_DSP_DEL_MOD22_Changed(fSetModulation * vModulationPhase[3]);
                         AutoMute++;
                         return;
 
