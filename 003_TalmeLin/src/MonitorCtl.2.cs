@@ -1453,23 +1453,25 @@ namespace TalmeLin
                 SCR_RIGHTChannel.EntryPointMessage(SetMsg);
 
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_1_GAIN;
+                SetMsg.DestHandle = SCR_CntrChannel.Handle;
                 SetMsg.SourceServerID = Message.eServerIDs.NULL_SERVER_ID;
                 SCR_CntrChannel.EntryPointMessage(SetMsg);
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_2_GAIN;
-                SetMsg.DestHandle = SCR_RIGHTChannel.Handle;
+                SetMsg.DestHandle = SCR_CntrChannel.Handle;
                 SCR_CntrChannel.EntryPointMessage(SetMsg);
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.OUTPUT_PAD;
-                SetMsg.DestHandle = SCR_RIGHTChannel.Handle;
+                SetMsg.DestHandle = SCR_CntrChannel.Handle;
                 SCR_CntrChannel.EntryPointMessage(SetMsg);
 
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_1_BM_GAIN;
                 SetMsg.SourceServerID = Message.eServerIDs.NULL_SERVER_ID;
                 SCR_CntrChannel.EntryPointMessage(SetMsg);
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_2_BM_GAIN;
-                SetMsg.DestHandle = SCR_RIGHTChannel.Handle;
+                SetMsg.DestHandle = SCR_CntrChannel.Handle;
                 SCR_CntrChannel.EntryPointMessage(SetMsg);
 
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_1_BM_GAIN;
+                SetMsg.DestHandle = SCR_LFTChannel.Handle;
                 SetMsg.SourceServerID = Message.eServerIDs.NULL_SERVER_ID;
                 SCR_LFTChannel.EntryPointMessage(SetMsg);
                 SetMsg.SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSVs.MIX_CHAN_2_BM_GAIN;
