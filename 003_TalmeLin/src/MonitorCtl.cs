@@ -1365,7 +1365,7 @@ namespace TalmeLin
                 // The reverse of talk-to-buses: turning the single-bus switch on clears
                 // talk-to-buses first, before this switch's own state is pushed with the device's
                 // group block.
-                if ((Talk_To_Bus_Sv.Data == Switch_ON) && (Talk_To_Buses_Sv.Data == Switch_ON)) { Talk_To_Buses_Sv.Data = Switch_OFF; Talk_To_Buses_Sv.NotifySubscriber(); ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusStatus(Talk_To_Bus_Sv.Data, TalkToBusesGlobalGroupSv.Data); }
+                if ((Talk_To_Bus_Sv.Data == Switch_ON) && (Talk_To_Buses_Sv.Data == Switch_ON)) { Talk_To_Buses_Sv.Data = Switch_OFF; Talk_To_Buses_Sv.NotifySubscriber(); ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusesStatus(Talk_To_Buses_Sv.Data, TalkToBusesGlobalGroupSv.Data); }
 
                 ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusStatus(Talk_To_Bus_Sv.Data, ((AudioDevice)MyDeviceManager).TalkToBusesGroupSv.Data);
             }
