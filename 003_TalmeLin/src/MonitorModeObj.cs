@@ -606,12 +606,13 @@ namespace TalmeLin {
                 default:
                     break;
                 case MonitorModeCopy.BusCopyModes.NoBusCopyMode:
+                    if (Selected_Bus.Data == 255)
+                        break;
                     MultiBusCopyFromBus.Data = 1;
                     MultiBusCopyFromBus.NotifySubscriber();
                     MultiBusPaste.Data = 1;
                     MultiBusPaste.NotifySubscriber();
-                    // The destination name is one-based: bus 0 shows as 1. With no bus selected
-                    // this gives 256.
+                    // The destination name is one-based: bus 0 shows as 1.
                     MultiBusCopyDestName.Data = (ushort)(Selected_Bus.Data + 1);
                     MultiBusCopyDestName.NotifySubscriber();
                     MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromBus;
