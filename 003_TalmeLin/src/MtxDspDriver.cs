@@ -36,7 +36,7 @@ namespace TalmeLin
             BusLeftSourceParameter.ParameterID = (UInt32)BusLeftSource;
 
             BusLeftValueParameter.ModuleID = ModuleID;
-            BusLeftValueParameter.ParameterID = (UInt32)BusLeft;
+            BusLeftSourceParameter.ModuleID = ModuleID;
 
             // Ids 640–642 use the LCR matrix gain table at offsets 0–2. Any other id uses the
             // aux-to-matrix table at ModuleID − 643, e.g. 645 gives GainAddress + 2, so those ids
