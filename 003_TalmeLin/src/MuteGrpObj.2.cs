@@ -336,6 +336,7 @@ namespace TalmeLin
         {
             bool needsDeAssignment = false;
 
+            lock (syncLock)
             foreach (MuteSubscriber Subscriber in SubscriberList)    // MuteSubscriber.ChannelNo == 65535 serve the purpose of internal labels connected to a mute group
             {
                 // Mute has already been actived for that Channel, then deassign that first
@@ -366,13 +367,15 @@ namespace TalmeLin
                 else
                     ip.DeAssignMuteGrp255(MuteNumber);
 
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
             else
             {
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
@@ -522,7 +525,8 @@ namespace TalmeLin
             }
             else
             {
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
@@ -561,11 +565,11 @@ namespace TalmeLin
                 {
                     InputChannel ip = Subscriber.IpChannel;
                     ip.DeAssignMuteGrp(255);
-                    SetupMuteLedColours();
-                    // Removing and then returning at once keeps the enumeration from going on
+                    // Returning right after the removal keeps the enumeration from going on
                     // after the collection has changed.
                     SubscriberList.Remove(Subscriber); //triggers object's unsubscribe actions 
                                                    // may not happen if mute groups were assigned to a channel mutliple times.  
+                    SetupMuteLedColours();
                     return true;
                 }
             }
