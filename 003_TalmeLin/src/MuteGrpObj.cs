@@ -132,7 +132,7 @@ namespace TalmeLin
                         // state variable, so that ProcessAssignments can compare the list held
                         // before this message (AssignmentBlock) with the new one. Every other ID
                         // clears the copy.
-                        if (SvId == 1)
+                        if ((byte)SvId == 1)
                         {
                             this.AssignmentBlock = new Galritra.Objects.StateVarsBlock(((StateVarsBlock)SetDataSv).Data, false, false);
                         }
@@ -629,9 +629,9 @@ namespace TalmeLin
             {
                 if (iChannelNo == listitem.ChannelNo)
                 {
-                    listitem.IpChannel.DeAssignMuteGrp(255);
-                    this.SetupMuteLedColours();
+                    listitem.IpChannel.DeAssignMuteGrp(this.MuteNumber);
                     this.SubscriberList.Remove(listitem);
+                    this.SetupMuteLedColours();
 
                     return true;
                 }
