@@ -1182,8 +1182,8 @@ namespace TalmeLin
                     {
                         if (patchnumber != 0)
                         {
-                            DirectOutputAudio_SourceSv.Data = 0;
-                            DirectOutputAudio_SourceSv.NotifySubscriber();
+                            InsertSendAudio_SourceSv.Data = 0;
+                            InsertSendAudio_SourceSv.NotifySubscriber();
                             return true;
                         }
                     }
@@ -1275,7 +1275,7 @@ namespace TalmeLin
                         {
                             DirectOutputAudio_SourceSv.Data = 0;
                             DirectOutputAudio_SourceSv.NotifySubscriber();
-                            return false;
+                            return true;
                         }
                     }
                 }
