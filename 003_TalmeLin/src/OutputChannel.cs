@@ -3388,7 +3388,7 @@ namespace TalmeLin
             // the new entire setting, and the header is the same as in ProcessPatchingSafe.
             safespoof.Data[2] = (byte)(Convert.ToByte(recallSafe) | Convert.ToByte(PatchingSafe));
             var j = 1;
-            for (int i = 3; i < SafeDataVal.Data.Length; i++)
+            for (int i = 3; i < SafeDataVal.Data.Length + 2; i++)
             {
                 safespoof.Data[i] = Convert.ToByte(recallSafe);
                 safe[j] = Convert.ToByte(recallSafe);
