@@ -469,15 +469,15 @@ namespace TalmeLin
 
                 // The second index is the reverb time truncated toward zero, so 7.0 selects column
                 // 7 and 7.9 also selects column 7. Each table row holds 16 entries, indices 0 to
-                // 15; the caller only admits values below 16.0, but OutputDefaultValuestoDSP and
-                // ReverbPresetFunction reach here without that check.
-                ReverbTimeStringSv.Data = ReverbDelayTimeArray[index, (int)ReverbTimeSv.Data].TimeString;
+                // 15; a stored value of 16.0 or more keeps the column last sent to the driver.
+                int column = ReverbTimeSv.Data < 16.0f ? (int)ReverbTimeSv.Data : DelayTimeValue;
+                ReverbTimeStringSv.Data = ReverbDelayTimeArray[index, column].TimeString;
                 ReverbTimeStringSv.NotifySubscriber();
 
                 // The value sent to the driver is the column position within the row, not the
                 // seconds shown in TimeString; for example, row 1 column 7 sends 7 while showing
                 // "2.0".
-                DelayTimeValue = ReverbDelayTimeArray[index, (int)ReverbTimeSv.Data].TimeValue;
+                DelayTimeValue = ReverbDelayTimeArray[index, column].TimeValue;
                 // The type is sent to the driver as its eReverbTypes number, not as the table row,
                 // so Plate_bright is sent as 4 even though it reads row 1.
                 ReverbDriver.SetEffectType((Int16)ReverbType);
