@@ -284,7 +284,7 @@ namespace TalmeLin
 				// parallel foreach for speedy multicore sending of vca messages!
 				System.Threading.Tasks.Parallel.ForEach(SubscriberList, (sub) =>
 				{
-					sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
+					if (sub.IpChannel != null) sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
 				});
 			}
 			OnSwSV.NotifySubscriber();
@@ -308,9 +308,8 @@ namespace TalmeLin
 				// parallel foreach for speedy multicore sending of vca messages!
 				System.Threading.Tasks.Parallel.ForEach(SubscriberList, (sub) =>
 				{
-					// The loop dereferences IpChannel for every subscriber, so a bus subscriber
-					// whose IpChannel is not set would throw here.
-					sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sV).Data);
+					// Bus subscribers have no IpChannel and are passed over here.
+					if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sV).Data);
 				});
 			}
 		}
@@ -326,7 +325,7 @@ namespace TalmeLin
 				// parallel foreach for speedy multicore sending of vca messages!
 				System.Threading.Tasks.Parallel.ForEach(SubscriberList, (sub) =>
 				{
-					sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sV).Data);
+					if (sub.IpChannel != null) sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sV).Data);
 				});
 			}
 			sV.NotifySubscriber();
@@ -346,7 +345,7 @@ namespace TalmeLin
 				// parallel foreach for speedy multicore sending of vca messages!
 				System.Threading.Tasks.Parallel.ForEach(SubscriberList, (sub) =>
 				{
-					sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain)sV).Data);
+					if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain)sV).Data);
 				});
 			}
 			sV.NotifySubscriber();
