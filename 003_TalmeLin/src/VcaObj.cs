@@ -1149,8 +1149,8 @@ namespace TalmeLin
             }
             else
             {
-                // The single 0xff marker toggles each current member, which removes them all.
-                // Matching below then works on what is left.
+                // The single 0xff marker toggles each current input channel, which removes them
+                // all; bus members stay. Matching below then works on what is left.
                 if(AssignedChannels.Length == 1 && AssignedChannels[0] == 0xff)
                 {
                     ushort[] tempAssignments = new ushort[SubscriberList.Count];
@@ -1165,7 +1165,8 @@ namespace TalmeLin
                     }
                     for(index = 0; index < tempAssignments.Length; index++)
                     {
-                        SubscribeChannelToVca(tempAssignments[index]);
+                        if (tempAssignments[index] < MaxInputChannels)
+                            SubscribeChannelToVca(tempAssignments[index]);
                     }
                 }
                 ushort index2 = 0;
