@@ -841,7 +841,7 @@ namespace TalmeLin
                 {
                     OutputTransferStatus(transfer, "Accepting request from " + client);
 
-                    StartTransfer(transfer, new FileStream(file.FullName, FileMode.Open));
+                    StartTransfer(transfer, new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.Read));
                 }
             }
             catch (System.Exception e)
