@@ -427,6 +427,8 @@ namespace TalmeLin
             {
                 
                 case (MonitorModeCopy.BusCopyModes.NoBusCopyMode):
+                    if (Selected_Bus.Data == 255)
+                        break;
                     // no source and no destination
                     // ===================================
                     //1.1) start the bus source copy, enable paste and selected bus as destination name..
