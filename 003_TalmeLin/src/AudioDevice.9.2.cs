@@ -422,6 +422,11 @@ namespace TalmeLin
 
                     if (Selected_Bus.Data != 255)
                     {
+                        for (int index = 0; index < MaxInputChannels; index++)
+                        {
+                            MonitorModeCopyObj.AddChannelData(index, InputChannelArray[index].getFadervalue(), InputChannelArray[index].getNovalue());
+                        }
+                        MonitorModeCopyObj.processChannelList();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     }
                     else
