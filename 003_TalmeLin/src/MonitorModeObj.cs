@@ -520,14 +520,16 @@ namespace TalmeLin {
                     break;
 
                 // Pressing copy-from-main while a bus copy is pending drops the bus copy. The mode
-                // moves to WithSource only if a bus is selected, and no channel snapshot is taken
-                // on this path.
+                // moves to WithSource, with a channel snapshot, only if a bus is selected.
                 case MonitorModeCopy.BusCopyModes.CopyFromBus:
                     MultiBusPaste.Data = 255;
                     MultiBusPaste.NotifySubscriber();
                     MultiBusCopyFromBus.Data = 0;
                     MultiBusCopyFromBus.NotifySubscriber();
                     if (Selected_Bus.Data != 255) {
+                        for (int i = 0; i < MaxInputChannels; i++)
+                            MonitorModeCopyObj.AddChannelData(i, MyAudioDevice.InputChannelArray[i].getFadervalue(), MyAudioDevice.InputChannelArray[i].getNovalue());
+                        MonitorModeCopyObj.processChannelList();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     } else {
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.NoBusCopyMode;
