@@ -646,6 +646,9 @@ namespace TalmeLin {
 
 					//if bus source is selected go into copyfromMain_WithSource
 					if (Selected_Bus.Data != AudioDevice.BusNone) {
+						for (int j = 0; j < AudioDevice.MaxInputChannels; j++)
+							MonitorModeCopyObj.AddChannelData(j, MyAudioDevice.InputChannelArray[j].getFadervalue(), MyAudioDevice.InputChannelArray[j].getNovalue());
+						MonitorModeCopyObj.processChannelList();
 						MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
 
 					} else {
@@ -774,6 +777,8 @@ namespace TalmeLin {
 
 			switch (MonitorModeCopyObj.CurrentBusCopyMode) {
 				case MonitorModeCopy.BusCopyModes.NoBusCopyMode:
+					if (Selected_Bus.Data == AudioDevice.BusNone)
+						break;
 					//bring the button back into copy source from main mode
 					MultiBusCopyFromBus.Data = 1;
 					MultiBusCopyFromBus.NotifySubscriber();
