@@ -331,6 +331,7 @@ namespace TalmeLin
                 string pathGalritraActualSettings = @"C:\Galritra";
                 System.IO.DirectoryInfo dirInfoActualSettings = new DirectoryInfo(pathGalritraActualSettings);
 
+                if (dirInfoActualSettings.Exists)
                 foreach (System.IO.FileInfo file in dirInfoActualSettings.GetFiles())
                 {
                     if (!file.Name.Contains("FaderCal"))
@@ -339,6 +340,7 @@ namespace TalmeLin
                     }
                 }
 
+                if (dirInfoActualSettings.Exists)
                 foreach (System.IO.DirectoryInfo subDirectory in dirInfoActualSettings.GetDirectories())
                 {
                     subDirectory.Delete(true);
