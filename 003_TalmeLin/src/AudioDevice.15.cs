@@ -563,9 +563,8 @@ namespace TalmeLin
 			}
 			else
 			{
-				// Removing an output select does not call UpdateSelectStatus for that channel,
-				// unlike the input path.
 				stateVarsSwitch.Data = 0;
+				outputChannel.UpdateSelectStatus(0, (BaseObject.SelectModes)this.OpCopySelectMode.Data);
 				this.OutputSelectCount -= 1;
 				if (this.OutputSelectCount == 0)
 				{
