@@ -46,7 +46,7 @@ namespace TalmeLin
             new OutputSelectStateMachine(OutputSelectStates.TwoPressedAndHeld_State, OutputSelectClearAllSelect),
             new OutputSelectStateMachine(OutputSelectStates.TwoPressedAndHeld_State, OutputSelectClearAllSelect),
             new OutputSelectStateMachine(OutputSelectStates.TwoPressedAndHeld_State, OutputSelectClearAllSelect),
-            new OutputSelectStateMachine(OutputSelectStates.OnePressedAndHeld_State, OutputSelectClearAllSelect),
+            new OutputSelectStateMachine(OutputSelectStates.OnePressedAndHeld_State, OutputSelectNoFunction),
             new OutputSelectStateMachine(OutputSelectStates.No_Active_Selects_State, OutputSelectClearAllSelect)
             },
            {new OutputSelectStateMachine(OutputSelectStates.OneHeldMoreAdded_State, OutputSelectNoFunction),
@@ -319,14 +319,17 @@ namespace TalmeLin
             int secondChannelNameIndex = theInputChannelNameList.IndexOf(BaseObject.SystemInputChannelNames[InputSecondSelectPressedID]);
             // When a name is not in the screen list, the name of the channel numbered one lower is
             // looked up instead.
-            if (firstChannelNameIndex < 0) //Not found
+            if (firstChannelNameIndex < 0 && InputFirstSelectPressedID > 0) //Not found
             {
                 firstChannelNameIndex = theInputChannelNameList.IndexOf(BaseObject.SystemInputChannelNames[InputFirstSelectPressedID-1]);
             }
-            if (secondChannelNameIndex < 0) //Not found
+            if (secondChannelNameIndex < 0 && InputSecondSelectPressedID > 0) //Not found
             {
                 secondChannelNameIndex = theInputChannelNameList.IndexOf(BaseObject.SystemInputChannelNames[InputSecondSelectPressedID - 1]);
             }
+            // An end with no visible channel before it starts at the first screen position.
+            firstChannelNameIndex = Math.Max(firstChannelNameIndex, 0);
+            secondChannelNameIndex = Math.Max(secondChannelNameIndex, 0);
 
             // The endpoints are swapped so the loop always runs from the lower screen position
             // upward.
@@ -609,14 +612,13 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// Keeps only ChannelNo selected among outputs and sets the count to 1. Only the first
-        /// MaxOutputChannels are visited, so mix channel selects are left as they are.
+        /// Keeps only ChannelNo selected among output and mix channels and sets the count to 1.
         /// </summary>
         private void OutputSelectClearLatchAllSelect(AudioDevice.OutputSelectStates nextState, uint ChannelNo,
             int SwitchState)
         {
             OutputFirstSelectPressedID = ChannelNo;
-            for (int i = 0; i < BaseObject.MaxOutputChannels; i++)
+            for (int i = 0; i < BaseObject.MaxOutputChannels + BaseObject.MaxMixChannels; i++)
             {
                 BaseObject theChannelObject;
                 ObjectNameMap.TryGetValue(
@@ -629,9 +631,9 @@ namespace TalmeLin
                     StateVarsSwitch theSelectSw =
                         (StateVarsSwitch) ((OutputChannel) theChannelObject).getSV(420);
 
-                    // The other outputs take OutputOffSelectColour here rather than 0, with no
-                    // UpdateSelectStatus call.
+                    // The other outputs take OutputOffSelectColour here rather than 0.
                     theSelectSw.Data = OutputOffSelectColour;
+                    ((OutputChannel) theChannelObject).UpdateSelectStatus(0, BaseObject.SelectModes.Crossed_Select);
                     theSelectSw.NotifySubscriber();
                 }
             }
