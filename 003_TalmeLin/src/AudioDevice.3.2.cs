@@ -780,8 +780,7 @@ namespace TalmeLin
 
             // The count is set to one to stand for the latched channel.
             OutputSoloCount = 1;
-            // This clears the input range flag, not the output one.
-            InputJoinToDotsMode = false;
+            OutputJoinToDotsMode = false;
 
             OutputSoloStateMachine.MoveToNextState();
         }
