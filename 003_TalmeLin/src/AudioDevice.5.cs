@@ -680,11 +680,12 @@ namespace TalmeLin
                             ObjectNameMap.TryGetValue(BaseObject.getSystemOutputChannelNames((ushort)i), out outputChannel);
                             outputChannelObject = (OutputChannel)outputChannel;
                             outputSoloSv = (StateVarsSwitch)((OutputChannel)outputChannel).getSV(415);
-                            // Unlike the input path, OutputFirstPressedID is not updated from the
-                            // channel that remains.
+                            // The channel that remains becomes OutputFirstPressedID, as on the
+                            // input path.
                             if (outputSoloSv.Data == (byte)StateVariableIDs.OutputJustMeSoloColours.FirstPress)
                             {
                                 outputChannelObject.UpdateSoloStatus(1, SoloModes.Monitor_With_Mute, true);
+                                OutputFirstPressedID = (uint)i;
                             }
                         }
                     }
