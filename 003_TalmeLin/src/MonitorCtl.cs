@@ -1443,22 +1443,24 @@ namespace TalmeLin
                     ocR.EntryPointMessage(msg);
 
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_ON;
+                    msg.DestHandle = ocC.Handle;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_ON_CHANNEL_SOURCE_GAIN_RIGHT;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_LEFT;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_RIGHT;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
 
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_LEFT;
+                    msg.DestHandle = oc.Handle;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     oc.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_RIGHT;
