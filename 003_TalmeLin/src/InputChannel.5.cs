@@ -231,7 +231,7 @@ namespace TalmeLin
                             SvParamID = pulseMsg.SvParamID;
 
                             //PeqId
-                            if (SvParamID >= 49 && SvParamID <= 59)
+                            if (SvParamID >= 49 && SvParamID <= 61)
                             {
                                 //Set the new message value to the saveId message
                                 SvParamID = (ushort)MicInputSection.PreprocessSvIds((StateVariablesIds.StateVariableIDs.InputChannelSvIds)SvParamID);
@@ -732,15 +732,14 @@ namespace TalmeLin
                 }
             } // for
 
-            // Only when neither hard mute nor any group mute applies does the fader take the
-            // ChannelOnSv state. Otherwise this method changes nothing except the open-status
-            // test.
-            if ((HardMuteActive == false) && (bMesg == false))
+            // Without hard mute the fader takes the ChannelOnSv state, or is muted with colour
+            // 17 while any group mute applies.
+            if (HardMuteActive == false)
             {
-                FaderDriver.MuteValueChanged(ChannelOnSv.Data);
+                FaderDriver.MuteValueChanged(bMesg ? 0 : ChannelOnSv.Data);
 
                 // 0010 0000 = Pass Status LED bits
-                OnOffStatusColourSv.Data = (byte)32;
+                OnOffStatusColourSv.Data = (byte)(bMesg ? 17 : 32);
 
                 OnOffStatusColourSv.NotifySubscriber();
 
