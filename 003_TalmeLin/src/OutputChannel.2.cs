@@ -2750,11 +2750,11 @@ namespace TalmeLin
             safeBlockSpoof.SetServer(Parent.Handle, (ushort)OutputChannelSvIds.SafeDataSv, Handle);
             safeBlockSpoof.Data[0] = 0;
             safeBlockSpoof.Data[1] = (byte)(ModuleID - 640);
-            // The spoof repeats byte 0 at offset 2. The loop then fills offsets 3 onward up to the
-            // length of the safe data, mirroring the same values into bytes 1 and up of original.
+            // The spoof repeats byte 0 at offset 2. The loop then fills offsets 3 onward to the
+            // end of the safe data, mirroring the same values into bytes 1 and up of original.
             safeBlockSpoof.Data[2] = (byte)(Convert.ToByte(recallSafe) | Convert.ToByte(PatchingSafe));
             int index = 1;
-            for (int i = 3; i < SafeDataVal.Data.Length; i++)
+            for (int i = 3; i < SafeDataVal.Data.Length + 2; i++)
             {
                 safeBlockSpoof.Data[i] = Convert.ToByte(recallSafe);
                 original[index] = Convert.ToByte(recallSafe);
