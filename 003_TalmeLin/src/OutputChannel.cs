@@ -1716,10 +1716,7 @@ namespace TalmeLin
                     {
                         DirectOutputAudio_SourceSv.Data = 0;
                         DirectOutputAudio_SourceSv.NotifySubscriber();
-                        // In the DDI range a match returns false, so ProcessDirectOut_PatchChange
-                        // does not apply the new patch, although the source has already been
-                        // reset. In the RTE range a match returns true and the patch goes ahead.
-                        return false;
+                        return true;
                     }
                 }
             }
@@ -2175,7 +2172,7 @@ namespace TalmeLin
         public void ProcessDirectOut_PatchChange(ushort SvID, bool FromAutoMationFlag = false)
         {
             // This follows the same claim-and-release order as the insert send. The validity test
-            // can refuse the patch when the return uses the same DDI socket.
+            // clears the direct source when the return uses the same socket.
             if (TestForValidPatch(PatchType.DirectPatch, SavedPatchsV.Data))
             {
                 ushort NewPatchNumber = SavedPatchsV.Data;
