@@ -181,10 +181,7 @@ namespace TalmeLin
                         {
                             DirectOutputAudio_SourceSv.Data = 0;
                             DirectOutputAudio_SourceSv.NotifySubscriber();
-                            // In the upper range a clash returns false after clearing the source,
-                            // so the caller rejects the patch. In the lower range the same clash
-                            // returns true.
-                            return false;
+                            return true;
                         }
                     }
                 }
