@@ -233,8 +233,8 @@ namespace TalmeLin
             // The return ranges pair with the send and direct ranges by offset: return 203+k
             // collides with 201+k, and return 235+k with 233+k. For example, a return on 210 has
             // offset 7 and collides with a send or direct output on 208. Every path of this method
-            // returns true, so its only effect is clearing the direct output source when a
-            // collision is found.
+            // returns true, so its only effect is clearing the colliding source when a collision
+            // is found.
             if (patchnumber >= 203 && patchnumber <= 234)
             {
                 //
@@ -244,13 +244,12 @@ namespace TalmeLin
                 {
                     patchoffset = (ushort)(patchnumber - 203);
                     {                                                                                   // if the sends patch 
-                        // A matching insert send clears the direct output source here, not the
-                        // insert send source. The patchnumber != 0 test always holds inside
-                        // 203..234.
+                        // A matching insert send clears the insert send source. The patchnumber != 0
+                        // test always holds inside 203..234.
                         if ((InsertSendAudio_PatchSv.Data - 201) == patchoffset && (patchnumber != 0))  // and the return assigned patch match and are on head amp of object
                         {                                                                               // and the patch is valid.
-                            DirectOutputAudio_SourceSv.Data = StateVariableIDs.AudioType_Unassigned;
-                            DirectOutputAudio_SourceSv.NotifySubscriber();
+                            InsertSendAudio_SourceSv.Data = StateVariableIDs.AudioType_Unassigned;
+                            InsertSendAudio_SourceSv.NotifySubscriber();
                             return true;
                         }
                     }
@@ -356,10 +355,7 @@ namespace TalmeLin
                         {
                             DirectOutputAudio_SourceSv.Data = StateVariableIDs.AudioType_Unassigned;
                             DirectOutputAudio_SourceSv.NotifySubscriber();
-                            // Only this collision path returns false. The caller gets false even
-                            // though the direct output source has already been cleared and
-                            // notified. The matching lower-range path returns true.
-                            return false;
+                            return true;
                         }
                     }
                 }
