@@ -733,7 +733,10 @@ namespace TalmeLin
             {
                 InputChannel IpChannel = ((AudioDevice)MyDeviceManager).findIpChannelObj(iChannelNo);
                 SubscribeToDG.IpChannel = IpChannel;
-                SubscriberList.AddLast(SubscribeToDG);
+                lock (syncLock)
+                {
+                    SubscriberList.AddLast(SubscribeToDG);
+                }
 
                 IpChannel.AssignDGTo(DelayGroupNumber, NameSv.Data, DelayTimeSV.Data, 0, IsFromAutomation);
             }
