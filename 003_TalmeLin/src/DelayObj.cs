@@ -411,11 +411,10 @@ namespace TalmeLin
                 vDelayValue[i] = aDelayData.Delay;
                 vDelayGain[i] = CalcGain(aDelayData.Gain, 0);
 
-                // The preset's Pan0 picks, for all taps, which side gets the pan law; the other
-                // side is held at 1.0. Right: sin(pi/4 + pi/4 * pan / 100) * sqrt 2. Pan 0 gives
-                // 1.0, pan 100 about 1.414, and pan -100 gives 0, which is raised to the 0.001
-                // floor. The left branch mirrors this with cos.
-                if (pFxDelayPreset.Pan0 < 0.0)
+                // The tap's own pan picks which side gets the pan law; the other side is held at
+                // 1.0. Right: sin(pi/4 + pi/4 * pan / 100) * sqrt 2. Pan 0 gives 1.0 and pan -100
+                // gives 0, which is raised to the 0.001 floor. The left branch mirrors this with cos.
+                if (aDelayData.Pan < 0.0)
                 {
                     vDelayPanRight[i] = (float)(Math.Sin(Math.PI / 4.0 + Math.PI / 4.0 * aDelayData.Pan / 100.0) * Sqrt2);
                     if (vDelayPanRight[i] < 0.001)
