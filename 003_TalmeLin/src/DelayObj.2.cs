@@ -456,17 +456,17 @@ namespace TalmeLin
 
         /// <summary>
         /// Moves one tap to its new length, one step per call, so the change is heard without a
-        /// jump. Step 0 mutes the tap's output gains, step 1 writes the new length, and step 2
-        /// stores the length and restores the gains. Calculate runs one step at most every 30 ms,
-        /// so each changed tap takes about 90 ms.
+        /// jump. Step 0 mutes the tap's output gains, step 1 writes and stores the new length, and
+        /// step 2 restores the gains through UpdateDelayGain. Calculate runs one step at most every
+        /// 30 ms, so each changed tap takes about 90 ms.
         /// </summary>
         private void UpdateDelay()
         {
             boUpdateDelay = false;
 
-            // A tap whose length is already current is skipped. The scan then moves on to the next
-            // tap, or restarts from tap 0 if new lengths arrived meanwhile.
-            if (vDelay[iSelectedDelay] == vDelayNew[iSelectedDelay])   // Ignore update it's the same
+            // A tap between updates whose length is already current is skipped. The scan then moves
+            // on to the next tap, or restarts from tap 0 if new lengths arrived meanwhile.
+            if (iUpdateState == 0 && vDelay[iSelectedDelay] == vDelayNew[iSelectedDelay])   // Ignore update it's the same
             {
                 iUpdateState = 0;
 
@@ -500,7 +500,7 @@ namespace TalmeLin
                 {
                     case 0:
                         // Multiplying by zero mutes the tap's output sums before its length
-                        // changes. Step 2 restores them from the gains the driver holds.
+                        // changes. Step 2 restores them through UpdateDelayGain.
                         float fOutputGain = 0.0f;
 
                         if (iSelectedDelay == 0)
@@ -512,8 +512,8 @@ namespace TalmeLin
                         }
                         else
                         {
-                            DelayDriver.LP_Left_Gain_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1) * fOutputGain, iSelectedDelay + 1, true);
-                            DelayDriver.LP_Right_Gain_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1) * fOutputGain, iSelectedDelay + 1, true);
+                            DelayDriver.LP_Left_Gain_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay) * fOutputGain, iSelectedDelay, true);
+                            DelayDriver.LP_Right_Gain_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay) * fOutputGain, iSelectedDelay, true);
                         }
                         iUpdateState++;
                         boUpdateDelay = true;
@@ -541,46 +541,16 @@ namespace TalmeLin
                                 DelayDriver.T0_Len_Changed(vDelayNew[iSelectedDelay]);
                                 break;
                         }
+                        vDelay[iSelectedDelay] = vDelayNew[iSelectedDelay];
 
                         iUpdateState++;
                         boUpdateDelay = true;
                         break;
 
                     case 2:
-                        // The tap counts as current only after its gains are restored. A restart
-                        // in the middle of steps 0 to 2 therefore still finishes the sequence for
-                        // this tap.
-                        vDelay[iSelectedDelay] = vDelayNew[iSelectedDelay];
-
-                        switch (iSelectedDelay)
-                        {
-                            case 0:
-                                DelayDriver.L1_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay));
-                                DelayDriver.R1_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay));
-                                DelayDriver.L2_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R2_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                            case 1:
-                                DelayDriver.L3_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R3_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                            case 2:
-                                DelayDriver.L4_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R4_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                            case 3:
-                                DelayDriver.L5_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R5_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                            case 4:
-                                DelayDriver.L6_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R6_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                            default:
-                                DelayDriver.L3_Gain_Sum_Changed(DelayDriver.get_LP_Left_Gain(iSelectedDelay + 1));
-                                DelayDriver.R3_Gain_Sum_Changed(DelayDriver.get_LP_Right_Gain(iSelectedDelay + 1));
-                                break;
-                        }
+                        // The length was stored in step 1 as written, so a tempo change during
+                        // steps 1 and 2 leaves the tap to be written again.
+                        UpdateDelayGain(iSelectedDelay);
 
                         iUpdateState = 0;
 
