@@ -369,16 +369,19 @@ namespace TalmeLin
         {
             bool itemFound = false;
             // search subscription list so that we do not add duplicate subscriptions
-            foreach (MuteSubscriber listitem in this.SubscriberList)
+            lock (this.syncLock)
             {
-                // The break must follow Remove directly, because continuing a foreach over a
-                // LinkedList after changing it throws InvalidOperationException.
-                if (iChannelNo == listitem.ChannelNo)
+                foreach (MuteSubscriber listitem in this.SubscriberList)
                 {
-                    this.SubscriberList.Remove(listitem);
-                    itemFound = true;
+                    // The break must follow Remove directly, because continuing a foreach over a
+                    // LinkedList after changing it throws InvalidOperationException.
+                    if (iChannelNo == listitem.ChannelNo)
+                    {
+                        this.SubscriberList.Remove(listitem);
+                        itemFound = true;
 
-                    break;
+                        break;
+                    }
                 }
             }
 
@@ -402,14 +405,20 @@ namespace TalmeLin
                 {
                     IpChannelObj.DeAssignMuteGrp255(this.MuteNumber);
                 }
-                this.SubscriberList.AddLast(mutesubscriber);
+                lock (this.syncLock)
+                {
+                    this.SubscriberList.AddLast(mutesubscriber);
+                }
 
                 IpChannelObj.AssignMuteTo(this.OnSwSV.Data, this.MuteNumber, this.NameSv.Data);
             }
             else
             {
                 // add item to subscription list
-                this.SubscriberList.AddLast(mutesubscriber);
+                lock (this.syncLock)
+                {
+                    this.SubscriberList.AddLast(mutesubscriber);
+                }
                 IpChannelObj.AssignMuteTo(this.OnSwSV.Data, this.MuteNumber, this.NameSv.Data);
             }
 
@@ -595,7 +604,10 @@ namespace TalmeLin
             else
             {
                 // add item to subscription list
-                this.SubscriberList.AddLast(mutesubscriber);
+                lock (this.syncLock)
+                {
+                    this.SubscriberList.AddLast(mutesubscriber);
+                }
                 IpChannelObj.AssignMuteTo(this.OnSwSV.Data, this.MuteNumber, this.NameSv.Data);
             }
             byte[] AssignedChannels = new byte[this.SubscriberList.Count];
