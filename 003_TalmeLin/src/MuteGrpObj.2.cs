@@ -553,9 +553,8 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// ChannelNo is matched against the argument; the channel is always deassigned with the
-        /// value 255, not with this group's MuteNumber. The method returns true when a subscriber
-        /// matched and false otherwise.
+        /// ChannelNo is matched against the argument; the channel is deassigned from this group's
+        /// MuteNumber. The method returns true when a subscriber matched and false otherwise.
         /// </summary>
         public bool UnSubscribeChannelFromMuteGrp(ushort iChannelNo)
         {
@@ -564,7 +563,7 @@ namespace TalmeLin
                 if (iChannelNo == (Subscriber).ChannelNo)
                 {
                     InputChannel ip = Subscriber.IpChannel;
-                    ip.DeAssignMuteGrp(255);
+                    ip.DeAssignMuteGrp(MuteNumber);
                     // Returning right after the removal keeps the enumeration from going on
                     // after the collection has changed.
                     SubscriberList.Remove(Subscriber); //triggers object's unsubscribe actions 
