@@ -305,7 +305,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
                         });
             }
 
@@ -329,7 +329,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sv).Data);
                         });
             }
         }
@@ -345,7 +345,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sv).Data);
                         });
             }
             sv.NotifySubscriber();
@@ -365,7 +365,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain) sv).Data);
                         });
             }
             sv.NotifySubscriber();
