@@ -1204,9 +1204,9 @@ namespace TalmeLin
 			}
 			else
 			{
-				// The lone-255 marker clears everything. Each current channel is subscribed again,
-				// which toggles it off. The channels are copied first because each call changes
-				// SubscriberList.
+				// The lone-255 marker clears every input channel. Each one is subscribed again,
+				// which toggles it off; bus members are left. The channels are copied first
+				// because each call changes SubscriberList.
 				if ((AssignedChannels.Length == 1) && (AssignedChannels[0] == 255))
 				{
 					ushort[] currentAssignedChannels = new UInt16[SubscriberList.Count];
@@ -1222,7 +1222,8 @@ namespace TalmeLin
 					storedindex = 0;
 					for (; storedindex < currentAssignedChannels.Length; storedindex++)
 					{
-						SubscribeChannelToVca(currentAssignedChannels[storedindex]);
+						if (currentAssignedChannels[storedindex] < MaxInputChannels)
+							SubscribeChannelToVca(currentAssignedChannels[storedindex]);
 					}
 				}
 
