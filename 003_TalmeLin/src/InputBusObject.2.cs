@@ -537,6 +537,7 @@ namespace TalmeLin
                         if (((StateVarsSwitch)LeftOnSv).Data == (byte)StateVariableIDs.InputChannelOnStates.ChannelActive)
                         {
                             BusDriver.leftOnChanged(((StateVarsSwitch)LeftOnSv).Data, BusVCA_Offset_Left);
+                            BusDriver.RightOnChanged(((StateVarsSwitch)LeftOnSv).Data, BusVCA_Offset_Right);
                             SvMap.TryGetValue((StateVariableIDs.InputChannelSvIds)(ushort)(SvID - 1), out BusPanSV);
                             BusDriver.PanValueChanged(((StateVarsDegree)BusPanSV).Data, ((StateVarsGain)LeftGainsV).Data, 0);
                         }
