@@ -607,11 +607,10 @@ namespace TalmeLin
 
                                     Inp.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.InputPan1, out NewSv);
 
-                                    // PTG false here, so BusPanToGroupsValue's default case
-                                    // centres the pan at 0 rather than using the channel pan it
-                                    // was given.
+                                    // PTG true, so BusPanToGroupsValue's default case follows
+                                    // the channel pan it is given.
                                     this.BusPanToGroupsValue((ushort)(StateVariableIDs.InputChannelSvIds.BUSn_XX + BusOffset),
-                                        (NewSv as StateVarsDegree).Data, DspDriver.Zero_dBs, false, false);
+                                        (NewSv as StateVarsDegree).Data, DspDriver.Zero_dBs, false, true);
                                 }
                                 else
                                 {
