@@ -265,8 +265,7 @@ namespace TalmeLin
                         ActiveInput_DelayGroupValue.NotifySubscriber();
                     }
                     ActiveInput_DelayGroup.Data = (byte)InputA_DelayGroupSV.Data;
-                    // On the A path the status bits are rebuilt from the group number. The B path
-                    // updates the delay switch flag instead.
+                    // The status bits are rebuilt from the group number.
                     UpdatesInputStaustFlags(InputA_DelayGroupSV.Data,
                                             (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_DelayGroup);
                     ActiveInput_DelayGroup.NotifySubscriber();
@@ -283,6 +282,8 @@ namespace TalmeLin
                         ActiveInput_DelayValueSV.Data = (float)Input_DelayGroupTimeValue;
                     }
                     ActiveInput_DelayGroup.Data = (byte)InputB_DelayGroupSV.Data;
+                    UpdatesInputStaustFlags(InputB_DelayGroupSV.Data,
+                                            (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_DelayGroup);
                     UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data,
                                            (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_DelaySw);
                     ActiveInput_DelayGroup.NotifySubscriber();
@@ -1348,18 +1349,17 @@ namespace TalmeLin
             }
         }
         /// <summary>
-        /// The mirror and the flags always follow A's phase, but the driver is only told when A is
-        /// selected.
+        /// The mirror, the flags and the driver follow A's phase only when A is selected.
         /// </summary>
         private void ProcessInputA_PhaseSw(UInt16 SvID, bool FromAutoMationFlag = false)
         {
-            ActiveInput_PhaseSwSv.Data = InputA_PhaseSwSv.Data;
             InputA_PhaseSwSv.NotifySubscriber();
-            ActiveInput_PhaseSwSv.NotifySubscriber();
-            UpdatesInputStaustFlags(ActiveInput_PhaseSwSv.Data,
-                                    (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_PhaseSw);
             if (Select_A_B_sv.Data == 0)
             {
+                ActiveInput_PhaseSwSv.Data = InputA_PhaseSwSv.Data;
+                ActiveInput_PhaseSwSv.NotifySubscriber();
+                UpdatesInputStaustFlags(ActiveInput_PhaseSwSv.Data,
+                                        (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_PhaseSw);
                 InputMicDriver.PhaseValueChanged(ActiveInput_PhaseSwSv.Data);
             }
 
@@ -1432,13 +1432,13 @@ namespace TalmeLin
 
         private void ProcessInputA_DelaySw(UInt16 SvID, bool FromAutoMationFlag = false)
         {
-            ActiveInput_DelaySwSV.Data = InputA_DelaySwSV.Data;
             InputA_DelaySwSV.NotifySubscriber();
-            ActiveInput_DelaySwSV.NotifySubscriber();
-            UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data,
-                                    (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_DelaySw);
             if (Select_A_B_sv.Data == 0)
             {
+                ActiveInput_DelaySwSV.Data = InputA_DelaySwSV.Data;
+                ActiveInput_DelaySwSV.NotifySubscriber();
+                UpdatesInputStaustFlags(ActiveInput_DelaySwSV.Data,
+                                        (StateVariableIDs.InputChannelSvIds)InputChannelSvIds.ActiveInput_DelaySw);
                 InputMicDriver.DelaySwValueChanged(ActiveInput_DelaySwSV.Data);
             }
         }
