@@ -316,6 +316,22 @@ namespace Tests
             Assert.Empty(Sent());
         }
 
+        [Fact]
+        public void A_switched_out_compressor_is_pushed_without_its_make_up_gain()
+        {
+            // The compressor starts switched out (SV 72); SV 79 is its make-up gain. The push is
+            // InputChannel's, made here on the output's section (Dynamics is internal).
+            OutputChannel output = Output();
+            output.EntryPointMessage(new DataMsg { SvParamID = 79, DataFloat = 6f });
+            Sent();
+
+            object dynamics = Part<object>(output, "DynamicsSection");
+            dynamics.GetType().GetMethod("OutputDefaultValuestoDSP").Invoke(dynamics, null);
+
+            int makeUp = (int)(DspDriver.getDspOutputChannelMappings(3) << 16) | 55;
+            Assert.Contains("DSPInterface SetPar " + makeUp + " 0", Sent());
+        }
+
         [Theory]
         [InlineData(0, 0x0465)]   // no patch: Unasigned_IP
         [InlineData(130, 0x0401)] // local input 2
