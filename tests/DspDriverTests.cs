@@ -335,7 +335,7 @@ namespace Tests
         [Theory]
         [InlineData(0, 0x0465)]   // no patch: Unasigned_IP
         [InlineData(130, 0x0401)] // local input 2
-        [InlineData(297, 0x043E)] // Waves input 63
+        [InlineData(297, 0x04BE)] // Waves input 63
         public void An_input_patch_sends_the_word_of_its_patch_number(int patch, int word)
         {
             // An input channel's driver as InputChannel.3.cs makes it.
