@@ -779,7 +779,7 @@ namespace TalmeLin
             }
             else
             {
-                if ((BusNumber < 8) & ((ushort)this.BusLeftValueParameter.ModuleID < 32) & (Galritra.Objects.BaseObject.MaxOutputChannels == 56))
+                if ((BusNumber < 8) & ((ushort)this.BusRightValueParameter.ModuleID < 32) & (Galritra.Objects.BaseObject.MaxOutputChannels == 56))
                 {
                     this.BusRightValueParameter.FpgaMixerBlockNo = DspDriver.getDspMatrixGaindata(BusNumber).m_MixerBlock;
                     this.BusRightValueParameter.FpgaMixerNumber = DspDriver.getDspMatrixGaindata(BusNumber).m_MixerNumber;
