@@ -86,6 +86,8 @@ namespace TalmeLin
             BusRightValueParameter.FpgaMixerBlockNo = CurrentBusGainMap.m_MixerBlock;
             BusRightValueParameter.FpgaMixerNumber = CurrentBusGainMap.m_MixerNumber;
             BusRightValueParameter.FpgaGainAddr = (ushort)(CurrentBusGainMap.GainAddress + BusRightValueParameter.ModuleID);
+            BusRightSourceParameter.FpgaMixerBlockNo = CurrentBusGainMap.m_MixerBlock;
+            BusRightSourceParameter.FpgaMixerNumber = CurrentBusGainMap.m_MixerNumber;
         }
  
         public void CurrentFaderChanged(float gain)
