@@ -76,9 +76,9 @@ namespace TalmeLin {
         FaderParameter.RealValue = DspDriver.Min_DSP_dBs;
         ChannelOpen = 1;
       }
-      // Always sends, and savedValue is left as it was, so a later fader move may resend a value
-      // the mute change already sent.
+      // Always sends, and records the sent level in savedValue.
       FaderParameter.UpdateSmDsp();
+      savedValue = FaderParameter.RealValue;
     }
 
     public void SetModuleID(uint id) {
