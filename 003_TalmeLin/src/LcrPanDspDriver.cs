@@ -128,17 +128,16 @@ namespace TalmeLin
         /// <summary>
         /// Value must be -45 to 45. It is shifted to 0 to 90 and truncated, and the right side
         /// reads the mirrored entry. For example, -45 gives left entry 0 and right entry 90, and 0
-        /// gives 45 for both. Outside that range the table index is out of bounds. This stores
-        /// PanValueCurrent on the 0 to 90 scale, while the width and routing methods read it as an
-        /// LcrTable column.
+        /// gives 45 for both. Outside that range the table index is out of bounds. PanValueCurrent,
+        /// the LcrTable column of the width and routing methods, is left alone.
         /// </summary>
         public void BalanceValueChanged(float value)
         {
             float PanValue = value + 45F;
-            PanValueCurrent = (uint)PanValue;
+            uint BalanceIndex = (uint)PanValue;
 
-            float LeftPan = DspDriver.BalanceTable[PanValueCurrent];
-            float RightPan = DspDriver.BalanceTable[90 - PanValueCurrent];
+            float LeftPan = DspDriver.BalanceTable[BalanceIndex];
+            float RightPan = DspDriver.BalanceTable[90 - BalanceIndex];
 
             BusGainMap.TryGetValue(LeftPan, out uint LeftIndex);
             BusGainMap.TryGetValue(RightPan, out uint RightIndex);
@@ -157,9 +156,9 @@ namespace TalmeLin
         public void LeftBalanceValueChanged(float value)
         {
             float PanValue = value + 45F;
-            PanValueCurrent = (uint)PanValue;
+            uint BalanceIndex = (uint)PanValue;
 
-            float LeftPan = DspDriver.BalanceTable[PanValueCurrent];
+            float LeftPan = DspDriver.BalanceTable[BalanceIndex];
             float RightPan = DspDriver.Min_dBs;
 
             BusGainMap.TryGetValue(LeftPan, out uint LeftIndex);
@@ -179,10 +178,10 @@ namespace TalmeLin
         public void RightBalanceValueChanged(float value)
         {
             float PanValue = value + 45F;
-            PanValueCurrent = (uint)PanValue;
+            uint BalanceIndex = (uint)PanValue;
 
             float LeftPan = DspDriver.Min_dBs;
-            float RightPan = DspDriver.BalanceTable[90 - PanValueCurrent];
+            float RightPan = DspDriver.BalanceTable[90 - BalanceIndex];
 
             BusGainMap.TryGetValue(LeftPan, out uint LeftIndex);
             BusGainMap.TryGetValue(RightPan, out uint RightIndex);
