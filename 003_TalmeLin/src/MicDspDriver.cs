@@ -245,7 +245,7 @@ namespace TalmeLin
             delayin = value;
             if (delayin == 1)
             {
-                delayParameter.RealValue = delayValueCurrent;
+                delayParameter.RealValue = Math.Max(0f, delayValueCurrent + delayOffsetCurrent);
             }
             else
             {
