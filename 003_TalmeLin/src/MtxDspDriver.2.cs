@@ -122,7 +122,7 @@ namespace TalmeLin
             BusLeftValueParameter.ParameterID = (uint)BusLeft;
             BusLeftSourceParameter.ParameterID = (uint)BusLeftSource;
             BusLeftValueParameter.ModuleID = ModuleID;
-            BusLeftValueParameter.ParameterID = (uint)BusLeft;
+            BusLeftSourceParameter.ModuleID = ModuleID;
 
             if (ModuleID == 640 || ModuleID == 641 ||
                 ModuleID == 642)
