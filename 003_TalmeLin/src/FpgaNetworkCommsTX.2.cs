@@ -19,6 +19,7 @@ namespace TalmeLin
         public int TxSequenceNo = 1;
 
         bool NetworkActive = false;
+        readonly object TxLock = new object();
         
         public NetworkStream TxStream;
 
@@ -42,13 +43,17 @@ namespace TalmeLin
                     {
                         if (TxClientSocket.Connected == false)
                         {
-                            TxStream.Close();
-                            TxStream = null;
-                            NetworkActive = false;
-                            Logger.Write("FPGA Stream Gone alway", "General");
-                            TxClientSocket.Close();
-                            TxClientSocket.Dispose();
-                            TxClientSocket = new TcpClient();
+                            lock (TxLock)
+                            {
+                                if (TxStream != null)
+                                    TxStream.Close();
+                                TxStream = null;
+                                NetworkActive = false;
+                                Logger.Write("FPGA Stream Gone alway", "General");
+                                TxClientSocket.Close();
+                                TxClientSocket.Dispose();
+                                TxClientSocket = new TcpClient();
+                            }
                        }
                        else
                        {
@@ -136,9 +141,11 @@ namespace TalmeLin
                 Logger.Write("2 CANT WRITE To FPGA ", "General");
                 // On a write failure the stream is torn down only if the socket reports
                 // disconnected; the transmit thread then reconnects.
+                lock (TxLock)
                 if (TxClientSocket.Connected == false)
                 {
-                    TxStream.Close();
+                    if (TxStream != null)
+                        TxStream.Close();
                     TxStream = null;
                     NetworkActive = false;
                     Logger.Write("FPGA Stream Gone alway", "General");
