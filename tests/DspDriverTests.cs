@@ -114,6 +114,31 @@ namespace Tests
         }
 
         [Fact]
+        public void Fader_pulled_off_after_a_move_while_muted_sends_the_DSP_minimum()
+        {
+            FaderDspDriver fader = Fader();
+            fader.FaderValueChanged(-6f);
+            fader.MuteValueChanged(0);
+            fader.FaderValueChanged(-20f);
+            fader.MuteValueChanged(1);
+            Sent();
+
+            fader.FaderValueChanged(-90f);
+            Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -100" }, Sent());
+        }
+
+        [Fact]
+        public void Dynamics_on_switches_reach_the_module_set()
+        {
+            DynamicsDspDriver dynamics = new DynamicsDspDriver();
+            dynamics.SetModuleID(Module);
+
+            dynamics.CompOnChange(1);
+            dynamics.GateOnChange(1);
+            Assert.Equal(new[] { "DSPInterface SetPar " + (3 << 16 | 56) + " 1", "DSPInterface SetPar " + (3 << 16 | 47) + " 1" }, Sent());
+        }
+
+        [Fact]
         public void Mic_trim_sent_adds_the_mic_offset_whose_whole_part_counts_only_from_0_to_7()
         {
             MicDspDriver mic = new MicDspDriver();
