@@ -26,6 +26,7 @@ namespace TalmeLin
             InputDynamics.Clear();
             PanSection.Clear();
             MiscSection.Clear();
+            Faders.Clear();
             InputList.Clear();
 
             // Linked and any other frame type add nothing here. Their gain, delay, patch and misc
