@@ -998,11 +998,11 @@ namespace TalmeLin
             // (see the else branch below).
             if (SavedSocketData[0] != 0xff)
             {
-                // When the old set is at least as long as the new one, only releases are issued.
+                // When the old set is at least as long as the new one, releases are issued first.
                 // Each old socket missing from the new set goes into KillList and is written 0xff.
                 // Sockets present in both stay untouched. Example: old {3,5,7}, new {3,7} gives
-                // Keep {3,7} and Kill {5}, so socket 5 is released. Sockets added in this branch
-                // are not routed.
+                // Keep {3,7} and Kill {5}, so socket 5 is released. Each new socket missing from
+                // the old set is then routed.
                 if (SavedSocketData.Length >= SocketType.Length)
                 {
                     for (ushort i = 0; i < SavedSocketData.Length; i++)
@@ -1029,6 +1029,15 @@ namespace TalmeLin
                         {
                             Rackdriver.OutputSocketDriver[reference].PacketAddrProperty = KillList[s];
                             Rackdriver.OutputSocketDriver[reference].PacketDataProperty = 0xff;
+                            Rackdriver.OutputSocketDriver[reference].UpdateFpga();
+                        }
+                    }
+                    for (ushort s = 0; s < SocketType.Length; s++)
+                    {
+                        if ((SocketType[s] != 0xff) && (Array.IndexOf(SavedSocketData, SocketType[s]) < 0))
+                        {
+                            Rackdriver.OutputSocketDriver[reference].PacketAddrProperty = SocketType[s];
+                            Rackdriver.OutputSocketDriver[reference].PacketDataProperty = slot;
                             Rackdriver.OutputSocketDriver[reference].UpdateFpga();
                         }
                     }
@@ -2280,8 +2289,16 @@ namespace TalmeLin
             {
                 InputSlotNamesSv[i].NotifySubscriber();
                 OutputSlotNamesSv[i].NotifySubscriber();
+            }
+
+            for (ushort i = 0; i < NumberOfInputs; i++)
+            {
                 InputSocketTypeSv[i].Data = (Byte)RackInputSocketTypes.Mic;
                 InputSocketTypeSv[i].NotifySubscriber();
+            }
+
+            for (ushort i = 0; i < NumberOfOutputs; i++)
+            {
                 OutputSocketTypeSv[i].Data = (Byte)RackInputSocketTypes.Mic;
                 OutputSocketTypeSv[i].NotifySubscriber();
             }
