@@ -3147,9 +3147,8 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// Same pattern as SetMicGainValue, for phantom power. Phantomdriver[SocketNo] is called
-        /// without a null check here, so the socket must have a driver whenever it has a phantom
-        /// SV.
+        /// Same pattern as SetMicGainValue, for phantom power. The driver call is skipped when the
+        /// socket has no driver.
         /// </summary>
         public void SetPhamtomValue(ushort SocketNo, byte data, ushort Patch, AudioObject ObjectSource)
         {
@@ -3158,7 +3157,7 @@ namespace TalmeLin
             {
                 PhantomPowerSv[SocketNo].Data = data;
                 PhantomPowerSv[SocketNo].NotifySubscriber();
-                Phantomdriver[SocketNo].SendData(data);
+                Phantomdriver[SocketNo]?.SendData(data);
                 foreach (PatchSave patch in InputList[SocketNo])
                 {
                     // Patch 18 gets ID 30 and any other patch gets ID 31. The caller's own entry
