@@ -529,8 +529,9 @@ namespace TalmeLin
             // Depth is the intensity ratio times 2.52; a ratio of 0.5 gives 1.26.
             fNewModulation = fParIntensity * 2.52f;
             fNewSpeed1 = fParSpeed1 * (SpeedSv.Data / 100);
-            // For types 0 to 3, rotorType stays 0, so they all read row 0 of vRotorTypes and
-            // vRotorPhase. Only an unrecognised type selects row 1.
+            // Types 0 to 3 read their own row of vRotorTypes and vRotorPhase; an unrecognised type
+            // selects row 1.
+            rotorType = iParRotorType;
             switch (iParRotorType)
             {
                 case 0:
