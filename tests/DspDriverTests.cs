@@ -298,6 +298,22 @@ namespace Tests
             Assert.NotEqual(flat, Sent().Single());
         }
 
+        [Fact]
+        public void A_muted_FX_unit_output_stays_silent_when_its_level_moves()
+        {
+            // FxUnitDriver is internal to the program; FxUnitObj, which drives it, holds a DelayObj
+            // and does not load here.
+            object fx = Activator.CreateInstance(typeof(ReverbObj).Assembly.GetType("TalmeLin.FxUnitDriver", true));
+            void Call(string name, object arg) => fx.GetType().GetMethod(name).Invoke(fx, new[] { arg });
+            Call("SetModuleID", 3u);
+            Call("MainOutputMute", (ushort)1);
+            Sent();
+
+            Call("AdjustMainOutputlevel", -10f);
+
+            Assert.Empty(Sent());
+        }
+
         /// <summary>Output channel 3 as the device makes it (Audiodevice2055.cs).</summary>
         OutputChannel Output()
         {

@@ -60,6 +60,17 @@ namespace Tests
         }
 
         [Fact]
+        public void An_automated_phantom_switch_on_a_later_socket_reaches_its_channels()
+        {
+            IORackControl rack = Rack();
+            rack.InputList[1] = rack.InputList[0];
+
+            rack.EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.IORackControlSvIds.InputPhantomPower1 + 1, DataBlock = new byte[] { BaseObject.Switch_ON }, AutomationFlag = true });
+
+            Assert.Equal(new[] { Told(Id.InputChannelSvIds.InputA_PhantomSw, "1") }, onA.Told);
+        }
+
+        [Fact]
         public void A_pad_switched_at_the_rack_reaches_every_channel_on_the_socket()
         {
             Rack().EntryPointMessage(new DataMsg { SvParamID = (ushort)Id.IORackControlSvIds.InputMicLineSwitch1, DataBlock = new byte[] { BaseObject.Switch_ON } });
