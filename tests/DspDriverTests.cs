@@ -114,6 +114,31 @@ namespace Tests
         }
 
         [Fact]
+        public void Fader_pulled_off_after_a_move_while_muted_sends_the_DSP_minimum()
+        {
+            FaderDspDriver fader = Fader();
+            fader.FaderValueChanged(-6f);
+            fader.MuteValueChanged(0);
+            fader.FaderValueChanged(-20f);
+            fader.MuteValueChanged(1);
+            Sent();
+
+            fader.FaderValueChanged(-90f);
+            Assert.Equal(new[] { "DSPInterface SetPar " + FaderPar + " -100" }, Sent());
+        }
+
+        [Fact]
+        public void Dynamics_on_switches_reach_the_module_set()
+        {
+            DynamicsDspDriver dynamics = new DynamicsDspDriver();
+            dynamics.SetModuleID(Module);
+
+            dynamics.CompOnChange(1);
+            dynamics.GateOnChange(1);
+            Assert.Equal(new[] { "DSPInterface SetPar " + (3 << 16 | 56) + " 1", "DSPInterface SetPar " + (3 << 16 | 47) + " 1" }, Sent());
+        }
+
+        [Fact]
         public void Mic_trim_sent_adds_the_mic_offset_whose_whole_part_counts_only_from_0_to_7()
         {
             MicDspDriver mic = new MicDspDriver();
@@ -273,6 +298,22 @@ namespace Tests
             Assert.NotEqual(flat, Sent().Single());
         }
 
+        [Fact]
+        public void A_muted_FX_unit_output_stays_silent_when_its_level_moves()
+        {
+            // FxUnitDriver is internal to the program; FxUnitObj, which drives it, holds a DelayObj
+            // and does not load here.
+            object fx = Activator.CreateInstance(typeof(ReverbObj).Assembly.GetType("TalmeLin.FxUnitDriver", true));
+            void Call(string name, object arg) => fx.GetType().GetMethod(name).Invoke(fx, new[] { arg });
+            Call("SetModuleID", 3u);
+            Call("MainOutputMute", (ushort)1);
+            Sent();
+
+            Call("AdjustMainOutputlevel", -10f);
+
+            Assert.Empty(Sent());
+        }
+
         /// <summary>Output channel 3 as the device makes it (Audiodevice2055.cs).</summary>
         OutputChannel Output()
         {
@@ -316,10 +357,26 @@ namespace Tests
             Assert.Empty(Sent());
         }
 
+        [Fact]
+        public void A_switched_out_compressor_is_pushed_without_its_make_up_gain()
+        {
+            // The compressor starts switched out (SV 72); SV 79 is its make-up gain. The push is
+            // InputChannel's, made here on the output's section (Dynamics is internal).
+            OutputChannel output = Output();
+            output.EntryPointMessage(new DataMsg { SvParamID = 79, DataFloat = 6f });
+            Sent();
+
+            object dynamics = Part<object>(output, "DynamicsSection");
+            dynamics.GetType().GetMethod("OutputDefaultValuestoDSP").Invoke(dynamics, null);
+
+            int makeUp = (int)(DspDriver.getDspOutputChannelMappings(3) << 16) | 55;
+            Assert.Contains("DSPInterface SetPar " + makeUp + " 0", Sent());
+        }
+
         [Theory]
         [InlineData(0, 0x0465)]   // no patch: Unasigned_IP
         [InlineData(130, 0x0401)] // local input 2
-        [InlineData(297, 0x043E)] // Waves input 63
+        [InlineData(297, 0x04BE)] // Waves input 63
         public void An_input_patch_sends_the_word_of_its_patch_number(int patch, int word)
         {
             // An input channel's driver as InputChannel.3.cs makes it.

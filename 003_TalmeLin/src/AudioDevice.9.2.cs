@@ -422,6 +422,11 @@ namespace TalmeLin
 
                     if (Selected_Bus.Data != 255)
                     {
+                        for (int index = 0; index < MaxInputChannels; index++)
+                        {
+                            MonitorModeCopyObj.AddChannelData(index, InputChannelArray[index].getFadervalue(), InputChannelArray[index].getNovalue());
+                        }
+                        MonitorModeCopyObj.processChannelList();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     }
                     else
@@ -519,6 +524,8 @@ namespace TalmeLin
             switch (MonitorModeCopyObj.CurrentBusCopyMode)
             {
                 case MonitorModeCopy.BusCopyModes.NoBusCopyMode:
+                    if (Selected_Bus.Data == 255)               // No source bus selected.
+                        break;
                     // Let's set cbe copy from Bus mode and go to bus & destination bus paste mode.
                     MultiBusCopyFromBus.Data = 1;
                     MultiBusCopyFromBus.NotifySubscriber();

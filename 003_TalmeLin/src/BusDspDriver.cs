@@ -182,6 +182,8 @@ namespace TalmeLin
             this.BusRightValueParameter.FpgaMixerBlockNo = this.CurrentBusGainMap.m_MixerBlock;
             this.BusRightValueParameter.FpgaMixerNumber = this.CurrentBusGainMap.m_MixerNumber;
             this.BusRightValueParameter.FpgaGainAddr = (ushort)(this.CurrentBusGainMap.GainAddress + this.BusRightValueParameter.ModuleID);
+            this.BusRightSourceParameter.FpgaMixerBlockNo = this.CurrentBusGainMap.m_MixerBlock;
+            this.BusRightSourceParameter.FpgaMixerNumber = this.CurrentBusGainMap.m_MixerNumber;
         }
 
         /// <summary>
@@ -777,7 +779,7 @@ namespace TalmeLin
             }
             else
             {
-                if ((BusNumber < 8) & ((ushort)this.BusLeftValueParameter.ModuleID < 32) & (Galritra.Objects.BaseObject.MaxOutputChannels == 56))
+                if ((BusNumber < 8) & ((ushort)this.BusRightValueParameter.ModuleID < 32) & (Galritra.Objects.BaseObject.MaxOutputChannels == 56))
                 {
                     this.BusRightValueParameter.FpgaMixerBlockNo = DspDriver.getDspMatrixGaindata(BusNumber).m_MixerBlock;
                     this.BusRightValueParameter.FpgaMixerNumber = DspDriver.getDspMatrixGaindata(BusNumber).m_MixerNumber;

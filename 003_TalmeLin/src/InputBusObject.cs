@@ -366,6 +366,8 @@ namespace TalmeLin
 
                                 if ((PTG_SV as StateVarsSwitch).Data == 1)
                                 {
+                                    BusDriver.leftOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Left);
+
                                     InputChannel Inp = parent as InputChannel;
 
                                     Inp.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.InputPan1, out NewSv);
@@ -605,11 +607,10 @@ namespace TalmeLin
 
                                     Inp.SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.InputPan1, out NewSv);
 
-                                    // PTG false here, so BusPanToGroupsValue's default case
-                                    // centres the pan at 0 rather than using the channel pan it
-                                    // was given.
+                                    // PTG true, so BusPanToGroupsValue's default case follows
+                                    // the channel pan it is given.
                                     this.BusPanToGroupsValue((ushort)(StateVariableIDs.InputChannelSvIds.BUSn_XX + BusOffset),
-                                        (NewSv as StateVarsDegree).Data, DspDriver.Zero_dBs, false, false);
+                                        (NewSv as StateVarsDegree).Data, DspDriver.Zero_dBs, false, true);
                                 }
                                 else
                                 {
@@ -654,6 +655,7 @@ namespace TalmeLin
                             if ((LeftOnSv as StateVarsSwitch).Data == BaseObject.Switch_ON)
                             {
                                 BusDriver.leftOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Left);
+                                BusDriver.RightOnChanged((LeftOnSv as StateVarsSwitch).Data, BusVCA_Offset_Right);
 
                                 SvMap.TryGetValue((StateVariableIDs.InputChannelSvIds)(SvID - 1), out NewSv);
                                 BusDriver.PanValueChanged((NewSv as StateVarsDegree).Data, (LeftGainsV as StateVarsGain).Data, 0);

@@ -60,6 +60,7 @@ namespace TalmeLin
                             DataMsg dataMsg = (DataMsg)message;
 
                             SvParamID = dataMsg.SvParamID;
+                            bool bChannelOnChanged = false;
 
                             // This code can take action on setting an SVs data...
                             if (SvParamID == 593)
@@ -84,7 +85,7 @@ namespace TalmeLin
                                     || UnSafeRecall == true
                                     )
                                 {
-                                    DecodeMessage(dataMsg, ChannelOnSv);
+                                    bChannelOnChanged = DecodeMessage(dataMsg, ChannelOnSv);
                                     // SavedChannelOnStatus keeps the on state last set through
                                     // this path.
                                     SavedChannelOnStatus = ChannelOnSv.Data;
@@ -198,7 +199,7 @@ namespace TalmeLin
                                 // current value still reaches the patch handler.
                                 DecodeMessage(dataMsg, SavedPatchsV);
                             } // Patch SVs
-                            else if (DecodeMessage(dataMsg, curSv) == false)
+                            else if (DecodeMessage(dataMsg, curSv) == false && bChannelOnChanged == false)
                             {
                                 // Message data has not changed in the state variable
                                 return 0;
@@ -230,7 +231,7 @@ namespace TalmeLin
                             SvParamID = pulseMsg.SvParamID;
 
                             //PeqId
-                            if (SvParamID >= 49 && SvParamID <= 59)
+                            if (SvParamID >= 49 && SvParamID <= 61)
                             {
                                 //Set the new message value to the saveId message
                                 SvParamID = (ushort)MicInputSection.PreprocessSvIds((StateVariablesIds.StateVariableIDs.InputChannelSvIds)SvParamID);
@@ -731,15 +732,14 @@ namespace TalmeLin
                 }
             } // for
 
-            // Only when neither hard mute nor any group mute applies does the fader take the
-            // ChannelOnSv state. Otherwise this method changes nothing except the open-status
-            // test.
-            if ((HardMuteActive == false) && (bMesg == false))
+            // Without hard mute the fader takes the ChannelOnSv state, or is muted with colour
+            // 17 while any group mute applies.
+            if (HardMuteActive == false)
             {
-                FaderDriver.MuteValueChanged(ChannelOnSv.Data);
+                FaderDriver.MuteValueChanged(bMesg ? 0 : ChannelOnSv.Data);
 
                 // 0010 0000 = Pass Status LED bits
-                OnOffStatusColourSv.Data = (byte)32;
+                OnOffStatusColourSv.Data = (byte)(bMesg ? 17 : 32);
 
                 OnOffStatusColourSv.NotifySubscriber();
 

@@ -1365,7 +1365,7 @@ namespace TalmeLin
                 // The reverse of talk-to-buses: turning the single-bus switch on clears
                 // talk-to-buses first, before this switch's own state is pushed with the device's
                 // group block.
-                if ((Talk_To_Bus_Sv.Data == Switch_ON) && (Talk_To_Buses_Sv.Data == Switch_ON)) { Talk_To_Buses_Sv.Data = Switch_OFF; Talk_To_Buses_Sv.NotifySubscriber(); ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusStatus(Talk_To_Bus_Sv.Data, TalkToBusesGlobalGroupSv.Data); }
+                if ((Talk_To_Bus_Sv.Data == Switch_ON) && (Talk_To_Buses_Sv.Data == Switch_ON)) { Talk_To_Buses_Sv.Data = Switch_OFF; Talk_To_Buses_Sv.NotifySubscriber(); ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusesStatus(Talk_To_Buses_Sv.Data, TalkToBusesGlobalGroupSv.Data); }
 
                 ((AudioDevice)MyDeviceManager).TalkBackChannelArray[0].processTalkToBusStatus(Talk_To_Bus_Sv.Data, ((AudioDevice)MyDeviceManager).TalkToBusesGroupSv.Data);
             }
@@ -1443,22 +1443,24 @@ namespace TalmeLin
                     ocR.EntryPointMessage(msg);
 
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_ON;
+                    msg.DestHandle = ocC.Handle;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_ON_CHANNEL_SOURCE_GAIN_RIGHT;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_LEFT;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     ocC.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_RIGHT;
-                    msg.DestHandle = ocR.Handle;
+                    msg.DestHandle = ocC.Handle;
                     ocC.EntryPointMessage(msg);
 
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_LEFT;
+                    msg.DestHandle = oc.Handle;
                     msg.SourceServerID = Message.eServerIDs.ANALOGUE_DSP;
                     oc.EntryPointMessage(msg);
                     msg.SvParamID = (UInt16)StateVariablesIds.StateVariableIDs.OutputChannelIDs.BASIC_INSERT_INSERT_ON_RIGHT;

@@ -520,14 +520,16 @@ namespace TalmeLin {
                     break;
 
                 // Pressing copy-from-main while a bus copy is pending drops the bus copy. The mode
-                // moves to WithSource only if a bus is selected, and no channel snapshot is taken
-                // on this path.
+                // moves to WithSource, with a channel snapshot, only if a bus is selected.
                 case MonitorModeCopy.BusCopyModes.CopyFromBus:
                     MultiBusPaste.Data = 255;
                     MultiBusPaste.NotifySubscriber();
                     MultiBusCopyFromBus.Data = 0;
                     MultiBusCopyFromBus.NotifySubscriber();
                     if (Selected_Bus.Data != 255) {
+                        for (int i = 0; i < MaxInputChannels; i++)
+                            MonitorModeCopyObj.AddChannelData(i, MyAudioDevice.InputChannelArray[i].getFadervalue(), MyAudioDevice.InputChannelArray[i].getNovalue());
+                        MonitorModeCopyObj.processChannelList();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     } else {
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.NoBusCopyMode;
@@ -606,12 +608,13 @@ namespace TalmeLin {
                 default:
                     break;
                 case MonitorModeCopy.BusCopyModes.NoBusCopyMode:
+                    if (Selected_Bus.Data == 255)
+                        break;
                     MultiBusCopyFromBus.Data = 1;
                     MultiBusCopyFromBus.NotifySubscriber();
                     MultiBusPaste.Data = 1;
                     MultiBusPaste.NotifySubscriber();
-                    // The destination name is one-based: bus 0 shows as 1. With no bus selected
-                    // this gives 256.
+                    // The destination name is one-based: bus 0 shows as 1.
                     MultiBusCopyDestName.Data = (ushort)(Selected_Bus.Data + 1);
                     MultiBusCopyDestName.NotifySubscriber();
                     MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromBus;

@@ -336,6 +336,7 @@ namespace TalmeLin
         {
             bool needsDeAssignment = false;
 
+            lock (syncLock)
             foreach (MuteSubscriber Subscriber in SubscriberList)    // MuteSubscriber.ChannelNo == 65535 serve the purpose of internal labels connected to a mute group
             {
                 // Mute has already been actived for that Channel, then deassign that first
@@ -366,13 +367,15 @@ namespace TalmeLin
                 else
                     ip.DeAssignMuteGrp255(MuteNumber);
 
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
             else
             {
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
@@ -522,7 +525,8 @@ namespace TalmeLin
             }
             else
             {
-                SubscriberList.AddLast(NewSubscriber);
+                lock (syncLock)
+                    SubscriberList.AddLast(NewSubscriber);
 
                 ip.AssignMuteTo(OnSwSV.Data, MuteNumber, NameSv.Data);
             }
@@ -549,9 +553,8 @@ namespace TalmeLin
         }
 
         /// <summary>
-        /// ChannelNo is matched against the argument; the channel is always deassigned with the
-        /// value 255, not with this group's MuteNumber. The method returns true when a subscriber
-        /// matched and false otherwise.
+        /// ChannelNo is matched against the argument; the channel is deassigned from this group's
+        /// MuteNumber. The method returns true when a subscriber matched and false otherwise.
         /// </summary>
         public bool UnSubscribeChannelFromMuteGrp(ushort iChannelNo)
         {
@@ -560,12 +563,12 @@ namespace TalmeLin
                 if (iChannelNo == (Subscriber).ChannelNo)
                 {
                     InputChannel ip = Subscriber.IpChannel;
-                    ip.DeAssignMuteGrp(255);
-                    SetupMuteLedColours();
-                    // Removing and then returning at once keeps the enumeration from going on
+                    ip.DeAssignMuteGrp(MuteNumber);
+                    // Returning right after the removal keeps the enumeration from going on
                     // after the collection has changed.
                     SubscriberList.Remove(Subscriber); //triggers object's unsubscribe actions 
                                                    // may not happen if mute groups were assigned to a channel mutliple times.  
+                    SetupMuteLedColours();
                     return true;
                 }
             }

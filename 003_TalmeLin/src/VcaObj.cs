@@ -305,7 +305,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessVcaOn(VcaNumber, OnSwSV.Data);
                         });
             }
 
@@ -329,7 +329,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaOn(VcaNumber, BusNumber, ((StateVarsSwitch) sv).Data);
                         });
             }
         }
@@ -345,7 +345,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessVcaGain(VcaNumber, ((StateVarsGain) sv).Data);
                         });
             }
             sv.NotifySubscriber();
@@ -365,7 +365,7 @@ namespace TalmeLin
                 Parallel.ForEach(
                         SubscriberList, (sub) =>
                         {
-                            sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain) sv).Data);
+                            if (sub.IpChannel != null) sub.IpChannel.ProcessBusVcaGain(VcaNumber, BusNumber, ((StateVarsGain) sv).Data);
                         });
             }
             sv.NotifySubscriber();
@@ -1149,8 +1149,8 @@ namespace TalmeLin
             }
             else
             {
-                // The single 0xff marker toggles each current member, which removes them all.
-                // Matching below then works on what is left.
+                // The single 0xff marker toggles each current input channel, which removes them
+                // all; bus members stay. Matching below then works on what is left.
                 if(AssignedChannels.Length == 1 && AssignedChannels[0] == 0xff)
                 {
                     ushort[] tempAssignments = new ushort[SubscriberList.Count];
@@ -1165,7 +1165,8 @@ namespace TalmeLin
                     }
                     for(index = 0; index < tempAssignments.Length; index++)
                     {
-                        SubscribeChannelToVca(tempAssignments[index]);
+                        if (tempAssignments[index] < MaxInputChannels)
+                            SubscribeChannelToVca(tempAssignments[index]);
                     }
                 }
                 ushort index2 = 0;
