@@ -146,7 +146,7 @@ namespace Galritra.Objects
             public const byte PAIRED_CHANNEL_RIGHT = (byte)StateVariableIDs.InputChannelModes.StereoPanFollower;
             public const byte PAIRED_CHANNEL_RIGHT_GANGED_EQ = 7;
             public const byte PAIRED_CHANNEL_LEFT = 8;
-            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = PAIRED_CHANNEL_LEFT;  // no first-commit number; InputChannel.5.cs has one left relay (8)
+            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = PAIRED_CHANNEL_LEFT;  // no file gives its number; InputChannel.5.cs has one left relay (8)
             public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ_HPF_DELAY_DIRECT_OUT = PAIRED_CHANNEL_LEFT;
             public const byte TalkBackA = (byte)StateVariableIDs.InputChannelModes.TalkbackFollower;
             public const byte TalkBackB = (byte)StateVariableIDs.InputChannelModes.TalkbackSub;

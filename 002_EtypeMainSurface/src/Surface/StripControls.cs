@@ -5,7 +5,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Etype_MainSurface;
 
-// Stand-ins for the surface's strip controls (WPF views the first commit uses but does not hold):
+// Stand-ins for the surface's strip controls (WPF views that the surface uses but no file holds):
 // each holds the parts and values its callers use, laid out as plain WPF controls.
 namespace Galritra.Objects
 {

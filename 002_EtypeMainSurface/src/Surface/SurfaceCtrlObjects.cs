@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Galritra;
 using static Galritra.Objects.StateVariablesIds;
 
-// Stand-ins for the surface's panel and screen objects, which the first commit declares and
+// Stand-ins for the surface's panel and screen objects, which the surface program declares and
 // creates but does not hold: each keeps what its callers hand it (strip assignments, encoder
 // modes, meter blocks) and drives no hardware; the objects of the screen sections are empty.
 namespace Galritra.Objects
