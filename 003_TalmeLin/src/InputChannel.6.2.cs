@@ -770,10 +770,10 @@ namespace TalmeLin
                 var widthIdx = (ushort)(basesv >> 1);
 
                 //get path type and width
-                var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
+                var busConfigSv = MyDeviceManager.getSV((ushort)(StateIds.AudioDeviceIDs.SetBus_LeftMode + basesv));
                 var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                var widthsv = base.Parent.getSV((ushort)((ushort)274 + widthIdx));
+                var widthsv = base.Parent.getSV((ushort)(StateIds.AudioDeviceIDs.ForceBusToSource_Panel1 + widthIdx));
                 var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                 var panGroupEnable =(StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -829,10 +829,10 @@ namespace TalmeLin
                         var widthIdx = (ushort)(basesv >> 1);
 
                         //get path type and width
-                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
+                        var busConfigSv = MyDeviceManager.getSV((ushort)(StateIds.AudioDeviceIDs.SetBus_LeftMode + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)274 + widthIdx));
+                        var widthsv = Parent.getSV((ushort)(StateIds.AudioDeviceIDs.ForceBusToSource_Panel1 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));
@@ -871,10 +871,10 @@ namespace TalmeLin
                         var widthIdx = (ushort)(basesv >> 1);
 
                         //get path type and width
-                        var busConfigSv = MyDeviceManager.getSV((ushort)((ushort)205 + basesv));
+                        var busConfigSv = MyDeviceManager.getSV((ushort)(StateIds.AudioDeviceIDs.SetBus_LeftMode + basesv));
                         var modeSv = (StateIds.OutputChannelBusModes)((StateVarsSwitch)busConfigSv).Data;
 
-                        var widthsv = Parent.getSV((ushort)((ushort)274 + widthIdx));
+                        var widthsv = Parent.getSV((ushort)(StateIds.AudioDeviceIDs.ForceBusToSource_Panel1 + widthIdx));
                         var destWidth = (StateIds.OutputChannelBusWidths)((StateVarsSwitch)widthsv).Data;
 
                         var panGroupEnable = (StateVarsSwitch)getSV((ushort)(offset + 5));
