@@ -90,7 +90,7 @@ namespace Tests
         [Fact]
         public void Analogue_sockets_take_the_aux_racks_two_patch_ranges()
         {
-            // 193-202 and 299-301, the ranges AudioDevice.11.cs releases on the aux rack.
+            // 193-202 and 299-301, the ranges AudioDevice.MultiBusAndSockets.cs releases on the aux rack.
             BaseObject.InputAudioPatch nine = 0, twelve = 0;
             new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 9, ref nine);
             new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 12, ref twelve);

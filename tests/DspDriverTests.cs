@@ -314,7 +314,7 @@ namespace Tests
             Assert.Empty(Sent());
         }
 
-        /// <summary>Output channel 3 as the device makes it (Audiodevice2055.cs).</summary>
+        /// <summary>Output channel 3 as the device makes it (AudioDevice.CreateObjects.cs).</summary>
         OutputChannel Output()
         {
             OutputChannel output = new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3) { Parent = dm, Handle = Handle };
@@ -342,7 +342,7 @@ namespace Tests
         [Fact]
         public void The_custom_bus_setups_VCA_data_leaves_an_outputs_insert_on_and_its_DSP_alone()
         {
-            // The setup spoofs a gain under LeftVCAData to every output (AudioDevice.12.cs), which holds no such id.
+            // The setup spoofs a gain under LeftVCAData to every output (AudioDevice.ConsoleSetup.cs), which holds no such id.
             OutputChannel output = Output();
             output.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSvIds.Return1_OnOffSw, DataBlock = new byte[] { 1 } });
             Sent();

@@ -142,7 +142,7 @@ namespace Tests
 
         OutputChannel Output()
         {
-            // As the device makes output channel 3 (Audiodevice2055.cs).
+            // As the device makes output channel 3 (AudioDevice.CreateObjects.cs).
             OutputChannel output = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3), 9001);
             output.OutputDefaultValuestoDSP();
             Sent();
@@ -195,7 +195,7 @@ namespace Tests
         [Fact]
         public void A_monitor_route_sent_to_one_bus_of_a_stereo_pair_stays_on_that_bus()
         {
-            // As the device pairs output buses (Audiodevice2055.cs); width 2 passes all but the
+            // As the device pairs output buses (AudioDevice.CreateObjects.cs); width 2 passes all but the
             // bus's own monitor routes (455-457, the phones routes) to its partner.
             OutputChannel left = Output();
             OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
@@ -225,7 +225,7 @@ namespace Tests
         [Fact]
         public void A_linked_pairs_left_output_passes_its_fader_to_the_right()
         {
-            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.8.cs).
+            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.Messages.cs).
             OutputChannel left = Output();
             OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
             left.PairedChannel = right;

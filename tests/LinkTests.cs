@@ -76,7 +76,7 @@ namespace Tests
         [Fact]
         public void A_factory_default_restore_resets_a_value_through_its_handler_and_leaves_a_command_switchs_handler_unrun()
         {
-            // As the device restores every object (AudioDevice.12.cs, restoreDefaultValues): the
+            // As the device restores every object (AudioDevice.ConsoleSetup.cs, restoreDefaultValues): the
             // output's fader is resettable, its zero-trim switch (14) a command switch that is not.
             DeviceManager dm = new DeviceManager { DeviceServerID = Rack };
             OutputChannel output = Register(dm, new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3), 905);

@@ -38,7 +38,7 @@ namespace Tests
         /// <summary>What a channel is told: the id that its UpdateFromRack* handler switches on, and the value.</summary>
         static string Told(Id.InputChannelSvIds id, string data) => (ushort)id + " " + data;
 
-        /// <summary>The local rack as Audiodevice2055.cs makes it, with socket 0 patched to the three channels.</summary>
+        /// <summary>The local rack as AudioDevice.CreateObjects.cs makes it, with socket 0 patched to the three channels.</summary>
         IORackControl Rack()
         {
             IORackControl rack = new IORackControl(dm, 0, BaseObject.eRackType.mioST) { Parent = dm, Name = BaseObject.RackControllerNames[0], Handle = 9001 };

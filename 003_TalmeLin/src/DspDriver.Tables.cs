@@ -76,7 +76,7 @@ namespace TalmeLin
             MainOutputSharkAddressLookup = Lookup(typeof(OutputSharkAddress), "Channel_{0}_Output", 1, 64);
             DirectOutputSharkAddressLookup = Lookup(typeof(OP_DirectSharkAddress), "Channel_{0}_Output", 1, 64);
             // The patch words, indexed by patch number as MicDspDriver reads them; the numbers are
-            // AudioDevice.11.cs's: inputs 1-64 rack 1, 65-128 rack 2, 129-192 local, 203-234
+            // AudioDevice.MultiBusAndSockets.cs's: inputs 1-64 rack 1, 65-128 rack 2, 129-192 local, 203-234
             // effects, 235-298 Waves; outputs the same to 192, then 201-232 effects, 233-296 Waves.
             FpgaInputPatching = Patches(typeof(InputSharkData), "Unasigned_IP", ("Rack_1_Input_{0}", 1), ("Rack_2_Input_{0}", 65),
                 ("LocalIP_{0}", 129), ("Fx_{0:00}_Input", 203), ("WavesIP_{0}", 235)).Select(v => new InputPatchData((InputSharkData)v)).ToArray();

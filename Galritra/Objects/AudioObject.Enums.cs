@@ -132,7 +132,7 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Channel pairing modes (the ChannelMode byte of a channel), on the scale the device writes
-        /// with InputChannelModes (AudioDevice.9.cs through ChangeChannelMode): 9 and 10 are the
+        /// with InputChannelModes (AudioDevice.CuesAndChannelModes.cs through ChangeChannelMode): 9 and 10 are the
         /// talkback pair, held from automation (InputChannel.5.2.cs "DirectOutput (9)", 5.cs and
         /// 6.2.cs test 9 and 10); 5 (the stereo-pan pair's first channel, as AudioPan and
         /// FrameSelectObj.5 read it) relays to the partner's right, 7 to the right and 8 to the

@@ -505,7 +505,7 @@ namespace Galritra.Objects
         /// <summary>
         /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
         /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.8.cs), the names it gives a first press
-        /// in each mode (AudioDevice.3.2.cs), the output and VCA states (AudioDevice.4.2.cs), and
+        /// in each mode (AudioDevice.InputOutputSoloStates.cs), the output and VCA states (AudioDevice.VcaSoloStates.cs), and
         /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
         /// </summary>
         public enum SoloModes : byte

@@ -80,7 +80,7 @@ namespace Galritra.Objects
                 IO14Config = 133,
                 IO15Config = 134,
                 Input_1_2_ModeSelect = 413,  // 413..460, one per input pair (TestChannelStereo reads 413 + channel / 2)
-                SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.9.cs)
+                SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.CuesAndChannelModes.cs)
                 Bus_2_Mode = SetBus_LeftMode,  // SetBus_RightMode takes the bus as id - Bus_2_Mode (SetBusWidthMode hands it 205 + right bus)
                 IpSoloModeFunction = 380,
                 Solo_PrioModeFunction = 384,
@@ -90,7 +90,7 @@ namespace Galritra.Objects
                 SetBus_LeftSource = 700,  // 700..763, one per output channel
                 OutputChannel_1_2_Name_Panel1 = 764,  // 764..827, one per output channel
                 ForceBusToSource_Panel1 = 274,  // 274..304, one per output pair (the bus width the input channels read at 274 + pair)
-                Bus_1_2_Mode = ForceBusToSource_Panel1,  // the pair's link, 1 linked (SetBus_RightMode, AudioDevice.11.cs:359)
+                Bus_1_2_Mode = ForceBusToSource_Panel1,  // the pair's link, 1 linked (SetBus_RightMode, AudioDevice.MultiBusAndSockets.cs)
                 BankInputOneAndTwo = 860,  // 860..923
                 BankOutputOne = 924,  // 924..955
                 BankOutputOneBNDLTXT = 956,  // 956..1019
@@ -1397,8 +1397,8 @@ namespace Galritra.Objects
 
             public enum OutputChannelBusWidths
             {
-                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.11/9.cs), 2-3 fold
-                // to linked (AudioDevice.7.2.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
+                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.MultiBusAndSockets.cs and AudioDevice.CuesAndChannelModes.cs), 2-3 fold
+                // to linked (AudioDevice.Messages.OtherVersion.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
                 MONO = 0,
                 MonoChannel = 1,
                 Mono = 0,
@@ -1464,7 +1464,7 @@ namespace Galritra.Objects
                 OutputChannel_MonitorStateSv = 465,
                 os1String = Name,
                 Name = 19,
-                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.8.cs)
+                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.Messages.cs)
                 Width = 21,
                 OutputAudioPatch = MainOutputPatch,  // the copy's four patches: the output's own, staged and handled as patches (EntryPointMessage)
                 InsertSendAudioPatch = InsertSend_Patch,

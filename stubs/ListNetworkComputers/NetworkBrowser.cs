@@ -1,5 +1,5 @@
 // Stand-in for ListNetworkComputers.NetworkBrowser (a helper that no registry serves): lists the
-// computers this machine can see on its network (AudioDevice.9.cs scans them for EcoMixers).
+// computers this machine can see on its network (AudioDevice.CuesAndChannelModes.cs scans them for EcoMixers).
 using System.Collections.Generic;
 using System.IO;
 using System.Net;

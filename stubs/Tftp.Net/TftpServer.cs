@@ -1,5 +1,5 @@
 // Stand-in for Tftp.Net.TftpServer (the Tftp.Net library, which no registry serves): a TFTP server
-// over UDP (RFC 1350). The audio rack serves its project files with it (AudioDevice.13.cs).
+// over UDP (RFC 1350). The audio rack serves its project files with it (AudioDevice.RacksAndFileServer.cs).
 using System;
 using System.Configuration;
 using System.Net;

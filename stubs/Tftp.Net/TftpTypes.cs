@@ -1,5 +1,5 @@
 // Stand-in for the Tftp.Net library (which no registry serves): the delegates, errors and progress
-// that a TFTP transfer reports to its handlers (AudioDevice.13.cs).
+// that a TFTP transfer reports to its handlers (AudioDevice.RacksAndFileServer.cs).
 using System.Net;
 
 namespace Tftp.Net
