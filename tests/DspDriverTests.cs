@@ -379,7 +379,7 @@ namespace Tests
         [InlineData(297, 0x04BE)] // Waves input 63
         public void An_input_patch_sends_the_word_of_its_patch_number(int patch, int word)
         {
-            // An input channel's driver as InputChannel.3.cs makes it.
+            // An input channel's driver as InputChannel.SvMap.cs makes it.
             MicDspDriver mic = new MicDspDriver { InputChannelType = true };
             mic.SetOpFPGAModuleID(3);
             mic.SetFPGAModuleID(3);

@@ -8,7 +8,7 @@ using Id = Galritra.Objects.StateVariablesIds.StateVariableIDs.InputChannelSvIds
 namespace Tests
 {
     /// <summary>
-    /// The map an input channel builds from its sections (InputChannel.3.cs). The channel itself
+    /// The map an input channel builds from its sections (InputChannel.SvMap.cs). The channel itself
     /// casts its manager to AudioDevice and does not load under Mono; its public sections (mic,
     /// send buses, pan, monitor) do, and map their ids into one dictionary in the channel's order,
     /// where a clash throws and leaves the channel with a partial map.
@@ -26,11 +26,11 @@ namespace Tests
             new AudioMicInput().addSvToMap(map);
             for (int i = 0; i < BaseObject.MaxOutputChannels / 2; i++)
                 new InputBusObject(channel).addSvToMap((ushort)i, map);
-            map.Add(Id.ChannelFaderTrim, new StateVarsGain()); // InputChannel.3.cs maps it after the buses
+            map.Add(Id.ChannelFaderTrim, new StateVarsGain()); // InputChannel.SvMap.cs maps it after the buses
             new AudioPan(channel, 606).addSvToMap(map);
             new AudioMonitor(channel, 631, false).addSvToMap(map);
 
-            // InputChannel.7.2's walks read each bus's left on at 164 + 10 * bus and its left and
+            // InputChannel.PatchTestsAndVcas's walks read each bus's left on at 164 + 10 * bus and its left and
             // right levels at 167 and 172 + 10 * bus; InputChannel.cs subscribes its pan at 163.
             for (int bus = 0; bus < BaseObject.MaxOutputChannels / 2; bus++)
             {

@@ -38,8 +38,8 @@ namespace Galritra.Messages
             DatMsg = SV_DATA_MSG,
             Data = SV_DATA_MSG,
             DataMsg = SV_DATA_MSG,
-            DataReq = SV_DATA_MSG,  // InputChannel.5.2 handles a value message (InputChannel.5.cs: SV_DATA_MSG) under DataReq
-            DataSet = SV_PULSE_MSG,  // ... and a pulse (InputChannel.5.cs: SV_PULSE_MSG) under DataSet
+            DataReq = SV_DATA_MSG,  // InputChannel.Messages handles a value message (InputChannel.Messages.OtherVersion.cs: SV_DATA_MSG) under DataReq
+            DataSet = SV_PULSE_MSG,  // ... and a pulse (InputChannel.Messages.OtherVersion.cs: SV_PULSE_MSG) under DataSet
             DisconnectRequest = SINGLE_OBJECT_DISCONNECT,
             GetCommand = 32,
             GetValueRequest = 33,

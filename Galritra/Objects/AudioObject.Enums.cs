@@ -43,7 +43,7 @@ namespace Galritra.Objects
         }
 
         /// <summary>
-        /// The first send bus's ids of an input (Base + 10 * bus), as InputChannel.4.cs hands them
+        /// The first send bus's ids of an input (Base + 10 * bus), as InputChannel.ChannelMode.cs hands them
         /// to the bus handlers: level, on and source of each side.
         /// </summary>
         public enum InputSV_BusRouting_Indexes : ushort
@@ -133,10 +133,10 @@ namespace Galritra.Objects
         /// <summary>
         /// Channel pairing modes (the ChannelMode byte of a channel), on the scale the device writes
         /// with InputChannelModes (AudioDevice.CuesAndChannelModes.cs through ChangeChannelMode): 9 and 10 are the
-        /// talkback pair, held from automation (InputChannel.5.2.cs "DirectOutput (9)", 5.cs and
-        /// 6.2.cs test 9 and 10); 5 (the stereo-pan pair's first channel, as AudioPan and
+        /// talkback pair, held from automation (InputChannel.Messages.cs "DirectOutput (9)", its other version and
+        /// InputChannel.FaderInsertOnPan.cs test 9 and 10); 5 (the stereo-pan pair's first channel, as AudioPan and
         /// FrameSelectObj.5 read it) relays to the partner's right, 7 to the right and 8 to the
-        /// left, as InputChannel.5.cs relays them.
+        /// left, as InputChannel.Messages.OtherVersion.cs relays them.
         /// </summary>
         public static class ChannelModes
         {
@@ -146,7 +146,7 @@ namespace Galritra.Objects
             public const byte PAIRED_CHANNEL_RIGHT = (byte)StateVariableIDs.InputChannelModes.StereoPanFollower;
             public const byte PAIRED_CHANNEL_RIGHT_GANGED_EQ = 7;
             public const byte PAIRED_CHANNEL_LEFT = 8;
-            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = PAIRED_CHANNEL_LEFT;  // no file gives its number; InputChannel.5.cs has one left relay (8)
+            public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ = PAIRED_CHANNEL_LEFT;  // no file gives its number; InputChannel.Messages.OtherVersion.cs has one left relay (8)
             public const byte PAIRED_CHANNEL_LEFT_GANGED_EQ_HPF_DELAY_DIRECT_OUT = PAIRED_CHANNEL_LEFT;
             public const byte TalkBackA = (byte)StateVariableIDs.InputChannelModes.TalkbackFollower;
             public const byte TalkBackB = (byte)StateVariableIDs.InputChannelModes.TalkbackSub;

@@ -504,7 +504,7 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
-        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.8.cs), the names it gives a first press
+        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.SoloAndSelect.OtherVersion.cs), the names it gives a first press
         /// in each mode (AudioDevice.InputOutputSoloStates.cs), the output and VCA states (AudioDevice.VcaSoloStates.cs), and
         /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
         /// </summary>
@@ -523,7 +523,7 @@ namespace Galritra.Objects
             SOLO_FIRST = AFL,
             Solo = AFL,
             Latching = AFL,
-            IPSolo = AFL,  // InputChannel.6.cs passes SoloAFL here
+            IPSolo = AFL,  // InputChannel.FaderInsertOnPan.OtherVersion.cs passes SoloAFL here
             SIP = 3,
             SoloSIP = SIP,
             SMALL_SOLO = SIP,

@@ -25,7 +25,7 @@ namespace Galritra.Objects
 
             public enum AdcObjectServerSvIds
             {
-                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.8.2.cs reads at + pair
+                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.SoloAndSelect.cs reads at + pair
             }
 
             public enum AudioDeviceIDs
@@ -664,11 +664,11 @@ namespace Galritra.Objects
 
             public enum InputChannelSvIds
             {
-                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.6.2.cs; 7.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
+                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.FaderInsertOnPan.cs; InputChannel.PatchTestsAndVcas.OtherVersion.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
                 ChannleIdent = 0,
                 Select_A_B = 6,
                 Input_DelayUnits = 3,
-                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.4.2.cs), the patch IORackControl tests for input A; AudioMicInput.2.cs passes 18/19 where AudioMicInput.cs names these
+                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.ChannelMode.OtherVersion.cs), the patch IORackControl tests for input A; AudioMicInput.2.cs passes 18/19 where AudioMicInput.cs names these
                 Input_MainB_AudioPatch = 19,
                 Input_A_AudioPatchName = 2,
                 Input_B_AudioPatchName = 7,
@@ -681,7 +681,7 @@ namespace Galritra.Objects
                 Input_B_Pad = 14,
                 Input_A_MicGainStereoOffset = 15,
                 Input_B_MicGainStereoOffset = 16,
-                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.3.cs register (FrameSelectObj.2.2.cs links them for a channel copy)
+                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.SvMap.cs register (FrameSelectObj.2.2.cs links them for a channel copy)
                 ASignalAudioPatch = Input_MainA_AudioPatch,
                 BSignalAudioPatch = Input_MainB_AudioPatch,
                 Input_A_TrimStereoOffset = 20,
@@ -828,7 +828,7 @@ namespace Galritra.Objects
                 BusPanValueA = BUS_PAN,
                 InputA_Safes = 18,  // a socket's safe: IORackControl sends 18 (A) or 19 (B) as it tells a patch its mic safe
                 InputB_Safes = 19,
-                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.4.2.cs and FrameSelectObj.2.2.cs number phantom, pad and mic gain
+                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.ChannelMode.OtherVersion.cs and FrameSelectObj.2.2.cs number phantom, pad and mic gain
                 InputB_PhantomSw = 31,
                 InputA_PadSwitch = 24,
                 InputB_PadSwitch = 25,
@@ -845,7 +845,7 @@ namespace Galritra.Objects
                 Aux2PrefadeIds = 1057,
                 Aux1PrefadeSV = Input_MainA_AudioPatch,
                 Aux2PrefadeSV = Input_MainB_AudioPatch,
-                BUS_PAN = 163,  // 163..: ten ids per send bus (InputChannel.7.2.cs reads left on at 164 + 10 * bus, InputChannel.cs the pan at 163)
+                BUS_PAN = 163,  // 163..: ten ids per send bus (InputChannel.PatchTestsAndVcas.cs reads left on at 164 + 10 * bus, InputChannel.cs the pan at 163)
                 BUS_PTG = 168,
                 BUS_LEFT_LEVEL = 167,
                 BUS_RIGHT_LEVEL = 172,
@@ -862,7 +862,7 @@ namespace Galritra.Objects
                 PanBalance = 609,
                 SubPan = 610,
                 PanState = 611,
-                BUS_LEFT_PRESSHOLD = 473,  // two a bus after the send block (163..472 for 31 buses), clear of the fader trim 644; InputChannel.5.cs keeps 163..538 local
+                BUS_LEFT_PRESSHOLD = 473,  // two a bus after the send block (163..472 for 31 buses), clear of the fader trim 644; InputChannel.Messages.OtherVersion.cs keeps 163..538 local
                 BUS_RIGHT_PRESSHOLD = 474,
                 BundleSelect = 676,
                 BusGain1 = 677,
@@ -962,7 +962,7 @@ namespace Galritra.Objects
                 BusIndicate47 = 771,
                 BusIndicate48 = 772,
                 ChannelBusOTBOnSvIds = 773,
-                ChannelFader = 592,  // the fader and on ids the surface link (FrameSelectObj) and InputChannel.5.2 use
+                ChannelFader = 592,  // the fader and on ids the surface link (FrameSelectObj) and InputChannel.Messages use
                 ChannelFaderGainSvIds = ChannelFader,
                 ChannelFaderTrim = 644,  // MonitorCtl spoofs the talkback level here; AdjustTalkBackGain keeps it in the fader trim
                 ChannelLabelSv = 777,
@@ -971,7 +971,7 @@ namespace Galritra.Objects
                 ChannelMuteStatusSv = 780,
                 ChannelName = 781,
                 ChannelNameSv = ChannelName,
-                ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.5.cs: 611)
+                ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.Messages.OtherVersion.cs: 611)
                 ChannelOn = 593,
                 ChannelOnSv = ChannelOn,
                 ChannelOpenStatus = 786,
@@ -983,7 +983,7 @@ namespace Galritra.Objects
                 ChannelSoloPressed = 792,
                 ChannelSoloReleased = 793,
                 ChannelSoloStatus = 794,
-                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
+                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.Messages.cs)
                 ChannelType = ChannelMode,  // the frame select's mode switch; AudioPan and AudioMicInput read the mode at 1
                 CopyInputActivate = 797,
                 CopyMode = 798,
@@ -1029,7 +1029,7 @@ namespace Galritra.Objects
                 HPF_Freq = HighPassFilterFrequency,
                 HaRouting = 839,
                 HardMute = 840,
-                HardMuteBtn = 597,  // the hard-mute status switch (InputChannel.5.cs/6.cs read it at 597)
+                HardMuteBtn = 597,  // the hard-mute status switch (InputChannel.Messages.OtherVersion.cs and InputChannel.FaderInsertOnPan.OtherVersion.cs read it at 597)
                 INPUT_CH_BP_RIGHT = 842,
                 INPUT_CH_PAN = 846,
                 IVBusSourceDirectOutput = 847,
@@ -1096,7 +1096,7 @@ namespace Galritra.Objects
                 Mix_WidthSv = StereoWidth,
                 Mode = Select_A_B,  // the frame select's "input_AB" (FrameSelectObj.2.2.cs)
                 MuteGroupAss = 910,
-                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.5.2.cs)
+                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.Messages.cs)
                 MuteSelectAutoLampIds = 912,
                 MuteSelectManualLampIds = 913,
                 Name = ChannelName,
@@ -1185,7 +1185,7 @@ namespace Galritra.Objects
                 TalkBackMaOnIds = 997,
                 TalkBackTOnIds = 998,
                 ToGroup_Opsz = BusSpacing,  // the walk reads each pair's send: +1 left on, +5 PTG, and hands its pan id to the bus
-                ToPanGroup1Btn = BUS_PAN,  // InputChannel.6.2 walks the send block from its pan, one pair (two groups) a step
+                ToPanGroup1Btn = BUS_PAN,  // InputChannel.FaderInsertOnPan walks the send block from its pan, one pair (two groups) a step
                 TrimGain1_Ctrl = TrimChannel,
                 TrimGain2_Ctrl = ChannelFaderTrim,
                 TrimGain3_Ctrl = SendTrim,
@@ -1409,7 +1409,7 @@ namespace Galritra.Objects
                 BusStereoWidth = 1,
                 ContinuiedMode = 1,
                 MonoOutputWidth = 0,
-                NarMono = 1,  // pan to groups needs a stereo (linked) destination pair (InputChannel.6.2.cs)
+                NarMono = 1,  // pan to groups needs a stereo (linked) destination pair (InputChannel.FaderInsertOnPan.cs)
                 OppositeSideModeTwoChWidth = 3,
                 SplitRightInvertMode = 3,
                 SplitRightOffMode = 2,
