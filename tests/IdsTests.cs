@@ -177,7 +177,7 @@ namespace Tests
         public void A_matrix_send_switched_on_and_moved_sets_its_gain_word_on_its_matrix_mixer()
         {
             // The ids the surface's frame select links for send n: on 97 + 4n, level 98 + 4n
-            // (FrameSelectObj.2.2.cs). The FPGA send itself stops at MainWindow's link.
+            // (FrameSelectObj.Constructor.cs). The FPGA send itself stops at MainWindow's link.
             OutputChannel output = Output();
             const int matrix = 5;
             ushort on = (ushort)((ushort)Id.OutputChannelSvIds.OutputOn + 4 * matrix);
@@ -260,7 +260,7 @@ namespace Tests
         public void An_output_pan_out_of_range_sent_by_the_frame_selects_id_is_centred()
         {
             OutputChannel output = Output();
-            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.2.2.cs)
+            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.Constructor.cs)
 
             output.EntryPointMessage(new DataMsg { SvParamID = pan, DataFloat = 50f });
 

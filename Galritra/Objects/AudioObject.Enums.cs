@@ -135,7 +135,7 @@ namespace Galritra.Objects
         /// with InputChannelModes (AudioDevice.CuesAndChannelModes.cs through ChangeChannelMode): 9 and 10 are the
         /// talkback pair, held from automation (InputChannel.Messages.cs "DirectOutput (9)", its other version and
         /// InputChannel.FaderInsertOnPan.cs test 9 and 10); 5 (the stereo-pan pair's first channel, as AudioPan and
-        /// FrameSelectObj.5 read it) relays to the partner's right, 7 to the right and 8 to the
+        /// FrameSelectObj.Safes read it) relays to the partner's right, 7 to the right and 8 to the
         /// left, as InputChannel.Messages.OtherVersion.cs relays them.
         /// </summary>
         public static class ChannelModes

@@ -681,7 +681,7 @@ namespace Galritra.Objects
                 Input_B_Pad = 14,
                 Input_A_MicGainStereoOffset = 15,
                 Input_B_MicGainStereoOffset = 16,
-                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.SvMap.cs register (FrameSelectObj.2.2.cs links them for a channel copy)
+                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.SvMap.cs register (FrameSelectObj.Constructor.cs links them for a channel copy)
                 ASignalAudioPatch = Input_MainA_AudioPatch,
                 BSignalAudioPatch = Input_MainB_AudioPatch,
                 Input_A_TrimStereoOffset = 20,
@@ -828,7 +828,7 @@ namespace Galritra.Objects
                 BusPanValueA = BUS_PAN,
                 InputA_Safes = 18,  // a socket's safe: IORackControl sends 18 (A) or 19 (B) as it tells a patch its mic safe
                 InputB_Safes = 19,
-                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.ChannelMode.OtherVersion.cs and FrameSelectObj.2.2.cs number phantom, pad and mic gain
+                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.ChannelMode.OtherVersion.cs and FrameSelectObj.Constructor.cs number phantom, pad and mic gain
                 InputB_PhantomSw = 31,
                 InputA_PadSwitch = 24,
                 InputB_PadSwitch = 25,
@@ -1082,7 +1082,7 @@ namespace Galritra.Objects
                 MainOutputPatchName = 894,
                 Matrix = 895,
                 MeterPostFaderSv = 896,
-                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.2.2.cs
+                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.Constructor.cs
                 MidBoostCutLimitSv = 898,
                 MidBoostCutSv = 899,
                 MidFrequencyHzLimitSv = 900,
@@ -1094,7 +1094,7 @@ namespace Galritra.Objects
                 Mix_PanSv = Pan,
                 Mix_SubPanSv = SubPan,
                 Mix_WidthSv = StereoWidth,
-                Mode = Select_A_B,  // the frame select's "input_AB" (FrameSelectObj.2.2.cs)
+                Mode = Select_A_B,  // the frame select's "input_AB" (FrameSelectObj.Constructor.cs)
                 MuteGroupAss = 910,
                 MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.Messages.cs)
                 MuteSelectAutoLampIds = 912,
@@ -1454,7 +1454,7 @@ namespace Galritra.Objects
                 OutputChannel_MonitorRoutedWedgeGainSv = 458,
                 OutputChannel_MonitorRoutedLeftGainSv = 459,
                 OutputChannel_MonitorRoutedRightGainSv = 460,
-                DirectOutTrimGain = Send_TrimGain,  // a whole-output copy's third trim (FrameSelectObj.2.2.cs DirectOutSp): the send trim, as the input copy's and the zero trims' third (TrimGain + 2)
+                DirectOutTrimGain = Send_TrimGain,  // a whole-output copy's third trim (FrameSelectObj.Constructor.cs DirectOutSp): the send trim, as the input copy's and the zero trims' third (TrimGain + 2)
                 InsertReturnTrimGain = ReturnTrimGain,  // the copy's return trim (ReturnTrimFunction)
                 InsertLoopOn = Return1_OnOffSw,  // the copy's insert switch: the return switch ProcessInsert handles
                 OutputChannel_PhonesRouteLeftSv = 461,
@@ -1566,7 +1566,7 @@ namespace Galritra.Objects
                 MuteGrp_AssignedGrpNo = 621,
                 SourceGain = 622,
                 SourceStereoMode = 623,
-                FaderGain = Fader,  // the output's fader, as the frame select links it (FrameSelectObj.2.2.cs) and the other version spoofs 425
+                FaderGain = Fader,  // the output's fader, as the frame select links it (FrameSelectObj.Constructor.cs) and the other version spoofs 425
                 BusVCAGain = 426,
                 DelaySw = DelayOn,  // the delay on beside DelayValue 594, as the frame select links it
                 DelayValueUnit = 627,
@@ -1605,7 +1605,7 @@ namespace Galritra.Objects
                 BUS_TX_RIGHT_TYPE = AudioDeviceIDs.SetBus_LeftMode + 1,
                 Band_1 = 469,
                 Band_31 = 499,
-                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.2.2.cs)
+                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.Constructor.cs)
                 ChannelTypeCopy = CopyMode,  // its mode copy, pasted through SetBusModefromCopyFunction
                 DigitalNormSourceSwitch = 820,
                 EQ_Bypass = EqBypass,
