@@ -31,7 +31,7 @@ namespace Tests
         [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2)]
         public void GetConsoleSize_reads_the_model_the_surface_reads(string value, BaseObject.eCDC_ConsoleType type)
         {
-            // The surface reads its model from the same value (MainSurfaceDm.4.cs: "CDC8_ConsoleType").
+            // The surface reads its model from the same value (MainSurfaceDm.PopOuts.cs: "CDC8_ConsoleType").
             SetInfo("CDC8_ConsoleType", value);
 
             Assert.True(BaseObject.GetConsoleSize());
