@@ -325,14 +325,14 @@ namespace Galritra.Objects
         /// <summary>Listen state of a channel.</summary>
         public enum ChannelState
         {
-            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.2.cs: InitAsTB writes 1)
+            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.OtherVersion.cs: InitAsTB writes 1)
         }
 
         /// <summary>Mic input channel types.</summary>
         public enum ChannelTypesEnum
         {
             ChannelMic_Mono = 0,
-            ChannelMic_Stereo = 6,  // the link-mode type AudioMicInput.2.cs compares getSV(1) with
+            ChannelMic_Stereo = 6,  // the link-mode type AudioMicInput.OtherVersion.cs compares getSV(1) with
         }
 
         /// <summary>Parameter ids of the DSP (SetPar); blocks addressed as Base + n are contiguous.</summary>

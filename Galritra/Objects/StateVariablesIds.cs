@@ -668,7 +668,7 @@ namespace Galritra.Objects
                 ChannleIdent = 0,
                 Select_A_B = 6,
                 Input_DelayUnits = 3,
-                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.ChannelMode.OtherVersion.cs), the patch IORackControl tests for input A; AudioMicInput.2.cs passes 18/19 where AudioMicInput.cs names these
+                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.ChannelMode.OtherVersion.cs), the patch IORackControl tests for input A; AudioMicInput.OtherVersion.cs passes 18/19 where AudioMicInput.cs names these
                 Input_MainB_AudioPatch = 19,
                 Input_A_AudioPatchName = 2,
                 Input_B_AudioPatchName = 7,
