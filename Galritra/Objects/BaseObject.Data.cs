@@ -506,7 +506,7 @@ namespace Galritra.Objects
         /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
         /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.SoloAndSelect.OtherVersion.cs), the names it gives a first press
         /// in each mode (AudioDevice.InputOutputSoloStates.cs), the output and VCA states (AudioDevice.VcaSoloStates.cs), and
-        /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
+        /// the VCA's names for its channels (VcaObj.cs). AudioMonitor tests 2 and 3.
         /// </summary>
         public enum SoloModes : byte
         {
