@@ -31,7 +31,7 @@ namespace Tests
         [InlineData("CDC_8_24_2_2", BaseObject.eCDC_ConsoleType.CDC_8_24_2_2)]
         public void GetConsoleSize_reads_the_model_the_surface_reads(string value, BaseObject.eCDC_ConsoleType type)
         {
-            // The surface reads its model from the same value (MainSurfaceDm.4.cs: "CDC8_ConsoleType").
+            // The surface reads its model from the same value (MainSurfaceDm.PopOuts.cs: "CDC8_ConsoleType").
             SetInfo("CDC8_ConsoleType", value);
 
             Assert.True(BaseObject.GetConsoleSize());
@@ -90,7 +90,7 @@ namespace Tests
         [Fact]
         public void Analogue_sockets_take_the_aux_racks_two_patch_ranges()
         {
-            // 193-202 and 299-301, the ranges AudioDevice.11.cs releases on the aux rack.
+            // 193-202 and 299-301, the ranges AudioDevice.MultiBusAndSockets.cs releases on the aux rack.
             BaseObject.InputAudioPatch nine = 0, twelve = 0;
             new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 9, ref nine);
             new AudioObject(null).RemoteInputSocketAssignment(BaseObject.TabMode.Analogue, 12, ref twelve);

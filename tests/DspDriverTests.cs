@@ -314,7 +314,7 @@ namespace Tests
             Assert.Empty(Sent());
         }
 
-        /// <summary>Output channel 3 as the device makes it (Audiodevice2055.cs).</summary>
+        /// <summary>Output channel 3 as the device makes it (AudioDevice.CreateObjects.cs).</summary>
         OutputChannel Output()
         {
             OutputChannel output = new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3) { Parent = dm, Handle = Handle };
@@ -342,7 +342,7 @@ namespace Tests
         [Fact]
         public void The_custom_bus_setups_VCA_data_leaves_an_outputs_insert_on_and_its_DSP_alone()
         {
-            // The setup spoofs a gain under LeftVCAData to every output (AudioDevice.12.cs), which holds no such id.
+            // The setup spoofs a gain under LeftVCAData to every output (AudioDevice.ConsoleSetup.cs), which holds no such id.
             OutputChannel output = Output();
             output.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSvIds.Return1_OnOffSw, DataBlock = new byte[] { 1 } });
             Sent();
@@ -379,7 +379,7 @@ namespace Tests
         [InlineData(297, 0x04BE)] // Waves input 63
         public void An_input_patch_sends_the_word_of_its_patch_number(int patch, int word)
         {
-            // An input channel's driver as InputChannel.3.cs makes it.
+            // An input channel's driver as InputChannel.SvMap.cs makes it.
             MicDspDriver mic = new MicDspDriver { InputChannelType = true };
             mic.SetOpFPGAModuleID(3);
             mic.SetFPGAModuleID(3);

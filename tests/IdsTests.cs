@@ -142,7 +142,7 @@ namespace Tests
 
         OutputChannel Output()
         {
-            // As the device makes output channel 3 (Audiodevice2055.cs).
+            // As the device makes output channel 3 (AudioDevice.CreateObjects.cs).
             OutputChannel output = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 3), 9001);
             output.OutputDefaultValuestoDSP();
             Sent();
@@ -177,7 +177,7 @@ namespace Tests
         public void A_matrix_send_switched_on_and_moved_sets_its_gain_word_on_its_matrix_mixer()
         {
             // The ids the surface's frame select links for send n: on 97 + 4n, level 98 + 4n
-            // (FrameSelectObj.2.2.cs). The FPGA send itself stops at MainWindow's link.
+            // (FrameSelectObj.Constructor.cs). The FPGA send itself stops at MainWindow's link.
             OutputChannel output = Output();
             const int matrix = 5;
             ushort on = (ushort)((ushort)Id.OutputChannelSvIds.OutputOn + 4 * matrix);
@@ -195,7 +195,7 @@ namespace Tests
         [Fact]
         public void A_monitor_route_sent_to_one_bus_of_a_stereo_pair_stays_on_that_bus()
         {
-            // As the device pairs output buses (Audiodevice2055.cs); width 2 passes all but the
+            // As the device pairs output buses (AudioDevice.CreateObjects.cs); width 2 passes all but the
             // bus's own monitor routes (455-457, the phones routes) to its partner.
             OutputChannel left = Output();
             OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
@@ -225,7 +225,7 @@ namespace Tests
         [Fact]
         public void A_linked_pairs_left_output_passes_its_fader_to_the_right()
         {
-            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.8.cs).
+            // As SetBusWidthMode sets the widths of a continued pair (AudioDevice.Messages.cs).
             OutputChannel left = Output();
             OutputChannel right = Add(new OutputChannel(dm, AudioObject.moduleaudiooutputchannel.Audiooutputchannel1 + 4), 9002);
             left.PairedChannel = right;
@@ -260,7 +260,7 @@ namespace Tests
         public void An_output_pan_out_of_range_sent_by_the_frame_selects_id_is_centred()
         {
             OutputChannel output = Output();
-            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.2.2.cs)
+            const ushort pan = 441; // "Mix_Pan" as the frame select links it (FrameSelectObj.Constructor.cs)
 
             output.EntryPointMessage(new DataMsg { SvParamID = pan, DataFloat = 50f });
 

@@ -325,14 +325,14 @@ namespace Galritra.Objects
         /// <summary>Listen state of a channel.</summary>
         public enum ChannelState
         {
-            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.2.cs: InitAsTB writes 1)
+            PFL = 1,  // SoloModes.PFL, the mode UpdatePFLTrim tests (OutputChannel.OtherVersion.cs: InitAsTB writes 1)
         }
 
         /// <summary>Mic input channel types.</summary>
         public enum ChannelTypesEnum
         {
             ChannelMic_Mono = 0,
-            ChannelMic_Stereo = 6,  // the link-mode type AudioMicInput.2.cs compares getSV(1) with
+            ChannelMic_Stereo = 6,  // the link-mode type AudioMicInput.OtherVersion.cs compares getSV(1) with
         }
 
         /// <summary>Parameter ids of the DSP (SetPar); blocks addressed as Base + n are contiguous.</summary>
@@ -504,9 +504,9 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Solo modes and states, as the device passes them: the raw input-solo mode (0 none,
-        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.8.cs), the names it gives a first press
-        /// in each mode (AudioDevice.3.2.cs), the output and VCA states (AudioDevice.4.2.cs), and
-        /// the VCA's names for its channels (VcaObj.2.cs). AudioMonitor tests 2 and 3.
+        /// 1 PFL, 2 last solo (AFL), 3 SIP; InputChannel.SoloAndSelect.OtherVersion.cs), the names it gives a first press
+        /// in each mode (AudioDevice.InputOutputSoloStates.cs), the output and VCA states (AudioDevice.VcaSoloStates.cs), and
+        /// the VCA's names for its channels (VcaObj.cs). AudioMonitor tests 2 and 3.
         /// </summary>
         public enum SoloModes : byte
         {
@@ -523,7 +523,7 @@ namespace Galritra.Objects
             SOLO_FIRST = AFL,
             Solo = AFL,
             Latching = AFL,
-            IPSolo = AFL,  // InputChannel.6.cs passes SoloAFL here
+            IPSolo = AFL,  // InputChannel.FaderInsertOnPan.OtherVersion.cs passes SoloAFL here
             SIP = 3,
             SoloSIP = SIP,
             SMALL_SOLO = SIP,

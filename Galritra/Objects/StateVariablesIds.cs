@@ -25,7 +25,7 @@ namespace Galritra.Objects
 
             public enum AdcObjectServerSvIds
             {
-                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.8.2.cs reads at + pair
+                OutputChannelPair1Type = AudioDeviceIDs.ForceBusToSource_Panel1,  // the pair width InputChannel.SoloAndSelect.cs reads at + pair
             }
 
             public enum AudioDeviceIDs
@@ -80,7 +80,7 @@ namespace Galritra.Objects
                 IO14Config = 133,
                 IO15Config = 134,
                 Input_1_2_ModeSelect = 413,  // 413..460, one per input pair (TestChannelStereo reads 413 + channel / 2)
-                SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.9.cs)
+                SetBus_LeftMode = 205,  // 205..268, one per output channel (pair * 2 + 205, AudioDevice.CuesAndChannelModes.cs)
                 Bus_2_Mode = SetBus_LeftMode,  // SetBus_RightMode takes the bus as id - Bus_2_Mode (SetBusWidthMode hands it 205 + right bus)
                 IpSoloModeFunction = 380,
                 Solo_PrioModeFunction = 384,
@@ -90,7 +90,7 @@ namespace Galritra.Objects
                 SetBus_LeftSource = 700,  // 700..763, one per output channel
                 OutputChannel_1_2_Name_Panel1 = 764,  // 764..827, one per output channel
                 ForceBusToSource_Panel1 = 274,  // 274..304, one per output pair (the bus width the input channels read at 274 + pair)
-                Bus_1_2_Mode = ForceBusToSource_Panel1,  // the pair's link, 1 linked (SetBus_RightMode, AudioDevice.11.cs:359)
+                Bus_1_2_Mode = ForceBusToSource_Panel1,  // the pair's link, 1 linked (SetBus_RightMode, AudioDevice.MultiBusAndSockets.cs)
                 BankInputOneAndTwo = 860,  // 860..923
                 BankOutputOne = 924,  // 924..955
                 BankOutputOneBNDLTXT = 956,  // 956..1019
@@ -664,11 +664,11 @@ namespace Galritra.Objects
 
             public enum InputChannelSvIds
             {
-                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.6.2.cs; 7.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
+                ModeSelect = 1,  // the channel mode: ProcessBalanceToGroups (InputChannel.FaderInsertOnPan.cs; InputChannel.PatchTestsAndVcas.OtherVersion.cs reads ChannelMode there), AudioPan and AudioMicInput read getSV(1) as it
                 ChannleIdent = 0,
                 Select_A_B = 6,
                 Input_DelayUnits = 3,
-                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.4.2.cs), the patch IORackControl tests for input A; AudioMicInput.2.cs passes 18/19 where AudioMicInput.cs names these
+                Input_MainA_AudioPatch = 18,  // INPUT_MAIN_A_AUDIO_PATCH_SW_SV (InputChannel.ChannelMode.OtherVersion.cs), the patch IORackControl tests for input A; AudioMicInput.OtherVersion.cs passes 18/19 where AudioMicInput.cs names these
                 Input_MainB_AudioPatch = 19,
                 Input_A_AudioPatchName = 2,
                 Input_B_AudioPatchName = 7,
@@ -681,7 +681,7 @@ namespace Galritra.Objects
                 Input_B_Pad = 14,
                 Input_A_MicGainStereoOffset = 15,
                 Input_B_MicGainStereoOffset = 16,
-                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.3.cs register (FrameSelectObj.2.2.cs links them for a channel copy)
+                TwinInputModeSelectSwitch = InputAB_Mode,  // the frame select's names for what AudioMicInput and InputChannel.SvMap.cs register (FrameSelectObj.Constructor.cs links them for a channel copy)
                 ASignalAudioPatch = Input_MainA_AudioPatch,
                 BSignalAudioPatch = Input_MainB_AudioPatch,
                 Input_A_TrimStereoOffset = 20,
@@ -828,7 +828,7 @@ namespace Galritra.Objects
                 BusPanValueA = BUS_PAN,
                 InputA_Safes = 18,  // a socket's safe: IORackControl sends 18 (A) or 19 (B) as it tells a patch its mic safe
                 InputB_Safes = 19,
-                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.4.2.cs and FrameSelectObj.2.2.cs number phantom, pad and mic gain
+                InputA_PhantomSw = 30,  // the ids IORackControl tells a socket's other channels (A patch / B patch), as InputChannel.ChannelMode.OtherVersion.cs and FrameSelectObj.Constructor.cs number phantom, pad and mic gain
                 InputB_PhantomSw = 31,
                 InputA_PadSwitch = 24,
                 InputB_PadSwitch = 25,
@@ -845,7 +845,7 @@ namespace Galritra.Objects
                 Aux2PrefadeIds = 1057,
                 Aux1PrefadeSV = Input_MainA_AudioPatch,
                 Aux2PrefadeSV = Input_MainB_AudioPatch,
-                BUS_PAN = 163,  // 163..: ten ids per send bus (InputChannel.7.2.cs reads left on at 164 + 10 * bus, InputChannel.cs the pan at 163)
+                BUS_PAN = 163,  // 163..: ten ids per send bus (InputChannel.PatchTestsAndVcas.cs reads left on at 164 + 10 * bus, InputChannel.cs the pan at 163)
                 BUS_PTG = 168,
                 BUS_LEFT_LEVEL = 167,
                 BUS_RIGHT_LEVEL = 172,
@@ -862,7 +862,7 @@ namespace Galritra.Objects
                 PanBalance = 609,
                 SubPan = 610,
                 PanState = 611,
-                BUS_LEFT_PRESSHOLD = 473,  // two a bus after the send block (163..472 for 31 buses), clear of the fader trim 644; InputChannel.5.cs keeps 163..538 local
+                BUS_LEFT_PRESSHOLD = 473,  // two a bus after the send block (163..472 for 31 buses), clear of the fader trim 644; InputChannel.Messages.OtherVersion.cs keeps 163..538 local
                 BUS_RIGHT_PRESSHOLD = 474,
                 BundleSelect = 676,
                 BusGain1 = 677,
@@ -962,7 +962,7 @@ namespace Galritra.Objects
                 BusIndicate47 = 771,
                 BusIndicate48 = 772,
                 ChannelBusOTBOnSvIds = 773,
-                ChannelFader = 592,  // the fader and on ids the surface link (FrameSelectObj) and InputChannel.5.2 use
+                ChannelFader = 592,  // the fader and on ids the surface link (FrameSelectObj) and InputChannel.Messages use
                 ChannelFaderGainSvIds = ChannelFader,
                 ChannelFaderTrim = 644,  // MonitorCtl spoofs the talkback level here; AdjustTalkBackGain keeps it in the fader trim
                 ChannelLabelSv = 777,
@@ -971,7 +971,7 @@ namespace Galritra.Objects
                 ChannelMuteStatusSv = 780,
                 ChannelName = 781,
                 ChannelNameSv = ChannelName,
-                ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.5.cs: 611)
+                ChannelOffOverSeasSvIds = PanState,  // a router drops it (InputChannel.Messages.OtherVersion.cs: 611)
                 ChannelOn = 593,
                 ChannelOnSv = ChannelOn,
                 ChannelOpenStatus = 786,
@@ -983,7 +983,7 @@ namespace Galritra.Objects
                 ChannelSoloPressed = 792,
                 ChannelSoloReleased = 793,
                 ChannelSoloStatus = 794,
-                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.5.2.cs)
+                ChannelTalkBackOnSv = IVPatchInsertSend,  // with the insert return, the patch ids staged in SavedPatchsV (InputChannel.Messages.cs)
                 ChannelType = ChannelMode,  // the frame select's mode switch; AudioPan and AudioMicInput read the mode at 1
                 CopyInputActivate = 797,
                 CopyMode = 798,
@@ -1029,7 +1029,7 @@ namespace Galritra.Objects
                 HPF_Freq = HighPassFilterFrequency,
                 HaRouting = 839,
                 HardMute = 840,
-                HardMuteBtn = 597,  // the hard-mute status switch (InputChannel.5.cs/6.cs read it at 597)
+                HardMuteBtn = 597,  // the hard-mute status switch (InputChannel.Messages.OtherVersion.cs and InputChannel.FaderInsertOnPan.OtherVersion.cs read it at 597)
                 INPUT_CH_BP_RIGHT = 842,
                 INPUT_CH_PAN = 846,
                 IVBusSourceDirectOutput = 847,
@@ -1082,7 +1082,7 @@ namespace Galritra.Objects
                 MainOutputPatchName = 894,
                 Matrix = 895,
                 MeterPostFaderSv = 896,
-                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.2.2.cs
+                MicGainRightChannel = 76,  // the surface connect's getSV(76) (InputChannel.cs), the right mic gain's "SVId: 76" in FrameSelectObj.Constructor.cs
                 MidBoostCutLimitSv = 898,
                 MidBoostCutSv = 899,
                 MidFrequencyHzLimitSv = 900,
@@ -1094,9 +1094,9 @@ namespace Galritra.Objects
                 Mix_PanSv = Pan,
                 Mix_SubPanSv = SubPan,
                 Mix_WidthSv = StereoWidth,
-                Mode = Select_A_B,  // the frame select's "input_AB" (FrameSelectObj.2.2.cs)
+                Mode = Select_A_B,  // the frame select's "input_AB" (FrameSelectObj.Constructor.cs)
                 MuteGroupAss = 910,
-                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.5.2.cs)
+                MuteGroupNoSv = AssignMuteGrp,  // the assigned mute group number a paired channel follows (InputChannel.Messages.cs)
                 MuteSelectAutoLampIds = 912,
                 MuteSelectManualLampIds = 913,
                 Name = ChannelName,
@@ -1185,7 +1185,7 @@ namespace Galritra.Objects
                 TalkBackMaOnIds = 997,
                 TalkBackTOnIds = 998,
                 ToGroup_Opsz = BusSpacing,  // the walk reads each pair's send: +1 left on, +5 PTG, and hands its pan id to the bus
-                ToPanGroup1Btn = BUS_PAN,  // InputChannel.6.2 walks the send block from its pan, one pair (two groups) a step
+                ToPanGroup1Btn = BUS_PAN,  // InputChannel.FaderInsertOnPan walks the send block from its pan, one pair (two groups) a step
                 TrimGain1_Ctrl = TrimChannel,
                 TrimGain2_Ctrl = ChannelFaderTrim,
                 TrimGain3_Ctrl = SendTrim,
@@ -1397,8 +1397,8 @@ namespace Galritra.Objects
 
             public enum OutputChannelBusWidths
             {
-                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.11/9.cs), 2-3 fold
-                // to linked (AudioDevice.7.2.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
+                // Pair switch (274 + pair): 0 two mono buses, 1 linked (read as 1 in AudioDevice.MultiBusAndSockets.cs and AudioDevice.CuesAndChannelModes.cs), 2-3 fold
+                // to linked (AudioDevice.Messages.OtherVersion.cs); an output's width: 2 left, 3 right of a linked pair, 0 alone.
                 MONO = 0,
                 MonoChannel = 1,
                 Mono = 0,
@@ -1409,7 +1409,7 @@ namespace Galritra.Objects
                 BusStereoWidth = 1,
                 ContinuiedMode = 1,
                 MonoOutputWidth = 0,
-                NarMono = 1,  // pan to groups needs a stereo (linked) destination pair (InputChannel.6.2.cs)
+                NarMono = 1,  // pan to groups needs a stereo (linked) destination pair (InputChannel.FaderInsertOnPan.cs)
                 OppositeSideModeTwoChWidth = 3,
                 SplitRightInvertMode = 3,
                 SplitRightOffMode = 2,
@@ -1454,7 +1454,7 @@ namespace Galritra.Objects
                 OutputChannel_MonitorRoutedWedgeGainSv = 458,
                 OutputChannel_MonitorRoutedLeftGainSv = 459,
                 OutputChannel_MonitorRoutedRightGainSv = 460,
-                DirectOutTrimGain = Send_TrimGain,  // a whole-output copy's third trim (FrameSelectObj.2.2.cs DirectOutSp): the send trim, as the input copy's and the zero trims' third (TrimGain + 2)
+                DirectOutTrimGain = Send_TrimGain,  // a whole-output copy's third trim (FrameSelectObj.Constructor.cs DirectOutSp): the send trim, as the input copy's and the zero trims' third (TrimGain + 2)
                 InsertReturnTrimGain = ReturnTrimGain,  // the copy's return trim (ReturnTrimFunction)
                 InsertLoopOn = Return1_OnOffSw,  // the copy's insert switch: the return switch ProcessInsert handles
                 OutputChannel_PhonesRouteLeftSv = 461,
@@ -1464,7 +1464,7 @@ namespace Galritra.Objects
                 OutputChannel_MonitorStateSv = 465,
                 os1String = Name,
                 Name = 19,
-                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.8.cs)
+                Mode = 2,  // the bus mode SetBusWidthMode copies from output SV 2 (AudioDevice.Messages.cs)
                 Width = 21,
                 OutputAudioPatch = MainOutputPatch,  // the copy's four patches: the output's own, staged and handled as patches (EntryPointMessage)
                 InsertSendAudioPatch = InsertSend_Patch,
@@ -1566,7 +1566,7 @@ namespace Galritra.Objects
                 MuteGrp_AssignedGrpNo = 621,
                 SourceGain = 622,
                 SourceStereoMode = 623,
-                FaderGain = Fader,  // the output's fader, as the frame select links it (FrameSelectObj.2.2.cs) and the other version spoofs 425
+                FaderGain = Fader,  // the output's fader, as the frame select links it (FrameSelectObj.Constructor.cs) and the other version spoofs 425
                 BusVCAGain = 426,
                 DelaySw = DelayOn,  // the delay on beside DelayValue 594, as the frame select links it
                 DelayValueUnit = 627,
@@ -1605,7 +1605,7 @@ namespace Galritra.Objects
                 BUS_TX_RIGHT_TYPE = AudioDeviceIDs.SetBus_LeftMode + 1,
                 Band_1 = 469,
                 Band_31 = 499,
-                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.2.2.cs)
+                ChannelType = Mode,  // a whole-output copy's mode (FrameSelectObj.Constructor.cs)
                 ChannelTypeCopy = CopyMode,  // its mode copy, pasted through SetBusModefromCopyFunction
                 DigitalNormSourceSwitch = 820,
                 EQ_Bypass = EqBypass,
