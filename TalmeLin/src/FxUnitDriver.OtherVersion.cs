@@ -530,17 +530,9 @@ private FxDriver RightDelayFromModulation; // DSP10 62 = 93
             }
             else
             {
-                float currentoutputvalue;
                 FinalMute = 0;
-                currentoutputvalue = FinalGain;
-
-                if (currentoutputvalue <= DspDriver.FaderCutoff_dBs)
-                    currentoutputvalue = DspDriver.Min_DSP_dBs;
-
-                OutputFinalGainLeft_Parameter.RealValue = AdjustforOffGain(currentoutputvalue + DspDriver.LcrTable[100, PanValueCurrent].LR_Value - 4.5f);
-                OutputFinalGainRight_Parameter.RealValue = AdjustforOffGain(currentoutputvalue + DspDriver.LcrTable[100, (180 - PanValueCurrent)].LR_Value - 4.5f);
-                OutputFinalGainLeft_Parameter.UpdateSmFx();
-                OutputFinalGainRight_Parameter.UpdateSmFx();
+                // The stored level goes out again with the current pan, as a pan change sends it.
+                AdjustMainOutputlevel(FinalGain);
             }
         }
 

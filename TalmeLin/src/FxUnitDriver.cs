@@ -267,14 +267,8 @@ namespace TalmeLin
             else
             {
                 FinalMute = 0;
-                // FinalGain holds the raw fader value, so the cutoff is checked again here.
-                float temp = FinalGain;
-                if (temp <= DspDriver.FaderCutoff_dBs)  //Check for off gain
-                    temp = DspDriver.Min_DSP_dBs;   // Gain fully off
-                OutputFinalGainLeft_Parameter.RealValue = AdjustforOffGain(temp + DspDriver.LcrTable[100, PanValueCurrent].LR_Value - 4.5f);
-                OutputFinalGainRight_Parameter.RealValue = AdjustforOffGain(temp + DspDriver.LcrTable[100, 180 - PanValueCurrent].LR_Value - 4.5f);
-                OutputFinalGainLeft_Parameter.UpdateSmFx();
-                OutputFinalGainRight_Parameter.UpdateSmFx();
+                // The stored level goes out again with the current pan, as a pan change sends it.
+                AdjustMainOutputlevel(FinalGain);
             }
         }
         //-------------------------------------------------------------------
