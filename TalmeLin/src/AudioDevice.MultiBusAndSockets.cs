@@ -261,8 +261,6 @@ namespace TalmeLin
         /// </summary>
         public void MultiBusCopyFromMain_Function(StateVariablesIds.StateVariableIDs.AudioDeviceIDs Data)
         {
-            float fader_value;
-            byte off_value;
             Console.WriteLine("MultiBusCopyFromMain_Function");
             switch (MonitorModeCopyObj.CurrentBusCopyMode)
             {
@@ -271,15 +269,7 @@ namespace TalmeLin
                     // no source and no destination
                     // ===================================
                     //2) get and load all the faders and svs into the intermediate store
-                    for (int i = 0; i < BaseObject.MaxInputChannels; i++)
-                    {
-                        fader_value = InputChannelArray[i].getFadervalue();
-                        off_value = InputChannelArray[i].getNovalue();
-                        MonitorModeCopyObj.AddChannelData(i, fader_value, off_value);
-                    }
-                    // processChannelList runs only after all MaxInputChannels entries are added,
-                    // so it always sees a full snapshot.
-                    MonitorModeCopyObj.processChannelList();
+                    CopyMainChannels();
                     //3) copy done, now  wait for paste
                     MultiBusCopyFromMain.Data = 1;
                     MultiBusCopyFromMain.NotifySubscriber();
@@ -323,13 +313,7 @@ namespace TalmeLin
                     MultiBusCopyFromBus.NotifySubscriber();
                     if(Selected_Bus.Data!= 255)
                     {
-                        for (int i = 0; i < BaseObject.MaxInputChannels; i++)
-                        {
-                            fader_value = InputChannelArray[i].getFadervalue();
-                            off_value = InputChannelArray[i].getNovalue();
-                            MonitorModeCopyObj.AddChannelData(i, fader_value, off_value);
-                        }
-                        MonitorModeCopyObj.processChannelList();
+                        CopyMainChannels();
                         MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
                     }
                     else
@@ -342,6 +326,20 @@ namespace TalmeLin
                     break;
             }
 
+        }
+
+        /// <summary>
+        /// Loads every input fader and its switch value into MonitorModeCopyObj as the main copy
+        /// source. processChannelList runs only after all MaxInputChannels entries are added, so it
+        /// always sees a full snapshot.
+        /// </summary>
+        private void CopyMainChannels()
+        {
+            for (int i = 0; i < BaseObject.MaxInputChannels; i++)
+            {
+                MonitorModeCopyObj.AddChannelData(i, InputChannelArray[i].getFadervalue(), InputChannelArray[i].getNovalue());
+            }
+            MonitorModeCopyObj.processChannelList();
         }
 
         /// <summary>

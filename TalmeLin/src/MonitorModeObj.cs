@@ -552,6 +552,18 @@ namespace TalmeLin {
 		#region Test_Monitor_Mode_TXRX_Functions
 
 		/// <summary>
+		/// Copies every input's main fader and on value into the copy module. The list is
+		/// processed once after all channels have been added, so that the copy holds a full
+		/// snapshot.
+		/// </summary>
+		void CopyMainChannels() {
+			for (int j = 0; j < AudioDevice.MaxInputChannels; j++) {
+				MonitorModeCopyObj.AddChannelData(j, MyAudioDevice.InputChannelArray[j].getFadervalue(), MyAudioDevice.InputChannelArray[j].getNovalue());
+			}
+			MonitorModeCopyObj.processChannelList();
+		}
+
+		/// <summary>
 		/// Toggles the copy-from-main source through the copy-mode states. Entering from
 		/// NoBusCopyMode captures every input's main fader and on value into the copy module.
 		/// </summary>
@@ -568,20 +580,7 @@ namespace TalmeLin {
 
 
 					//we are in no bus copy mode, let's loop through the channel list and copy the data over
-
-					float tempfader;
-					byte tempno;
-
-					//loop through 
-					for (int j = 0; j < AudioDevice.MaxInputChannels; j++) {
-						tempfader = MyAudioDevice.InputChannelArray[j].getFadervalue();
-						tempno = MyAudioDevice.InputChannelArray[j].getNovalue();
-
-						MonitorModeCopyObj.AddChannelData(j, tempfader, tempno);
-					}
-					// The list is processed once after all channels have been added, so that the
-					// copy holds a full snapshot.
-					MonitorModeCopyObj.processChannelList();
+					CopyMainChannels();
 
 					//after processing the list we are in copykfromMain_WithSource mode 
 					MultiBusCopyFromMain.Data = Switch_ON;
@@ -646,9 +645,7 @@ namespace TalmeLin {
 
 					//if bus source is selected go into copyfromMain_WithSource
 					if (Selected_Bus.Data != AudioDevice.BusNone) {
-						for (int j = 0; j < AudioDevice.MaxInputChannels; j++)
-							MonitorModeCopyObj.AddChannelData(j, MyAudioDevice.InputChannelArray[j].getFadervalue(), MyAudioDevice.InputChannelArray[j].getNovalue());
-						MonitorModeCopyObj.processChannelList();
+						CopyMainChannels();
 						MonitorModeCopyObj.CurrentBusCopyMode = MonitorModeCopy.BusCopyModes.CopyFromMain_WithSource;
 
 					} else {
