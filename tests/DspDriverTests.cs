@@ -360,10 +360,10 @@ namespace Tests
         [Fact]
         public void A_switched_out_compressor_is_pushed_without_its_make_up_gain()
         {
-            // The compressor starts switched out (SV 72); SV 79 is its make-up gain. The push is
-            // InputChannel's, made here on the output's section (Dynamics is internal).
+            // The compressor starts switched out (CompressorIn 0). The push is InputChannel's,
+            // made here on the output's section (Dynamics is internal).
             OutputChannel output = Output();
-            output.EntryPointMessage(new DataMsg { SvParamID = 79, DataFloat = 6f });
+            output.EntryPointMessage(new DataMsg { SvParamID = (ushort)StateVariablesIds.StateVariableIDs.OutputChannelSvIds.CompressorMakeUpGain, DataFloat = 6f });
             Sent();
 
             object dynamics = Part<object>(output, "DynamicsSection");
