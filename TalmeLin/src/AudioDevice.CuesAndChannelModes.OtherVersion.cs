@@ -236,7 +236,7 @@ namespace TalmeLin
                     StateVars SV;
                     short BusID;
 
-                    BusID = (short)StateVariableIDs.AudioDeviceIDs.Bus2Name;
+                    BusID = (short)(OutputChannel.LeftChannelNameBaseSvId + (n - BaseObject.MaxMixChannels));
                  
                     
                     SvMap.TryGetValue((StateVariableIDs.AudioDeviceIDs)BusID, out SV);

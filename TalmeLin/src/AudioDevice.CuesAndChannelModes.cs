@@ -70,7 +70,7 @@ namespace TalmeLin
                 string sPort = getSystemOutputChannelNames(i);
                 if (sChannelName == sPort)
                 {
-                    StateVariablesIds.StateVariableIDs.AudioDeviceIDs ch = StateVariablesIds.StateVariableIDs.AudioDeviceIDs.Bus17Or18;
+                    StateVariablesIds.StateVariableIDs.AudioDeviceIDs ch = StateVariablesIds.StateVariableIDs.AudioDeviceIDs.OutputChannel_1_2_Name_Panel1 + (i - MaxMixChannels);
                     StateVars BusNameSv;
                     SvMap.TryGetValue(ch, out BusNameSv);
                     ((StateVarsString)BusNameSv).Data = newName;
