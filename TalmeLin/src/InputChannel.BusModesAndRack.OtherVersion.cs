@@ -681,7 +681,7 @@ namespace TalmeLin
                         if (ChannelMode == (byte)StateVariableIDs.InputChannelModes.LINK_A)
                         {
                             StateVars pairedSource;
-                            ((InputChannel)PairedChannel).SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.Link_InputA_MicGainSv,out pairedSource);
+                            ((InputChannel)PairedChannel).SvMap.TryGetValue(StateVariableIDs.InputChannelSvIds.Link_InputB_MicGainSv,out pairedSource);
                             ((StateVarsGain) pairedSource).Data = MicInputSection.ActiveInput_MicGainSv.Data;
                             pairedSource.NotifySubscriber();
                         }
