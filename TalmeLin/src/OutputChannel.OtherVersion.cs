@@ -2923,7 +2923,7 @@ namespace TalmeLin
                     }
                     break;
                 case BaseObject.TabMode.Slot05:
-                    if (((InsertReturn_AudioPatchSv.Data >= 194) && (InsertReturn_AudioPatchSv.Data <= 193)) ||
+                    if (((InsertReturn_AudioPatchSv.Data >= 193) && (InsertReturn_AudioPatchSv.Data <= 202)) ||
                         ((InsertReturn_AudioPatchSv.Data >= 299) && (InsertReturn_AudioPatchSv.Data <= 301)))
                     {
                         ProcessInsertReturn_PatchChange((ushort)OutputChannelSvIds.InsertReturn_AudioPatchSv);

@@ -3592,7 +3592,7 @@ namespace TalmeLin
                     }
                 case TabMode.Analogue:
                     {
-                        if (((InsertReturn_AudioPatchSv.Data >= (ushort)IO_Matrix_Ranges.AnaloguePatch194_SPKRTN) && (InsertReturn_AudioPatchSv.Data <= (ushort)IO_Matrix_Ranges.AnaloguePatch193_RCLROL))
+                        if (((InsertReturn_AudioPatchSv.Data >= (ushort)IO_Matrix_Ranges.AnaloguePatch193_RCLROL) && (InsertReturn_AudioPatchSv.Data <= (ushort)IO_Matrix_Ranges.AnaloguePatch193_RCLROL + 9)) // sockets 0-9 at 193-202
                            || ((InsertReturn_AudioPatchSv.Data >= (ushort)IO_Matrix_Ranges.Digital299_DANTE1) && (InsertReturn_AudioPatchSv.Data <= (ushort)IO_Matrix_Ranges.Digital301_DANTE3)))
                         {
                             ProcessInsertReturn_PatchChange(24);
