@@ -439,8 +439,12 @@ namespace TalmeLin
             }
         }
 
-        public static void AssignVcaTo(UInt16 vcaNunber, string vcaName)
+        public void AssignVcaTo(UInt16 vcaNunber, string vcaName)
         {
+            AssignedVcaGrpSv.Data = (byte)vcaNunber;
+            VcaAssignNameSv.Data = vcaName;
+            AssignedVcaGrpSv.NotifySubscriber();
+            VcaAssignNameSv.NotifySubscriber();
         }
 
         public void UpdatePanGainAddresses(UInt16 movedto)

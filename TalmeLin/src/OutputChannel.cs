@@ -471,9 +471,12 @@ namespace TalmeLin
         /// </summary>
         /// <param name="vcaNunber">The vca nunber.</param>
         /// <param name="vcaName">Name of the vca.</param>
-        public static void AssignVcaTo(ushort vcaNunber, string vcaName)
+        public void AssignVcaTo(ushort vcaNunber, string vcaName)
         {
-
+            this.AssignedVcaGrpSv.Data = (byte)vcaNunber;
+            this.VcaAssignNameSv.Data = vcaName;
+            this.AssignedVcaGrpSv.NotifySubscriber();
+            this.VcaAssignNameSv.NotifySubscriber();
         }
         /// <summary>
         /// update pan gain address when all output channels are deleted

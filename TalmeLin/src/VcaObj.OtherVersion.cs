@@ -702,7 +702,7 @@ namespace TalmeLin
 
             SubscriberList.AddLast(newchan);
 
-            OutputChannel.AssignVcaTo(VcaNumber, NameSv.Data);
+            channel.AssignVcaTo(VcaNumber, NameSv.Data);
         }
 
 

@@ -717,9 +717,7 @@ namespace TalmeLin
 			OutputChannel outputChannel = ((AudioDevice) MyDeviceManager).findOpChannelObj(iBusNo);
 			subscriber.OpChannel = outputChannel;
 			SubscriberList.AddLast(subscriber);
-			// AssignVcaTo is called on the OutputChannel type and not on the instance that was
-			// just looked up.
-			OutputChannel.AssignVcaTo(VcaNumber, NameSv.Data);
+			outputChannel.AssignVcaTo(VcaNumber, NameSv.Data);
 			return;
 		}
 
