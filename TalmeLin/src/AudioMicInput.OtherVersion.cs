@@ -1920,14 +1920,14 @@ namespace TalmeLin
                             case 12:
                                 Data32 |= ((UInt32)13 << 27);
                                 break;
-                            // Groups 13 and 14 map to 15 and 14, and group 15 maps to 31 (all five
-                            // bits set). The codes are not in order past 12, so keep this table as
-                            // it is rather than computing group+1.
+                            // Groups 13 and 14 also store group+1, but group 15 maps to 31 (all
+                            // five bits set), so keep this table as it is rather than computing
+                            // group+1.
                             case 13:
-                                Data32 |= ((UInt32)15 << 27);
+                                Data32 |= ((UInt32)14 << 27);
                                 break;
                             case 14:
-                                Data32 |= ((UInt32)14 << 27);
+                                Data32 |= ((UInt32)15 << 27);
                                 break;
                             case 15:
                                 Data32 |= ((UInt32)31 << 27);

@@ -2141,9 +2141,9 @@ namespace TalmeLin
                     else
                     {
                         currinputStaustWord1 &= 0x07FFFFFF;
-                        // Groups 0 to 12 are written as the group plus one, shifted left by 27.
-                        // For example, group 2 gives 3 << 27 = 0x18000000. Groups 13, 14 and 15
-                        // take the patterns written in their own cases below.
+                        // Groups 0 to 14 are written as the group plus one, shifted left by 27.
+                        // For example, group 2 gives 3 << 27 = 0x18000000. Group 15 takes the
+                        // pattern written in its own case below.
                         switch (Data)
                         {
                             case 0:
@@ -2186,10 +2186,10 @@ namespace TalmeLin
                                 currinputStaustWord1 |= 0x68000000;
                                 break;
                             case 13:
-                                currinputStaustWord1 |= 0x78000000;
+                                currinputStaustWord1 |= 0x70000000;
                                 break;
                             case 14:
-                                currinputStaustWord1 |= 0x70000000;
+                                currinputStaustWord1 |= 0x78000000;
                                 break;
                             case 15:
                                 currinputStaustWord1 |= 0xF8000000;
