@@ -299,6 +299,33 @@ namespace Tests
         }
 
         [Fact]
+        public void FX_filter_gain_beyond_18_dB_is_not_sent_when_the_filter_is_switched_in()
+        {
+            ModulationObj fx = new ModulationObj(new DeviceManager());
+            fx.SetupModuleID(3);
+            void Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
+            {
+                message.MessageType = Message.eMsgType.SVSET;
+                message.SvParamID = (ushort)id;
+                fx.EntryPointMessage(message);
+            }
+
+            foreach (var (filterIn, gain) in new[] {
+                (StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain),
+                (StateVariablesIds.StateVariableIDs.FxModulationSvIDs.LS_FilterIn, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.LS_FilterGain) })
+            {
+                Set(filterIn, new DataMsg { DataBlock = new byte[] { 0 } });
+                Set(gain, new DataMsg { DataFloat = 6f });
+                Set(gain, new DataMsg { DataFloat = 30f });
+                Sent();
+
+                // The out-of-range 30 dB was refused; switching in restores the last accepted 6 dB.
+                Set(filterIn, new DataMsg { DataBlock = new byte[] { 1 } });
+                Assert.EndsWith(" 6", Sent().Single());
+            }
+        }
+
+        [Fact]
         public void A_muted_FX_unit_output_stays_silent_when_its_level_moves()
         {
             // FxUnitDriver is internal to the program; FxUnitObj, which drives it, holds a DelayObj

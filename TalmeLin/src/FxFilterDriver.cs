@@ -6,7 +6,7 @@ namespace TalmeLin
 
     /// <summary>
     /// Keeps high-shelf and low-shelf frequency, gain and in/out state for one effect. It remembers
-    /// the last requested gain so that re-enabling a filter restores it.
+    /// the last accepted gain so that re-enabling a filter restores it.
     /// </summary>
     internal class FxFilterDriver
     {
@@ -114,28 +114,29 @@ namespace TalmeLin
 
         public void HS_Gain_Changed(float value)
         {
-            // The requested gain is always remembered, even while the filter is out, so
-            // HS_Filter_In can restore it later.
-            HS_Gain = value;
-
-            if (HS_In != 0)
+            // The requested gain is checked against ±18 dB before it is remembered, whether the
+            // filter is in or out. A gain outside it is logged and neither kept nor sent, so
+            // HS_Filter_In never restores it.
+            if (value < -18.0 || value > 18.0)
             {
-                HS_Gain_Parameter.RealValue = HS_Gain;
-            }
-            else
-            {
-                HS_Gain_Parameter.RealValue = FxDriver.Zero_dBs;
-            }
-
-            // Only the value the DSP would get is checked against ±18 dB. With the filter out this
-            // is Zero_dBs, so the check passes.
-            if (HS_Gain_Parameter.RealValue < -18.0 || HS_Gain_Parameter.RealValue > 18.0)
-            {
-                Logger.Write($">>>>>>>>>>>>>>>>>>>>>>>>>>> Fx HS_Gain_Changed Out of range {HS_Gain_Parameter.RealValue}",
+                Logger.Write($">>>>>>>>>>>>>>>>>>>>>>>>>>> Fx HS_Gain_Changed Out of range {value}",
                     ClassSettings.Default.ProcessName);
             }
             else
             {
+                // An accepted gain is remembered even while the filter is out, so HS_Filter_In
+                // can restore it later.
+                HS_Gain = value;
+
+                if (HS_In != 0)
+                {
+                    HS_Gain_Parameter.RealValue = HS_Gain;
+                }
+                else
+                {
+                    HS_Gain_Parameter.RealValue = FxDriver.Zero_dBs;
+                }
+
                 HS_Gain_Parameter.UpdateSmFx();
             }
         }
@@ -158,25 +159,26 @@ namespace TalmeLin
 
         public void LS_Gain_Changed(float value)
         {
-            LS_Gain = value;
-
-            if (LS_In != 0)
+            // Same ±18 dB check as the high shelf, applied to the requested gain before it is
+            // remembered.
+            if (value < -18.0 || value > 18.0)
             {
-                LS_Gain_Parameter.RealValue = LS_Gain;
-            }
-            else
-            {
-                LS_Gain_Parameter.RealValue = FxDriver.Zero_dBs;
-            }
-
-            // Same ±18 dB check as the high shelf, applied to the value chosen above.
-            if (LS_Gain_Parameter.RealValue < -18.0 || LS_Gain_Parameter.RealValue > 18.0)
-            {
-                Logger.Write($">>>>>>>>>>>>>>>>>>>>>>>>>>> Fx LS_Gain_Changed Out of range {LS_Gain_Parameter.RealValue}",
+                Logger.Write($">>>>>>>>>>>>>>>>>>>>>>>>>>> Fx LS_Gain_Changed Out of range {value}",
                     ClassSettings.Default.ProcessName);
             }
             else
             {
+                LS_Gain = value;
+
+                if (LS_In != 0)
+                {
+                    LS_Gain_Parameter.RealValue = LS_Gain;
+                }
+                else
+                {
+                    LS_Gain_Parameter.RealValue = FxDriver.Zero_dBs;
+                }
+
                 LS_Gain_Parameter.UpdateSmFx();
             }
         }
