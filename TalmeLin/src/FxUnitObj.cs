@@ -173,14 +173,13 @@ namespace TalmeLin
             SvMap.Add(StateVariableIDs.FxUnitSvIDs.FxUnitConfigurationSv, FxUnitConfigurationSv);
             SvFunctionMap.Add(StateVariableIDs.FxUnitSvIDs.FxUnitConfigurationSv, FxUnitConfigurationFunction);
 
-            // The two input sides start at different gains: left at Zero_dBs, right at
-            // MonoMix_dBs.
+            // Both input sides start at Zero_dBs.
             InputLeftlevelSv = new StateVarsGain(DspDriver.Zero_dBs, false, false);
             SvMap.Add(StateVariableIDs.FxUnitSvIDs.InputLeftlevelSv, InputLeftlevelSv);
             // Left and right share one handler, which resends both sides whichever one changed.
             SvFunctionMap.Add(StateVariableIDs.FxUnitSvIDs.InputLeftlevelSv, InputLevelFunction);
 
-            InputRightlevelSv = new StateVarsGain(DspDriver.MonoMix_dBs, false, false);
+            InputRightlevelSv = new StateVarsGain(DspDriver.Zero_dBs, false, false);
             SvMap.Add(StateVariableIDs.FxUnitSvIDs.InputRightlevelSv, InputRightlevelSv);
             SvFunctionMap.Add(StateVariableIDs.FxUnitSvIDs.InputRightlevelSv, InputLevelFunction);
 
