@@ -501,8 +501,8 @@ namespace TalmeLin
                     Type = (ushort)(bus * numberOfSV);
 
                     Bus_leftGainSp[bus] = new SpoofGain(IChan);
-                    // The bus send ids come from OutputChannelSvIds even though this is the input
-                    // branch. Each offset is applied to the member for the first pair.
+                    // The bus send ids other than the pan come from OutputChannelSvIds, though this is
+                    // the input branch. Each offset is applied to the member for the first pair.
                     Bus_leftGainSp[bus].SetSV((ushort)(MON.OutputChannelSvIds.LeftGain + Type)); // linked as "Bus_Left_Gain" SVId: 167
 
                     Bus_leftOnSwSp[bus] = new SpoofSwitch(IChan);
