@@ -277,24 +277,26 @@ namespace Tests
             Assert.Equal(1, loader.getErrorStatus);
         }
 
+        /// <summary>Sets one of the modulation effect's values as a surface's message does.</summary>
+        static void Set(ModulationObj fx, StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
+        {
+            message.MessageType = Message.eMsgType.SVSET;
+            message.SvParamID = (ushort)id;
+            fx.EntryPointMessage(message);
+        }
+
         [Fact]
         public void FX_filter_switched_out_sends_no_gain_and_switched_in_sends_the_stored_gain()
         {
             ModulationObj fx = new ModulationObj(new DeviceManager());
             fx.SetupModuleID(3);
-            void Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
-            {
-                message.MessageType = Message.eMsgType.SVSET;
-                message.SvParamID = (ushort)id;
-                fx.EntryPointMessage(message);
-            }
 
-            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 0 } });
+            Set(fx, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 0 } });
             string flat = Sent().Single();
-            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain, new DataMsg { DataFloat = 6f });
+            Set(fx, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain, new DataMsg { DataFloat = 6f });
             Assert.Equal(new[] { flat }, Sent());
 
-            Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 1 } });
+            Set(fx, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, new DataMsg { DataBlock = new byte[] { 1 } });
             Assert.NotEqual(flat, Sent().Single());
         }
 
@@ -303,24 +305,18 @@ namespace Tests
         {
             ModulationObj fx = new ModulationObj(new DeviceManager());
             fx.SetupModuleID(3);
-            void Set(StateVariablesIds.StateVariableIDs.FxModulationSvIDs id, DataMsg message)
-            {
-                message.MessageType = Message.eMsgType.SVSET;
-                message.SvParamID = (ushort)id;
-                fx.EntryPointMessage(message);
-            }
 
             foreach (var (filterIn, gain) in new[] {
                 (StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterIn, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.HS_FilterGain),
                 (StateVariablesIds.StateVariableIDs.FxModulationSvIDs.LS_FilterIn, StateVariablesIds.StateVariableIDs.FxModulationSvIDs.LS_FilterGain) })
             {
-                Set(filterIn, new DataMsg { DataBlock = new byte[] { 0 } });
-                Set(gain, new DataMsg { DataFloat = 6f });
-                Set(gain, new DataMsg { DataFloat = 30f });
+                Set(fx, filterIn, new DataMsg { DataBlock = new byte[] { 0 } });
+                Set(fx, gain, new DataMsg { DataFloat = 6f });
+                Set(fx, gain, new DataMsg { DataFloat = 30f });
                 Sent();
 
                 // The out-of-range 30 dB was refused; switching in restores the last accepted 6 dB.
-                Set(filterIn, new DataMsg { DataBlock = new byte[] { 1 } });
+                Set(fx, filterIn, new DataMsg { DataBlock = new byte[] { 1 } });
                 Assert.EndsWith(" 6", Sent().Single());
             }
         }
