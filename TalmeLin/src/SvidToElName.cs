@@ -43,7 +43,7 @@ namespace TalmeLin
         /// </summary>
         /// <param name="elementName">The SV name being requested</param>
         /// <returns>The element as an object</returns>
-        internal static object GetSvidFromXmlElementName(string elementName)
+        internal static dynamic GetSvidFromXmlElementName(string elementName)
         {
             ushort ord;
 
@@ -57,7 +57,7 @@ namespace TalmeLin
                                          @"Missing entry from User Option -> SV table"));
             }
 
-            // The result is a boxed ushort, not an enum, so callers must convert it.
+            // The result is a boxed ushort, returned as dynamic so that a caller's cast to an id enum converts it.
             return (ord);
         }
 
