@@ -115,6 +115,8 @@ namespace TalmeLin
             TxBuffer[(int)mOffset.GlennsDummy] = 0;
             if (MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxStream != null)
             {
+                MainWindow.AudioClientThread.AudionetWorkFPGATxTD.WriteFPGA(TxBuffer);
+                ++MainWindow.AudioClientThread.AudionetWorkFPGATxTD.TxSequenceNo;
             }
         }
     }
